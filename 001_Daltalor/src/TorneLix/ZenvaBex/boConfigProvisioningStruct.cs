@@ -1,0 +1,4 @@
+using Daltalor.BO;
+namespace TorneLix.ZenvaBex
+{
+}

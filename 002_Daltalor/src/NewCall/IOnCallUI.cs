@@ -1,0 +1,34 @@
+using System.Data.SqlClient;
+using System.Media;
+using System.Windows.Forms;
+using System.Xml.Serialization;
+using Business;
+using Business.Outgoing;
+using SCallType = Daltalor.NewCall.CallType;
+using STransferType = Daltalor.NewCall.TransferType;
+using Daltalor.NewCall;
+using Daltalor.Client.Classes;
+
+namespace Daltalor.NewCall
+{
+    /// <summary>
+    /// Each call stage arrives through its own method. Only OnCallErrorUI carries text, and Info
+    /// can be replaced whole.
+    /// </summary>
+    public interface IOnCallUI
+    {
+        OnCallUIInfo Info { get; set; }
+
+        void OnCallRequestUI();
+
+        void OnCallInitiatedUI();
+
+        void OnRingingUI();
+
+        void OnTryingUI();
+
+        void OnCallEndedUI();
+
+        void OnCallErrorUI(string msg);
+    }
+}
