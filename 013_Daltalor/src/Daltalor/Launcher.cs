@@ -218,8 +218,8 @@ namespace Daltalor
 		{
 			if (!(isFiltered(sourceSubDir.Name, filter, new char[] { '|' })))
 			{
-				DirectoryInfo sourceSubDirPath		= new DirectoryInfo(source.FullName + sourceSubDir + @"\");
-				DirectoryInfo destinationSubDirPath	= new DirectoryInfo(destination.FullName + sourceSubDir + @"\");
+				DirectoryInfo sourceSubDirPath		= new DirectoryInfo(source.FullName + sourceSubDir.Name + @"\");
+				DirectoryInfo destinationSubDirPath	= new DirectoryInfo(destination.FullName + sourceSubDir.Name + @"\");
 
 				try 
 				{
@@ -259,8 +259,8 @@ namespace Daltalor
 		{
 			if (!(isFiltered(sourceFile.Name, filter, new char[] { '|' })))
 			{
-				FileInfo sourceFilePath				= new FileInfo(source.FullName + sourceFile);
-				FileInfo destinationFilePath		= new FileInfo(destination.FullName + sourceFile);
+				FileInfo sourceFilePath				= new FileInfo(source.FullName + sourceFile.Name);
+				FileInfo destinationFilePath		= new FileInfo(destination.FullName + sourceFile.Name);
 
 				try 
 				{
