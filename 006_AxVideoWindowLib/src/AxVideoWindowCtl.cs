@@ -21,6 +21,7 @@ namespace AxVideoWindowLib
         private VideoWindowLib.IVideoWindow ocx;
         private AxVideoWindowCtlEventMulticaster eventMulticaster;
         private AxHost.ConnectionPointCookie cookie;
+        private Action unadvise;
         
         /// <summary>
         /// Must be the same CLSID as the ClsidAttribute above; AxHost uses it to create the ActiveX
@@ -29,6 +30,19 @@ namespace AxVideoWindowLib
         public AxVideoWindowCtl() : 
                 base("0504639f-fbd4-4272-b232-ab9b21305617")
         {
+            if (!ComStandIn.ComAvailable)
+            {
+                this.AttachInterfaces();
+                this.CreateSink();
+            }
+        }
+        
+        protected override void CreateHandle()
+        {
+            if (ComStandIn.ComAvailable)
+            {
+                base.CreateHandle();
+            }
         }
         
         /// <summary>
@@ -152,7 +166,10 @@ namespace AxVideoWindowLib
                 // control's _IVideoWindowEvents connection point is what lets status and click
                 // events reach this wrapper. If this fails, the error is swallowed and no events
                 // are raised.
-                this.cookie = new AxHost.ConnectionPointCookie(this.ocx, this.eventMulticaster, typeof(VideoWindowLib._IVideoWindowEvents));
+                if (Marshal.IsComObject(this.ocx))
+                    this.cookie = new AxHost.ConnectionPointCookie(this.ocx, this.eventMulticaster, typeof(VideoWindowLib._IVideoWindowEvents));
+                else
+                    this.unadvise = ComStandIn.Advise(this.ocx, this.eventMulticaster, typeof(VideoWindowLib._IVideoWindowEvents));
             }
             catch (System.Exception)
             {
@@ -169,7 +186,10 @@ namespace AxVideoWindowLib
             {
                 // Stops the control from calling the multicaster. Any failure, including a cookie
                 // that was never set because CreateSink failed, is ignored so teardown continues.
-                this.cookie.Disconnect();
+                if (this.unadvise != null)
+                    this.unadvise();
+                else
+                    this.cookie.Disconnect();
             }
             catch (System.Exception)
             {
@@ -187,7 +207,7 @@ namespace AxVideoWindowLib
                 // If the control does not implement IVideoWindow, the exception is swallowed and
                 // ocx stays null, so every property and GetVideoWindow then throw
                 // InvalidActiveXStateException.
-                this.ocx = ((VideoWindowLib.IVideoWindow)(this.GetOcx()));
+                this.ocx = ((VideoWindowLib.IVideoWindow)(this.GetOcx() ?? ComStandIn.Create(this.GetType())));
             }
             catch (System.Exception)
             {

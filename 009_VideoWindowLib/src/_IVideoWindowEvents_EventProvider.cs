@@ -79,9 +79,10 @@ namespace VideoWindowLib
 					int i = 0;
 					if (0 < count)
 					{
+						_IVideoWindowEvents_SinkHelper ivws_SinkHelper;
 						while (true)
 						{
-							_IVideoWindowEvents_SinkHelper ivws_SinkHelper = (_IVideoWindowEvents_SinkHelper)this.m_aEventSinkHelpers[i];
+							ivws_SinkHelper = (_IVideoWindowEvents_SinkHelper)this.m_aEventSinkHelpers[i];
 							// Each add makes its own sink, so a handler added twice must be
 							// removed twice; only the first match goes per call.
 							if (ivws_SinkHelper.m_OnStatusChangeDelegate != null && ivws_SinkHelper.m_OnStatusChangeDelegate.Equals(handler))
@@ -148,9 +149,10 @@ namespace VideoWindowLib
 					int i = 0;
 					if (0 < count)
 					{
+						_IVideoWindowEvents_SinkHelper ivws_SinkHelper;
 						while (true)
 						{
-							_IVideoWindowEvents_SinkHelper ivws_SinkHelper = (_IVideoWindowEvents_SinkHelper)this.m_aEventSinkHelpers[i];
+							ivws_SinkHelper = (_IVideoWindowEvents_SinkHelper)this.m_aEventSinkHelpers[i];
 							if (ivws_SinkHelper.m_OnMouseClickDelegate != null && ivws_SinkHelper.m_OnMouseClickDelegate.Equals(handler))
 							{
 								break;

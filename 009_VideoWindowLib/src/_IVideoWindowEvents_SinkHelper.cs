@@ -55,6 +55,18 @@ namespace VideoWindowLib {
         [DispId(1)]
         [MethodImpl(MethodImplOptions.InternalCall)]
         int GetVideoWindow();
+        
+        [DispId(501)]
+        string BgColor { get; set; }
+        
+        [DispId(502)]
+        bool IsWinless { get; set; }
+        
+        [DispId(503)]
+        bool Paused { get; set; }
+        
+        [DispId(504)]
+        bool IsMenuShown { get; set; }
     }
     
     [ClassInterface(((short)(0)))]
@@ -67,6 +79,18 @@ namespace VideoWindowLib {
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(1)]
         public virtual extern int GetVideoWindow();
+        
+        [DispId(501)]
+        public virtual extern string BgColor { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+        
+        [DispId(502)]
+        public virtual extern bool IsWinless { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+        
+        [DispId(503)]
+        public virtual extern bool Paused { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+        
+        [DispId(504)]
+        public virtual extern bool IsMenuShown { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
     }
     
     [ComImport()]

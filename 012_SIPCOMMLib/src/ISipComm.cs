@@ -260,5 +260,47 @@ namespace SIPCOMMLib
         string RecvData([MarshalAs(UnmanagedType.BStr), System.Runtime.InteropServices.In] string bstrURI);
         [System.Runtime.InteropServices.DispId(0x1da)]
         void EndData([MarshalAs(UnmanagedType.BStr), System.Runtime.InteropServices.In] string bstrURI);
+        [System.Runtime.InteropServices.DispId(501)] int MaximumLine { get; set; }
+        [System.Runtime.InteropServices.DispId(502)] int SelectedLine { get; set; }
+        [System.Runtime.InteropServices.DispId(503)] int SelectedSipAccount { get; set; }
+        [System.Runtime.InteropServices.DispId(504)] int QualityProfile { get; set; }
+        [System.Runtime.InteropServices.DispId(505)] int DTMFMode { get; set; }
+        [System.Runtime.InteropServices.DispId(506)] int RegistrationExpire { get; set; }
+        [System.Runtime.InteropServices.DispId(507)] int RegistrationPeriod { get; set; }
+        [System.Runtime.InteropServices.DispId(508)] int KeepAlivePeriod { get; set; }
+        [System.Runtime.InteropServices.DispId(509)] int WaveVolume { get; set; }
+        [System.Runtime.InteropServices.DispId(510)] int MicrophoneVolume { get; set; }
+        [System.Runtime.InteropServices.DispId(511)] int AudioCaptureDevice { get; set; }
+        [System.Runtime.InteropServices.DispId(512)] int AudioPlaybackDevice { get; set; }
+        [System.Runtime.InteropServices.DispId(513)] int VideoCaptureDevice { get; set; }
+        [System.Runtime.InteropServices.DispId(514)] int ImageSize { get; set; }
+        [System.Runtime.InteropServices.DispId(515)] int Framerate { get; set; }
+        [System.Runtime.InteropServices.DispId(516)] int LineVolume { get; set; }
+        [System.Runtime.InteropServices.DispId(517)] int VideoCaptureInput { get; set; }
+        [System.Runtime.InteropServices.DispId(518)] string AudioCodecs { get; set; }
+        [System.Runtime.InteropServices.DispId(519)] string VideoCodecs { get; set; }
+        [System.Runtime.InteropServices.DispId(520)] string TransportMode { get; set; }
+        [System.Runtime.InteropServices.DispId(521)] string KeepAliveMethod { get; set; }
+        [System.Runtime.InteropServices.DispId(522)] bool EnableIceSupport { get; set; }
+        [System.Runtime.InteropServices.DispId(523)] bool EnableKeepAliveFailover { get; set; }
+        [System.Runtime.InteropServices.DispId(524)] bool NoSdpInvite { get; set; }
+        [System.Runtime.InteropServices.DispId(525)] bool ConferenceLine { get; set; }
+        [System.Runtime.InteropServices.DispId(526)] bool HoldLine { get; set; }
+        [System.Runtime.InteropServices.DispId(527)] bool HoldConference { get; set; }
+        [System.Runtime.InteropServices.DispId(528)] bool EnablePreview { get; set; }
+        [System.Runtime.InteropServices.DispId(529)] bool MuteSender { get; set; }
+        [System.Runtime.InteropServices.DispId(530)] bool EnableStunSupport { get; set; }
+        [System.Runtime.InteropServices.DispId(531)] bool EnableRelaySupport { get; set; }
+        [System.Runtime.InteropServices.DispId(532)] bool EnableAGC { get; set; }
+        [System.Runtime.InteropServices.DispId(533)] bool EnableDenoise { get; set; }
+        [System.Runtime.InteropServices.DispId(534)] bool EnableEchoCancellation { get; set; }
+        [System.Runtime.InteropServices.DispId(535)] bool EnableSrtp { get; set; }
+        [System.Runtime.InteropServices.DispId(536)] bool MuteReceiver { get; set; }
+        [System.Runtime.InteropServices.DispId(537)] bool PauseReceiver { get; set; }
+        [System.Runtime.InteropServices.DispId(538)] bool PauseSender { get; set; }
+        [System.Runtime.InteropServices.DispId(539)] bool PlayCapturedAudio { get; set; }
+        [System.Runtime.InteropServices.DispId(540)] bool DialupDetected { get; }
+        [System.Runtime.InteropServices.DispId(541)] bool IsLineIdle { get; }
+        [System.Runtime.InteropServices.DispId(542)] bool LineStatusChanging { get; }
     }
 }

@@ -329,5 +329,70 @@ namespace SIPCOMMLib
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(474)]
 		virtual public extern void EndData([In][MarshalAs(UnmanagedType.BStr)] string bstrURI);
+		[DispId(501)] virtual public extern int MaximumLine { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(502)] virtual public extern int SelectedLine { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(503)] virtual public extern int SelectedSipAccount { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(504)] virtual public extern int QualityProfile { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(505)] virtual public extern int DTMFMode { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(506)] virtual public extern int RegistrationExpire { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(507)] virtual public extern int RegistrationPeriod { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(508)] virtual public extern int KeepAlivePeriod { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(509)] virtual public extern int WaveVolume { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(510)] virtual public extern int MicrophoneVolume { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(511)] virtual public extern int AudioCaptureDevice { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(512)] virtual public extern int AudioPlaybackDevice { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(513)] virtual public extern int VideoCaptureDevice { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(514)] virtual public extern int ImageSize { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(515)] virtual public extern int Framerate { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(516)] virtual public extern int LineVolume { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(517)] virtual public extern int VideoCaptureInput { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(518)] virtual public extern string AudioCodecs { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(519)] virtual public extern string VideoCodecs { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(520)] virtual public extern string TransportMode { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(521)] virtual public extern string KeepAliveMethod { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(522)] virtual public extern bool EnableIceSupport { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(523)] virtual public extern bool EnableKeepAliveFailover { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(524)] virtual public extern bool NoSdpInvite { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(525)] virtual public extern bool ConferenceLine { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(526)] virtual public extern bool HoldLine { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(527)] virtual public extern bool HoldConference { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(528)] virtual public extern bool EnablePreview { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(529)] virtual public extern bool MuteSender { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(530)] virtual public extern bool EnableStunSupport { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(531)] virtual public extern bool EnableRelaySupport { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(532)] virtual public extern bool EnableAGC { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(533)] virtual public extern bool EnableDenoise { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(534)] virtual public extern bool EnableEchoCancellation { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(535)] virtual public extern bool EnableSrtp { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(536)] virtual public extern bool MuteReceiver { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(537)] virtual public extern bool PauseReceiver { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(538)] virtual public extern bool PauseSender { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(539)] virtual public extern bool PlayCapturedAudio { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(540)] virtual public extern bool DialupDetected { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+		[DispId(541)] virtual public extern bool IsLineIdle { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+		[DispId(542)] virtual public extern bool LineStatusChanging { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+		virtual public extern event _ISipCommEvents_OnRegisterResponseEventHandler OnRegisterResponse;
+		virtual public extern event _ISipCommEvents_OnCallResponseEventHandler OnCallResponse;
+		virtual public extern event _ISipCommEvents_OnCallRequestEventHandler OnCallRequest;
+		virtual public extern event _ISipCommEvents_OnEndCallEventHandler OnEndCall;
+		virtual public extern event _ISipCommEvents_OnSipMessageEventHandler OnSipMessage;
+		virtual public extern event _ISipCommEvents_OnReinviteRequestEventHandler OnReinviteRequest;
+		virtual public extern event _ISipCommEvents_OnReinviteResponseEventHandler OnReinviteResponse;
+		virtual public extern event _ISipCommEvents_OnVideoSizeChangeEventHandler OnVideoSizeChange;
+		virtual public extern event _ISipCommEvents_OnConnectionLostEventHandler OnConnectionLost;
+		virtual public extern event _ISipCommEvents_OnLogoutCompleteEventHandler OnLogoutComplete;
+		virtual public extern event _ISipCommEvents_OnMessageWaitingIndicationEventHandler OnMessageWaitingIndication;
+		virtual public extern event _ISipCommEvents_OnOptionResponseEventHandler OnOptionResponse;
+		virtual public extern event _ISipCommEvents_OnConferenceMemberListUpdateEventHandler OnConferenceMemberListUpdate;
+		virtual public extern event _ISipCommEvents_OnReferEventHandler OnRefer;
+		virtual public extern event _ISipCommEvents_OnSubscribeResponseEventHandler OnSubscribeResponse;
+		virtual public extern event _ISipCommEvents_OnFirewallStatusChangeEventHandler OnFirewallStatusChange;
+		virtual public extern event _ISipCommEvents_OnMoveToConferenceEventHandler OnMoveToConference;
+		virtual public extern event _ISipCommEvents_OnTextMessageEventHandler OnTextMessage;
+		virtual public extern event _ISipCommEvents_OnDataRequestEventHandler OnDataRequest;
+		virtual public extern event _ISipCommEvents_OnDataUpdateEventHandler OnDataUpdate;
+		virtual public extern event _ISipCommEvents_OnBandwidthWarningEventHandler OnBandwidthWarning;
+		virtual public extern event _ISipCommEvents_OnSRTPDisabledEventHandler OnSRTPDisabled;
+		virtual public extern event _ISipCommEvents_OnWinMobileErrorEventHandler OnWinMobileError;
 	}
 }

@@ -19,9 +19,7 @@ namespace SIPCOMMLib
         ///0=Success, >0=Recoverable error, <0=Non-recoverable error.</param>
         /// <param name="Description">[in] This signifies the Register Response status description.</param>
         [DispIdAttribute(6)]
-        void OnRegisterResponse(
-                        int StatusCode, 
-                        [InAttribute()] [MarshalAs(UnmanagedType.BStr)] ref object Description);
+        void OnRegisterResponse(object v);
         
         /// <summary>
         ///World Class Event.</summary>
@@ -29,9 +27,7 @@ namespace SIPCOMMLib
         ///0=Success, >0=Recoverable error, <0=Non-recoverable error.</param>
         /// <param name="Description">[in] This signifies the Call Response status description.</param>
         [DispIdAttribute(7)]
-        void OnCallResponse(
-                        int StatusCode, 
-                        [InAttribute()] [MarshalAs(UnmanagedType.BStr)] ref object Description);
+        void OnCallResponse(object v);
         
         /// <summary>
         ///World Class Event.</summary>
@@ -39,16 +35,13 @@ namespace SIPCOMMLib
         /// <param name="SdpInfo">[in] This signifies the SDP message body.</param>
         /// <param name="CallId">[in] This signifies the CallID assigned to this call.</param>
         [DispIdAttribute(8)]
-        void OnCallRequest(
-                        [InAttribute()] [MarshalAs(UnmanagedType.BStr)] ref object SdpUri, 
-                        [InAttribute()] [MarshalAs(UnmanagedType.BStr)] ref object SdpInfo, 
-                        [InAttribute()] [MarshalAs(UnmanagedType.BStr)] ref object CallId);
+        void OnCallRequest(object v);
         
         /// <summary>
         ///World Class Event.</summary>
         /// <param name="CallId">[in] This signifies the CallID assigned to the call.</param>
         [DispIdAttribute(9)]
-        void OnEndCall([InAttribute()] [MarshalAs(UnmanagedType.BStr)] ref object CallId);
+        void OnEndCall(object v);
         
         /// <summary>
         ///World Class Event.</summary>
@@ -56,18 +49,14 @@ namespace SIPCOMMLib
         ///0=Incoming, 1 = Outgoing.</param>
         /// <param name="Message">[in] This signifies the SIP message being transported.</param>
         [DispIdAttribute(10)]
-        void OnSipMessage(
-                        int Direction, 
-                        [InAttribute()] [MarshalAs(UnmanagedType.BStr)] ref object Message);
+        void OnSipMessage(object v);
         
         /// <summary>
         ///World Class Event.</summary>
         /// <param name="CallId">[in] This signifies the CallID assigned to the call.</param>
         /// <param name="InfoString">[in] This signifies the message body.</param>
         [DispIdAttribute(11)]
-        void OnReinviteRequest(
-                        [InAttribute()] [MarshalAs(UnmanagedType.BStr)] ref object CallId, 
-                        [InAttribute()] [MarshalAs(UnmanagedType.BStr)] ref object InfoString);
+        void OnReinviteRequest(object v);
         
         /// <summary>
         ///World Class Event.</summary>
@@ -76,17 +65,14 @@ namespace SIPCOMMLib
         ///0=Success, >0=Recoverable error, <0=Non-recoverable error.</param>
         /// <param name="Description">[in] This signifies the Re-Invite Response status description.</param>
         [DispIdAttribute(12)]
-        void OnReinviteResponse(
-                        [InAttribute()] [MarshalAs(UnmanagedType.BStr)] ref object CallId, 
-                        int StatusCode, 
-                        [InAttribute()] [MarshalAs(UnmanagedType.BStr)] ref object Description);
+        void OnReinviteResponse(object v);
         
         /// <summary>
         ///World Class Event.</summary>
         /// <param name="MaxWidth">[in] This signifies the received and transmitted video feeds width.</param>
         /// <param name="MaxHeight">[in] This signifies the received and transmitted video feeds height.</param>
         [DispIdAttribute(13)]
-        void OnVideoSizeChange(int MaxWidth, int MaxHeight);
+        void OnVideoSizeChange(object v);
         
         /// <summary>
         ///World Class Event.</summary>
@@ -96,22 +82,18 @@ namespace SIPCOMMLib
         /// </param>
         /// <param name="bReRegister">[in] This signifies whether or not the client should re-register.</param>
         [DispIdAttribute(14)]
-        void OnConnectionLost(
-                        int TransportType, 
-                        [InAttribute()] [MarshalAs(UnmanagedType.BStr)] ref object Reason, 
-                        [InAttribute()] [MarshalAs(UnmanagedType.VariantBool)] ref bool bReRegister);
+        void OnConnectionLost(object v);
         
         /// <summary>
         ///World Class Event.</summary>
         [DispIdAttribute(15)]
-        void OnLogoutComplete();
+        void OnLogoutComplete(object v);
 
         /// <summary>
         ///World Class Event.</summary>
         /// <param name="StatusMessage">[in] This signifies the MWI status message.</param>
         [DispIdAttribute(16)]
-        void OnMessageWaitingIndication(
-                        [InAttribute()] [MarshalAs(UnmanagedType.BStr)] ref object StatusMessage);
+        void OnMessageWaitingIndication(object v);
         
         /// <summary>
         ///World Class Event.</summary>
@@ -120,9 +102,7 @@ namespace SIPCOMMLib
         /// <param name="Description">[in] This signifies the Option Response status description.
         ///</param>
         [DispIdAttribute(17)]
-        void OnOptionResponse(
-                        int StatusCode, 
-                        [InAttribute()] [MarshalAs(UnmanagedType.BStr)] ref object Description);
+        void OnOptionResponse(object v);
         
         /// <summary>
         ///World Class Event.</summary>
@@ -132,11 +112,7 @@ namespace SIPCOMMLib
         /// <param name="MemberDialogInfoXml">[in] This signifies the application/dialog-info+xml body.
         ///</param>
         [DispIdAttribute(18)]
-        void OnConferenceMemberListUpdate(
-                        [InAttribute()] [MarshalAs(UnmanagedType.BStr)] ref object ConferenceCallID, 
-                        [InAttribute()] [MarshalAs(UnmanagedType.BStr)] ref object MemberUri, 
-                        [InAttribute()] [MarshalAs(UnmanagedType.BStr)] ref object MemberSipEventXml, 
-                        [InAttribute()] [MarshalAs(UnmanagedType.BStr)] ref object MemberDialogInfoXml);
+        void OnConferenceMemberListUpdate(object v);
         
         /// <summary>
         ///World Class Event.</summary>
@@ -144,9 +120,7 @@ namespace SIPCOMMLib
         ///0=Success, >0=Recoverable error, <0=Non-recoverable error.</param>
         /// <param name="Description">[in] This signifies the Refer Response status description.</param>
         [DispIdAttribute(19)]
-        void OnRefer(
-                        int StatusCode, 
-                        [InAttribute()] [MarshalAs(UnmanagedType.BStr)] ref object Description);
+        void OnRefer(object v);
         
         /// <summary>
         ///World Class Event.</summary>
@@ -155,14 +129,12 @@ namespace SIPCOMMLib
         /// <param name="Description">[in] This signifies the Subscribe Response status description.
         ///</param>
         [DispIdAttribute(20)]
-        void OnSubscribeResponse(
-                        int StatusCode, 
-                        [InAttribute()] [MarshalAs(UnmanagedType.BStr)] ref object Description);
+        void OnSubscribeResponse(object v);
         
         /// <summary>
         ///World Class Event.</summary>
         [DispIdAttribute(21)]
-        void OnFirewallStatusChange();
+        void OnFirewallStatusChange(object v);
         
         /// <summary>
         ///World Class Event.</summary>
@@ -172,15 +144,12 @@ namespace SIPCOMMLib
         /// <param name="resv">[in] This signifies the sequence number of the move operation.</param>
         /// <param name="Reason">[in] String - reason text.</param>
         [DispIdAttribute(22)]
-        void OnMoveToConference(
-                        int ErrorCode, 
-                        int resv, 
-                        [InAttribute()] [MarshalAs(UnmanagedType.BStr)] ref object Reason);
+        void OnMoveToConference(object v);
         
         /// <summary>
         ///World Class Event.</summary>
         [DispIdAttribute(23)]
-        void OnTextMessage();
+        void OnTextMessage(object v);
         
         /// <summary>
         /// The component invokes sink methods through IDispatch by dispatch identifier. The number,
@@ -188,33 +157,31 @@ namespace SIPCOMMLib
         /// identifier routes calls to the wrong handler. This one takes no arguments.
         /// </summary>
         [DispIdAttribute(24)]
-        void OnDataRequest();
+        void OnDataRequest(object v);
         
         /// <summary>
         /// Identifier 25, also without arguments. Every identifier in this interface must stay
         /// unique.
         /// </summary>
         [DispIdAttribute(25)]
-        void OnDataUpdate();
+        void OnDataUpdate(object v);
         
         /// <summary>
         ///World Class Event.</summary>
         [DispIdAttribute(26)]
-        void OnBandwidthWarning();
+        void OnBandwidthWarning(object v);
         
         /// <summary>
         ///World Class Event.</summary>
         [DispIdAttribute(27)]
-        void OnSRTPDisabled();
+        void OnSRTPDisabled(object v);
         
         /// <summary>
         ///World Class Event.</summary>
         /// <param name="Description">[in] This signifies the description of the error.</param>
         /// <param name="Error">[in] This signifies the error code of the exception.</param>
         [DispIdAttribute(28)]
-        void OnWinMobileError(
-                        [InAttribute()] [MarshalAs(UnmanagedType.BStr)] ref object Description, 
-                        int Error);
+        void OnWinMobileError(object v);
     }
 }
 
@@ -332,51 +299,39 @@ namespace SIPCOMMLib
     /// <param name="StatusCode">[in] This signifies the Register Response status code.
     ///0=Success, >0=Recoverable error, <0=Non-recoverable error.</param>
     /// <param name="Description">[in] This signifies the Register Response status description.</param>
-    public delegate void _ISipCommEvents_OnRegisterResponseEventHandler(
-                    int StatusCode, 
-                    [MarshalAs(UnmanagedType.BStr)] ref object Description);
+    public delegate void _ISipCommEvents_OnRegisterResponseEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnCallResponseEventHandler</summary>
     /// <param name="StatusCode">[in] This signifies the Call Response status code.
     ///0=Success, >0=Recoverable error, <0=Non-recoverable error.</param>
     /// <param name="Description">[in] This signifies the Call Response status description.</param>
-    public delegate void _ISipCommEvents_OnCallResponseEventHandler(
-                    int StatusCode, 
-                    [MarshalAs(UnmanagedType.BStr)] ref object Description);
+    public delegate void _ISipCommEvents_OnCallResponseEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnCallRequestEventHandler</summary>
     /// <param name="SdpUri">[in] This signifies the SIP URI.</param>
     /// <param name="SdpInfo">[in] This signifies the SDP message body.</param>
     /// <param name="CallId">[in] This signifies the CallID assigned to this call.</param>
-    public delegate void _ISipCommEvents_OnCallRequestEventHandler(
-                    [MarshalAs(UnmanagedType.BStr)] ref object SdpUri, 
-                    [MarshalAs(UnmanagedType.BStr)] ref object SdpInfo, 
-                    [MarshalAs(UnmanagedType.BStr)] ref object CallId);
+    public delegate void _ISipCommEvents_OnCallRequestEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnEndCallEventHandler</summary>
     /// <param name="CallId">[in] This signifies the CallID assigned to the call.</param>
-    public delegate void _ISipCommEvents_OnEndCallEventHandler(
-                    [MarshalAs(UnmanagedType.BStr)] ref object CallId);
+    public delegate void _ISipCommEvents_OnEndCallEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnSipMessageEventHandler</summary>
     /// <param name="Direction">[in] This signifies the direction of the message.
     ///0=Incoming, 1 = Outgoing.</param>
     /// <param name="Message">[in] This signifies the SIP message being transported.</param>
-    public delegate void _ISipCommEvents_OnSipMessageEventHandler(
-                    int Direction, 
-                    [MarshalAs(UnmanagedType.BStr)] ref object Message);
+    public delegate void _ISipCommEvents_OnSipMessageEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnReinviteRequestEventHandler</summary>
     /// <param name="CallId">[in] This signifies the CallID assigned to the call.</param>
     /// <param name="InfoString">[in] This signifies the message body.</param>
-    public delegate void _ISipCommEvents_OnReinviteRequestEventHandler(
-                    [MarshalAs(UnmanagedType.BStr)] ref object CallId, 
-                    [MarshalAs(UnmanagedType.BStr)] ref object InfoString);
+    public delegate void _ISipCommEvents_OnReinviteRequestEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnReinviteResponseEventHandler</summary>
@@ -384,16 +339,13 @@ namespace SIPCOMMLib
     /// <param name="StatusCode">[in] This signifies the Re-Invite Response status code.
     ///0=Success, >0=Recoverable error, <0=Non-recoverable error.</param>
     /// <param name="Description">[in] This signifies the Re-Invite Response status description.</param>
-    public delegate void _ISipCommEvents_OnReinviteResponseEventHandler(
-                    [MarshalAs(UnmanagedType.BStr)] ref object CallId, 
-                    int StatusCode, 
-                    [MarshalAs(UnmanagedType.BStr)] ref object Description);
+    public delegate void _ISipCommEvents_OnReinviteResponseEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnVideoSizeChangeEventHandler</summary>
     /// <param name="MaxWidth">[in] This signifies the received and transmitted video feeds width.</param>
     /// <param name="MaxHeight">[in] This signifies the received and transmitted video feeds height.</param>
-    public delegate void _ISipCommEvents_OnVideoSizeChangeEventHandler(int MaxWidth, int MaxHeight);
+    public delegate void _ISipCommEvents_OnVideoSizeChangeEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnConnectionLostEventHandler</summary>
@@ -402,20 +354,16 @@ namespace SIPCOMMLib
     /// <param name="Reason">[in] This signifies the description of the lost connection condition.
     /// </param>
     /// <param name="bReRegister">[in] This signifies whether or not the client should re-register.</param>
-    public delegate void _ISipCommEvents_OnConnectionLostEventHandler(
-                    int TransportType, 
-                    [MarshalAs(UnmanagedType.BStr)] ref object Reason, 
-                    [MarshalAs(UnmanagedType.VariantBool)] ref bool bReRegister);
+    public delegate void _ISipCommEvents_OnConnectionLostEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnLogoutCompleteEventHandler</summary>
-    public delegate void _ISipCommEvents_OnLogoutCompleteEventHandler();
+    public delegate void _ISipCommEvents_OnLogoutCompleteEventHandler(object v);
 
     /// <summary>
     ///_ISipCommEvents_OnMessageWaitingIndicationEventHandler</summary>
     /// <param name="StatusMessage">[in] This signifies the MWI status message.</param>
-    public delegate void _ISipCommEvents_OnMessageWaitingIndicationEventHandler(
-                    [MarshalAs(UnmanagedType.BStr)] ref object StatusMessage);
+    public delegate void _ISipCommEvents_OnMessageWaitingIndicationEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnOptionResponseEventHandler</summary>
@@ -423,9 +371,7 @@ namespace SIPCOMMLib
     ///0=Success, >0=Recoverable error, <0=Non-recoverable error.</param>
     /// <param name="Description">[in] This signifies the Option Response status description.
     ///</param>
-    public delegate void _ISipCommEvents_OnOptionResponseEventHandler(
-                    int StatusCode, 
-                    [MarshalAs(UnmanagedType.BStr)] ref object Description);
+    public delegate void _ISipCommEvents_OnOptionResponseEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnConferenceMemberListUpdateEventHandler</summary>
@@ -434,20 +380,14 @@ namespace SIPCOMMLib
     /// <param name="MemberSipEventXml">[in] This signifies the application/ject-membership+xml body.</param>
     /// <param name="MemberDialogInfoXml">[in] This signifies the application/dialog-info+xml body.
     ///</param>
-    public delegate void _ISipCommEvents_OnConferenceMemberListUpdateEventHandler(
-                    [MarshalAs(UnmanagedType.BStr)] ref object ConferenceCallID, 
-                    [MarshalAs(UnmanagedType.BStr)] ref object MemberUri, 
-                    [MarshalAs(UnmanagedType.BStr)] ref object MemberSipEventXml, 
-                    [MarshalAs(UnmanagedType.BStr)] ref object MemberDialogInfoXml);
+    public delegate void _ISipCommEvents_OnConferenceMemberListUpdateEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnReferEventHandler</summary>
     /// <param name="StatusCode">[in] This signifies the Refer Response status code.
     ///0=Success, >0=Recoverable error, <0=Non-recoverable error.</param>
     /// <param name="Description">[in] This signifies the Refer Response status description.</param>
-    public delegate void _ISipCommEvents_OnReferEventHandler(
-                    int StatusCode, 
-                    [MarshalAs(UnmanagedType.BStr)] ref object Description);
+    public delegate void _ISipCommEvents_OnReferEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnSubscribeResponseEventHandler</summary>
@@ -455,13 +395,11 @@ namespace SIPCOMMLib
     ///0=Success, >0=Recoverable error, <0=Non-recoverable error.</param>
     /// <param name="Description">[in] This signifies the Subscribe Response status description.
     ///</param>
-    public delegate void _ISipCommEvents_OnSubscribeResponseEventHandler(
-                    int StatusCode, 
-                    [MarshalAs(UnmanagedType.BStr)] ref object Description);
+    public delegate void _ISipCommEvents_OnSubscribeResponseEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnFirewallStatusChangeEventHandler</summary>
-    public delegate void _ISipCommEvents_OnFirewallStatusChangeEventHandler();
+    public delegate void _ISipCommEvents_OnFirewallStatusChangeEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnMoveToConferenceEventHandler</summary>
@@ -470,38 +408,33 @@ namespace SIPCOMMLib
     ///= - 2.</param>
     /// <param name="resv">[in] This signifies the sequence number of the move operation.</param>
     /// <param name="Reason">[in] String - reason text.</param>
-    public delegate void _ISipCommEvents_OnMoveToConferenceEventHandler(
-                    int ErrorCode, 
-                    int resv, 
-                    [MarshalAs(UnmanagedType.BStr)] ref object Reason);
+    public delegate void _ISipCommEvents_OnMoveToConferenceEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnTextMessageEventHandler</summary>
-    public delegate void _ISipCommEvents_OnTextMessageEventHandler();
+    public delegate void _ISipCommEvents_OnTextMessageEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnDataRequestEventHandler</summary>
-    public delegate void _ISipCommEvents_OnDataRequestEventHandler();
+    public delegate void _ISipCommEvents_OnDataRequestEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnDataUpdateEventHandler</summary>
-    public delegate void _ISipCommEvents_OnDataUpdateEventHandler();
+    public delegate void _ISipCommEvents_OnDataUpdateEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnBandwidthWarningEventHandler</summary>
-    public delegate void _ISipCommEvents_OnBandwidthWarningEventHandler();
+    public delegate void _ISipCommEvents_OnBandwidthWarningEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnSRTPDisabledEventHandler</summary>
-    public delegate void _ISipCommEvents_OnSRTPDisabledEventHandler();
+    public delegate void _ISipCommEvents_OnSRTPDisabledEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnWinMobileErrorEventHandler</summary>
     /// <param name="Description">[in] This signifies the description of the error.</param>
     /// <param name="Error">[in] This signifies the error code of the exception.</param>
-    public delegate void _ISipCommEvents_OnWinMobileErrorEventHandler(
-                    [MarshalAs(UnmanagedType.BStr)] ref object Description, 
-                    int Error);
+    public delegate void _ISipCommEvents_OnWinMobileErrorEventHandler(object v);
 
     /// <summary>
     ///_ISipCommEvents_EventProvider</summary>
