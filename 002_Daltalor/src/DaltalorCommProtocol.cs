@@ -1,6 +1,4 @@
-using Daltalor.BO.Communication;
-using Daltalor.Forms;
-using AudioWizardCOM;
+using static Daltalor.BO.Communication;
 using System;
 using System.Windows.Forms;
 
@@ -19,7 +17,7 @@ namespace Daltalor
             if (Client.Messenger.Instance.Language == null) return;
             string txt = Client.Messenger.Instance.Language.GetString("_NewVersionProtocol");
             txt = "Utilizatorul \"%s\" incearca folosirea unor functii pe care versiunea dumneavoastra nu le suporta (ex conferinta). Va recomandam actualizarea Daltalor la ultima versiune de pe website.";
-            txt = txt.Replace("%s", Settings.Credentials[6].UserId);
+            txt = txt.Replace("%s", Settings.Credentials[(int)BO.AccountType.Daltalor].UserId);
             txt = "<div style='width:100%;background-color:rgb(230, 230, 231);'><span style='color:rgb(150,150,150);font-family:Arial;'>" + txt + "</span></div>";
             // The HTML notice is what older clients show; the body carries the marker and the
             // HTML-encoded message, and OnProtocolMessageReceived strips that same framing.
@@ -33,7 +31,7 @@ namespace Daltalor
             if (messengerIDs.Length <= 0) return;
             string txt = Client.Messenger.Instance.Language.GetString("_NewVersionProtocol");
             txt = "Utilizatorul \"%s\" incearca folosirea unor functii pe care versiunea dumneavoastra nu le suporta (ex conferinta). Va recomandam actualizarea Daltalor la ultima versiune de pe website.";
-            txt = txt.Replace("%s", Settings.Credentials[6].UserId);
+            txt = txt.Replace("%s", Settings.Credentials[(int)BO.AccountType.Daltalor].UserId);
             txt = "<div style='width:100%;background-color:rgb(230, 230, 231);'><span style='color:rgb(150,150,150);font-family:Arial;'>" + txt + "</span></div>";
             // The multicast call takes an object array, so the ids are copied across one by one.
             object[] messengerIDsObjs = new object[messengerIDs.Length];

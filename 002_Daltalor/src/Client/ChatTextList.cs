@@ -12,10 +12,9 @@ using System.Xml.Serialization;
 using System.IO;
 
 using Daltalor.BO;
-using Daltalor.ZenvaBex;
-using Daltalor.BO.Communication;
+using Contact = ZenvaBex.Contact;
+using static Daltalor.BO.Communication;
 
-using Daltalor.Lib;
 #endregion
 
 namespace Daltalor.Client
@@ -31,7 +30,7 @@ namespace Daltalor.Client
 
 		#region methods
 		private static string ChatDirectoryRoot() {
-			return Paths.PathHistory + Settings.Credentials[6].UserId + "\\";
+			return Paths.PathHistory + Settings.Credentials[(int)AccountType.Daltalor].UserId + "\\";
 		}
 
 		private static string ChatFileName(_ctrChatControl chat) {

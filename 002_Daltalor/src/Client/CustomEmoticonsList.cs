@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Drawing;
 using Daltalor.BO;
-using Daltalor.BO.Communication;
+using static Daltalor.BO.Communication;
 using System.Drawing.Imaging;
 
 namespace Daltalor.Client
@@ -221,7 +221,7 @@ namespace Daltalor.Client
         public void ReloadForCurrentUser()
         {
             DisposeBitmaps();
-            Path = Paths.PathCustomEmoticons + Settings.Credentials[6].UserId + "\\";
+            Path = Paths.PathCustomEmoticons + Settings.Credentials[(int)AccountType.Daltalor].UserId + "\\";
             if (!Directory.Exists(Path))
                 Directory.CreateDirectory(Path);
 

@@ -8,12 +8,9 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using System.Net;
 using System.IO;
-using NetworkComm;
-using Shell32;
 using ZenvaBex;
 using Daltalor.NewCall;
 using Daltalor.BO;
-using ZenvaBex.Policy;
 using AccountType = ZenvaBex.AccountType;
 
 #endregion
@@ -478,7 +475,7 @@ namespace Daltalor.Client
 			Communication.Settings.Credentials[(int)AccountType.Daltalor].SignIn = true;
 
             /*RESTRCTION CONTACT IN XMPP*/
-            String contactsNotInListSip = Utils.GetNotInListContacts(Communication.Settings.Credentials[6].UserId);
+            String contactsNotInListSip = Utils.GetNotInListContacts(Communication.Settings.Credentials[(int)AccountType.Daltalor].UserId);
             if (!string.IsNullOrEmpty(contactsNotInListSip))
             {
                

@@ -2,7 +2,7 @@ using System.IO.Pipes;
 using System.Security;
 using System.Security.Principal;
 using System.Windows.Forms;
-using SCallType = Daltalor.NewCall.CallType;
+using SCallType = Daltalor.NewCall.History.CallType;
 
 namespace Daltalor.Client
 {

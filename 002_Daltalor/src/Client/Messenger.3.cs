@@ -6,7 +6,6 @@ using System.Text;
 using System.Windows.Forms;
 
 using Daltalor;
-using Daltalor.BO.Communication.PersistentCustomData;
 using Daltalor.Client.Controls;
 using Daltalor.Chat;
 using Daltalor.NewCall;

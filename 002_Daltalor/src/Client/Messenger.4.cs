@@ -2,10 +2,8 @@ namespace Daltalor.Client
 {
   using Daltalor;
   using Daltalor.BO;
-  using Daltalor.BO.Communication;
-  using Daltalor.Data;
+  using static Daltalor.BO.Communication;
   using Daltalor.NewCall;
-  using Microsoft.AlphaImageLoader;
   using Microsoft.Win32;
   using ZenvaBex;
   using System;
@@ -15,6 +13,8 @@ namespace Daltalor.Client
   using System.Text;
   using System.Windows.Forms;
   using AccountType = ZenvaBex.AccountType;
+  using Contact = ZenvaBex.Contact;
+  using ContactStatus = ZenvaBex.ContactStatus;
 
   public partial class Messenger :  BaseForm
   {

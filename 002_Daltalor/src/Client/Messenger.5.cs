@@ -7,7 +7,10 @@ using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
 using Daltalor.BO;
-using Daltalor.Client.ZenvaBex;
+using ZenvaBex;
+using AccountType = ZenvaBex.AccountType;
+using Contact = ZenvaBex.Contact;
+using Person = ZenvaBex.Person;
 
 namespace Daltalor.Client {
 	#region Messenger

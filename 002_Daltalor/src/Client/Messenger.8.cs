@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Timers;
 using System.Windows;
 using System.Windows.Forms;
-using Daltalor.BO.Communication;
+using static Daltalor.BO.Communication;
 
 namespace Daltalor.Client
 {

@@ -16,11 +16,11 @@ using AxAudioWizard;
 
 using Daltalor.BO;
 using Daltalor.Chat;
-using Daltalor.BO.Security;
 using static Daltalor.BO.Communication;
-using Daltalor.Library;
 using ZenvaBex;
 using AccountType = ZenvaBex.AccountType;
+using Contact = ZenvaBex.Contact;
+using ContactStatus = Daltalor.BO.ContactStatus;
 
 namespace Daltalor.Client
 {

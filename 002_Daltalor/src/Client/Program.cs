@@ -7,7 +7,6 @@ using System.Globalization;
 using System.Security.Permissions;
 using System.Text;
 using System.Windows;
-using System.Windows.Threading;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;   //needed for DllImports 
 using System.Resources;
@@ -284,8 +283,8 @@ namespace Daltalor.Client
         {
             // The credentials are copied before exiting, because the new process is launched from
             // Main only after the message loop ends.
-            restartUserName = BO.Communication.Settings.Credentials[6].UserId;
-            restartPassword = BO.Communication.Settings.Credentials[6].Password;
+            restartUserName = BO.Communication.Settings.Credentials[(int)AccountType.Daltalor].UserId;
+            restartPassword = BO.Communication.Settings.Credentials[(int)AccountType.Daltalor].Password;
 
             needsRestart = true;
             // The restart waits for this exit to finish Application.Run.

@@ -3,9 +3,7 @@ using System.Windows.Forms;
 using Daltalor.BO;
 
 
-using Daltalor.BO.Communication;
-using Daltalor.BO.Libraries;
-using Daltalor.ClassLibrary;
+using static Daltalor.BO.Communication;
 
 
 

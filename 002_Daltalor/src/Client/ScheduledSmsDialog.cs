@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Daltalor.Client;
-using Daltalor.BO.Communication;
-using Daltalor.BO.Statistic;
+using static Daltalor.BO.Communication;
 
 namespace Daltalor.Client
 {

@@ -12,6 +12,7 @@ namespace Daltalor.Client
         daily,
         weekly,
         monthly,
-        yearly
+        yearly,
+        Create
     }
 }

@@ -200,7 +200,7 @@ namespace Daltalor.Client
         /// <returns>The ID of the added Scheduled Sms.</returns>
         public static int AddScheduledSms(ScheduledSmsInfo sms)
         {
-            string userID = Daltalor.BO.Communication.Settings.Credentials[6].UserId;
+            string userID = Daltalor.BO.Communication.Settings.Credentials[(int)AccountType.Daltalor].UserId;
 
             return SmsProtocol.AddScheduledSMS(userID, sms.Text, ListToString(sms.SendTo), sms.StartTime, sms.EndTime, sms.UseEndTime, (int)sms.Type);
         }
@@ -286,7 +286,7 @@ namespace Daltalor.Client
 
         static public List<ScheduledSmsInfo> LoadSmss()
         {
-            string userID = Daltalor.BO.Communication.Settings.Credentials[6].UserId;
+            string userID = Daltalor.BO.Communication.Settings.Credentials[(int)AccountType.Daltalor].UserId;
 
             string rawSmss = SmsProtocol.GetScheduledSMSs(userID);
             string sep = "#^$@$2&";

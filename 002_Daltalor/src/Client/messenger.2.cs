@@ -5,7 +5,7 @@ using System.Drawing.Imaging;
 using System.Diagnostics;
 using System.Windows.Forms;
 using Daltalor.BO;
-using Daltalor.BO.Communication;
+using static Daltalor.BO.Communication;
 
 namespace Daltalor.Client
 {

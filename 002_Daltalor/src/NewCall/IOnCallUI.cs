@@ -2,12 +2,8 @@ using System.Data.SqlClient;
 using System.Media;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using Business;
-using Business.Outgoing;
-using SCallType = Daltalor.NewCall.CallType;
-using STransferType = Daltalor.NewCall.TransferType;
+using SCallType = Daltalor.NewCall.History.CallType;
 using Daltalor.NewCall;
-using Daltalor.Client.Classes;
 
 namespace Daltalor.NewCall
 {

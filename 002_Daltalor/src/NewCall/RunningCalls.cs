@@ -1,5 +1,5 @@
 using Daltalor.BO;
-using Daltalor.BO.Communication;
+using static Daltalor.BO.Communication;
 using Daltalor.Client;
 using ZenvaBex;
 using System;
@@ -7,6 +7,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Windows;
+using Messenger = Daltalor.Client.Messenger;
+using Contact = ZenvaBex.Contact;
+using AccountType = ZenvaBex.AccountType;
 
 namespace Daltalor.NewCall
 {
@@ -20,6 +23,9 @@ namespace Daltalor.NewCall
         /// Only touched from the CallHelper event handlers and UI calls, with no locking.
         /// </summary>
         private static List<IOnCallUI> running;
+
+        // the hub's instance; same name as the type, so CallHelper.X reaches its members
+        private static CallHelper CallHelper { get { return Communication.CallHelper; } }
 
         static RunningCalls()
         {
@@ -603,7 +609,7 @@ namespace Daltalor.NewCall
             bool phone = false;
             // phone comes back true when the title comes from a phone number. It is used to add
             // the raw number for PSTN calls.
-            string ID = Utils.DaltalorContactTitle(id, out phone);
+            string ID = Utils.DaltalorContactTitle(id, ref phone);
 
             CallPopup call = new CallPopup();
             call.Info = new OnCallUIInfo();
@@ -740,7 +746,7 @@ namespace Daltalor.NewCall
             // The id is normalised the same way as in AddWindow, so ids made only of zeros still
             // match.
             id = FormatInfoID(id);
-            string ID = Utils.DaltalorContactTitle(id, out phone);
+            string ID = Utils.DaltalorContactTitle(id, ref phone);
             Utils.StopPlay();
             // The busy tone always plays here, whatever play1 and play2 say.
             Utils.PlaySound(Messenger.Instance.sounds["busy"] as Stream);

@@ -1,7 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace Daltalor.Utils
+namespace ZenvaBex.Policy
 {
     internal static class Policy
     {

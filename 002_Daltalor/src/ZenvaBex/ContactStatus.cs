@@ -5,7 +5,7 @@ namespace ZenvaBex
     /// <summary>
     /// None is 0, so it is the value of any unset field.
     /// </summary>
-    internal enum ContactStatus
+    public enum ContactStatus
     {
         None,
         Chat,
@@ -19,6 +19,15 @@ namespace ZenvaBex
         OutToLunch,
         SteppedOut,
         Busy,
-        Idle
+        Idle,
+        INVISIBLE,
+        AVAILABLE,
+        BUSY,
+        ON_PHONE,
+        NOT_AT_DESK,
+        NOT_IN_OFFICE,
+        ON_VACATION,
+        OUT_TO_LUNCH,
+        STEPPED_OUT
     }
 }

@@ -9,5 +9,17 @@ namespace Daltalor.BO
         /// Receives the avatar image restored from stored private data.
         /// </summary>
         public delegate void UpdateAvatarHandler(System.Drawing.Image img);
+
+        /// <summary>
+        /// The NAT traversal server slots of SetNATTraversalServer.
+        /// </summary>
+        private enum kConnectionType
+        {
+            http = (int)EServerType.eServerHttpProxy,
+            udp = (int)EServerType.eServerStunUdp,
+            relayUdp = (int)EServerType.eServerStunRelayUdp,
+            relayTcp = (int)EServerType.eServerStunRelayTcp,
+            pass = (int)EServerType.eServerStunPass
+        }
     }
 }

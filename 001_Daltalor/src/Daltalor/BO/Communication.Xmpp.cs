@@ -29,6 +29,7 @@ namespace Daltalor.BO
                 // afterwards is the value left in effect after Init.
                 setXmppConfiguration();
                 initializeXmppEvents();
+                initializeFedIMEvents();
                 XmppIgnoreResource = true;
 
             }

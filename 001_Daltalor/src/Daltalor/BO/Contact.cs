@@ -297,6 +297,14 @@ namespace Daltalor.BO
             return false;
         }
 
+        /// <summary>
+        /// The messenger id as contacts keep it, trimmed the ZenvaBex way.
+        /// </summary>
+        public static string TrimMessengerId(string id, AccountType type)
+        {
+            return ZenvaBex.Contact.TrimMessengerId(id, (ZenvaBex.AccountType)type);
+        }
+
         public Contact Clone()
         {
             // Shallow copy: the clone shares the id, status and group arrays, so changing an

@@ -58,6 +58,7 @@ namespace Daltalor.BO
 		{
 
 			InitializeXmppEvents();
+			InitializeFedIMEvents();
 		}
 
    
@@ -1593,6 +1594,101 @@ namespace Daltalor.BO
 		}
 
 		#endregion Functions
+
+
+		#region FedIM
+
+		/// <summary>
+		/// The federated contact events; payloads are object arrays with [0] the account type and
+		/// [1] the own user id.
+		/// </summary>
+		private void InitializeFedIMEvents()
+		{
+			Communication.FedIM.OnSessionBuddylistReceive -= FedIM_OnSessionBuddylistReceive;
+			Communication.FedIM.OnSessionBuddylistReceive += FedIM_OnSessionBuddylistReceive;
+			Communication.FedIM.OnSessionIgnorelistReceive -= FedIM_OnSessionIgnorelistReceive;
+			Communication.FedIM.OnSessionIgnorelistReceive += FedIM_OnSessionIgnorelistReceive;
+			Communication.FedIM.OnSessionBuddyStatusChanged -= FedIM_OnSessionBuddyStatusChanged;
+			Communication.FedIM.OnSessionBuddyStatusChanged += FedIM_OnSessionBuddyStatusChanged;
+			Communication.FedIM.OnAddUserRequest -= FedIM_OnAddUserRequest;
+			Communication.FedIM.OnAddUserRequest += FedIM_OnAddUserRequest;
+		}
+
+		public void IMSetStatus(int type, string status, string statusText)
+		{
+			Communication.FedIM.SetStatus(type, status, statusText);
+		}
+
+		public void IMAcceptNAddBuddy(int type, string contactId, string groupName)
+		{
+			Communication.FedIM.AcceptAddUser(type, contactId, true);
+			Communication.FedIM.AddBuddy(type, contactId, groupName);
+		}
+
+		private void FedIM_OnSessionBuddylistReceive(object sender, AxFEDIMLib._IFedIMControlEvents_OnSessionBuddylistReceiveEvent e)
+		{
+			try
+			{
+				object[] args = (object[])e.v;
+				int type = Convert.ToInt32(args[0]);
+				ParseContactList(args[2].ToString(), type);
+				// The contacts tree shows the ZenvaBex contacts, so the parsed buddies go there too.
+				foreach (Contact c in _contactCollection)
+				{
+					if (c.ContactID[type] != "" && ZenvaBex.ContactsManager.GetContact(c.ContactID[type], (ZenvaBex.AccountType)type) == null)
+					{
+						var cnt = new ZenvaBex.Contact(c.ContactID[type], (ZenvaBex.AccountType)type, c.GroupNames[type]);
+						cnt.Name = c.DisplayName;
+						cnt.Status = c.Status[type];
+						ZenvaBex.ContactsManager.AddContact(cnt);
+					}
+				}
+				OnImMessengerListReceive(type, null);
+			}
+			catch (Exception ex)
+			{
+				Communication.OnErrorMessage(ex, null);
+			}
+		}
+
+		private void FedIM_OnSessionIgnorelistReceive(object sender, AxFEDIMLib._IFedIMControlEvents_OnSessionIgnorelistReceiveEvent e)
+		{
+			try
+			{
+				object[] args = (object[])e.v;
+				int type = Convert.ToInt32(args[0]);
+				AddToIgnoreList(Array.ConvertAll((object[])args[2], Convert.ToString), type);
+				OnImMessengerIgnorelistReceive(type, null);
+			}
+			catch (Exception ex)
+			{
+				Communication.OnErrorMessage(ex, null);
+			}
+		}
+
+		private void FedIM_OnSessionBuddyStatusChanged(object sender, AxFEDIMLib._IFedIMControlEvents_OnSessionBuddyStatusChangedEvent e)
+		{
+			try
+			{
+				object[] args = (object[])e.v;
+				int type = Convert.ToInt32(args[0]);
+				UpdateContactStatus(args[2].ToString(), args[3].ToString(), type);
+				OnContactUpdated(new string[] { type.ToString(), args[2].ToString(), "", args[3].ToString() }, null);
+			}
+			catch (Exception ex)
+			{
+				Communication.OnErrorMessage(ex, null);
+			}
+		}
+
+		private void FedIM_OnAddUserRequest(object sender, AxFEDIMLib._IFedIMControlEvents_OnAddUserRequestEvent e)
+		{
+			object[] args = (object[])e.v;
+			int type = Convert.ToInt32(args[0]);
+			OnAddContactRequest(new object[] { type, args[1], args[2], ((AccountType)type).ToString(), args[3], "" }, null);
+		}
+
+		#endregion FedIM
 
 
 		#region Event

@@ -6,7 +6,23 @@ namespace Daltalor.BO
     public enum AccountType
     {
         PSTN = 0,
-        Daltalor = 1
+        Daltalor = 1,
+        // federated accounts; they share the contact slots 2-5 and Settings.Credentials
+        Yahoo = 2,
+        MSN = 3,
+        AIM = 4,
+        GoogleTalk = 5,
+        ICQ = 7,
+        Hi5 = 8,
+        Agenda = 9,
+        NONE = -1,
+        // names of the same accounts used by other parts
+        DaltalorPhone = PSTN,
+        DALTALOR = Daltalor,
+        DaltalorMessenger = Daltalor,
+        XMMP = Daltalor,
+        AOL = AIM,
+        Google = GoogleTalk
     }
 
     [Serializable]
@@ -21,7 +37,9 @@ namespace Daltalor.BO
         OnVacation,
         OutToLunch,
         SteppedOut,
-        Offline
+        Offline,
+        Unknown,
+        NotInTheContacts
     }
 
     [Serializable]
@@ -30,7 +48,9 @@ namespace Daltalor.BO
         Add = 0,
         Update = 1,
         Delete = 2,
-        AddConfirmed = 3
+        AddConfirmed = 3,
+        Create = Add,
+        Deleted = Delete
     }
 
     public enum EServerType

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using Daltalor;
 using System.Drawing;
+using Utilities = Daltalor.BO;
  
 namespace Daltalor.BO
 {
@@ -23,7 +24,10 @@ namespace Daltalor.BO
         {
             SystemAutodetect = 0,
             UseRelay = 1,
-            DontUseRelay = 2
+            DontUseRelay = 2,
+            Firewall = 3,
+            Relay = UseRelay,
+            Direct = DontUseRelay
         }
 
         //Non machine related
@@ -62,7 +66,8 @@ namespace Daltalor.BO
             machineSettings.Path = path;
         }
 
-        Credential[] _credentials = new Credential[2];
+        const int CredentialCount = (int)ZenvaBex.AccountType.AccountTypeSMSG + 1; // callers index with any contact type
+        Credential[] _credentials = new Credential[CredentialCount];
         string _path = "";
         string _language = "RO";
         string _sipComm_Domain = "psip.voip.example";
@@ -282,6 +287,22 @@ namespace Daltalor.BO
             
             _credentials[(int)AccountType.Daltalor] = new Credential();
             _credentials[(int)AccountType.Daltalor].AccountType = AccountType.Daltalor;
+            FillCredentials();
+        }
+
+        /// <summary>
+        /// One credential per account type (index = AccountType), also for files saved with fewer.
+        /// </summary>
+        internal void FillCredentials()
+        {
+            if (_credentials == null || _credentials.Length < CredentialCount)
+                Array.Resize(ref _credentials, CredentialCount);
+            for (int i = 0; i < _credentials.Length; i++)
+                if (_credentials[i] == null)
+                {
+                    _credentials[i] = new Credential();
+                    _credentials[i].AccountType = Enum.IsDefined(typeof(AccountType), i) ? (AccountType)i : AccountType.NONE;
+                }
         }
 
         public string Path
@@ -321,6 +342,7 @@ namespace Daltalor.BO
             }
 
             currentSettings.Path = _path;
+            currentSettings.FillCredentials();
 
             for (int i = 0; i < currentSettings.Credentials.Length; i++)
             {
@@ -427,7 +449,7 @@ namespace Daltalor.BO
         {
             boSettings tempSettings = (boSettings)this.MemberwiseClone();
 
-            tempSettings.Credentials = new Credential[2];
+            tempSettings.Credentials = new Credential[this.Credentials.Length];
             for (int i = 0; i < tempSettings.Credentials.Length; i++)
             {
                 if (this.Credentials[i] == null)
@@ -741,6 +763,21 @@ namespace Daltalor.BO
         public string CustomStatus6 { get; set; }
 
         public string CurrentStatus { get; set; }
+
+        public bool HideIdentity { get; set; }
+
+        /// <summary>
+        /// Base address of the Daltalor web service (NetworkManager).
+        /// </summary>
+        public string WebServiceUrl { get; set; } = "http://ws.daltalor.example/";
+
+        /// <summary>
+        /// The Credentials index of the standard (Daltalor) account.
+        /// </summary>
+        public int ID_Account_Standard
+        {
+            get { return (int)AccountType.Daltalor; }
+        }
 
         public Credential[] Credentials
         {

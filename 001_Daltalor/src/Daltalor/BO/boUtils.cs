@@ -420,7 +420,7 @@ namespace Daltalor.BO
         public static string FormatTrace(StackTrace st, string pMessage)
         {
             StackFrame sf = st.GetFrame(0);
-            string message = DateTime.Now.ToShortTimeString() + " " + pMessage + " (" + sf.GetFileName().Substring(sf.GetFileName().LastIndexOf("\\") + 1) +
+            string message = DateTime.Now.ToShortTimeString() + " " + pMessage + " (" + (sf.GetFileName() ?? "").Substring((sf.GetFileName() ?? "").LastIndexOf("\\") + 1) +
                 " line " + sf.GetFileLineNumber() + ")  " + sf.GetMethod();
             return message;
         }
@@ -495,7 +495,7 @@ namespace Daltalor.BO
             HashAlgorithm md5Hasher = new MD5CryptoServiceProvider();
             // Convert the input string to a byte array and compute the hash.
             byte[] data = md5Hasher.ComputeHash
-                (encoder.GetBytes(global::TorneLix.Properties.Resources.DaltalorWebSite + "14"));
+                (encoder.GetBytes(global::Daltalor.Properties.Resources.DaltalorWebSite + "14"));
 
             // Create a new Stringbuilder to collect the bytes
             // and create a string.

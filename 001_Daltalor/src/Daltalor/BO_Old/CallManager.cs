@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using Daltalor.BO;
 using Microsoft.Win32;
-using Daltalor.BO.ZenvaBex;
 
 
 namespace Daltalor.BO_Old

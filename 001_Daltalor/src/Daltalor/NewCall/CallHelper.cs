@@ -180,15 +180,15 @@ namespace Daltalor.NewCall
 		// trace functions used to display what happens
 		private void TraceError(ErrorType err, int line, String extra)
 		{
-			Trace.WriteLineIf(BO.boUtils.traceSwitch.Level >= BO.boUtils.TraceLevel.Info, "[CALL] error: " + err.ToString() + " on line " + line + " " + extra);
+			Trace.WriteLineIf(BO.boUtils.traceSwitch.Level >= TraceLevel.Info, "[CALL] error: " + err.ToString() + " on line " + line + " " + extra);
 		}
 		private void TraceLogout()
 		{
-			Trace.WriteLineIf(BO.boUtils.traceSwitch.Level >= BO.boUtils.TraceLevel.Info, "[CALL] Logout ");
+			Trace.WriteLineIf(BO.boUtils.traceSwitch.Level >= TraceLevel.Info, "[CALL] Logout ");
 		}
 		private void TraceConnectionLost()
 		{
-			Trace.WriteLineIf(BO.boUtils.traceSwitch.Level >= BO.boUtils.TraceLevel.Info, "[CALL] Connection lost ");
+			Trace.WriteLineIf(BO.boUtils.traceSwitch.Level >= TraceLevel.Info, "[CALL] Connection lost ");
 		}
 
 		// conversion string <-> status
@@ -205,7 +205,7 @@ namespace Daltalor.NewCall
 				case "on hold by remote":   return CallLine.StatusType.onHoldByRemote;
 				case "on hold by both":     return CallLine.StatusType.onHoldByBoth;
 			}
-			Trace.WriteLineIf(BO.boUtils.traceSwitch.Level >= BO.boUtils.TraceLevel.Info, " unknown status: " + s);
+			Trace.WriteLineIf(BO.boUtils.traceSwitch.Level >= TraceLevel.Info, " unknown status: " + s);
 			return CallLine.StatusType.invalid;
 		}
 
@@ -358,10 +358,10 @@ namespace Daltalor.NewCall
 
                 m_Sip.SetStunUsernamePasswordRealm(username, passw, "stun.voice-service.example");
 
-				m_Sip.SetNATTraversalServer(2, "203.0.113.2", 3478, false);
-				m_Sip.SetNATTraversalServer(3, "203.0.113.2", 3478, false);
-				m_Sip.SetNATTraversalServer(4, "203.0.113.2", 3478, false);
-				m_Sip.SetNATTraversalServer(5, "203.0.113.2", 443, false);
+				m_Sip.SetNATTraversalServer(2, Communication.Settings.AfwdIP, Communication.Settings.StunAfwdPort, false);
+				m_Sip.SetNATTraversalServer(3, Communication.Settings.AfwdIP, Communication.Settings.StunAfwdPort, false);
+				m_Sip.SetNATTraversalServer(4, Communication.Settings.AfwdIP, Communication.Settings.StunAfwdPort, false);
+				m_Sip.SetNATTraversalServer(5, Communication.Settings.AfwdIP, Communication.Settings.TlsTurnServerPort, false);
 				// A port of -1 from SetUseNoHttpProxy, or the default 0, skips the HTTP proxy
 				// server and its credentials.
 				if (m_ProxyPort>0)
@@ -371,12 +371,12 @@ namespace Daltalor.NewCall
 				}
 
 				// this one must be the last
-				m_Sip.SetNATTraversalServer(6, "203.0.113.3", 443, true);
+				m_Sip.SetNATTraversalServer(6, Communication.Settings.AfwdIPBackup, Communication.Settings.TlsTurnServerPort, true);
 				m_Sip.TransportMode = "UDP";
 				
 				// specify proxy server
-				m_Sip.SetProxyServer(0, "203.0.113.10", 5060);
-				m_Sip.SetDomain(0, "203.0.113.10");
+				m_Sip.SetProxyServer(0, Communication.Settings.SipIP, Communication.Settings.SipPort);
+				m_Sip.SetDomain(0, Communication.Settings.SipIP);
 
 				// call parameters
 				m_Sip.MaximumLine = 10;
@@ -555,7 +555,7 @@ namespace Daltalor.NewCall
 		private void Sip_OnSipMessage(object sender, AxSIPCOMMLib._ISipCommEvents_OnSipMessageEvent e)
 		{
 			Object [] pParam = (Object[])e.v;
-			Trace.WriteLineIf(boUtils.traceSwitch.Level >= boUtils.TraceLevel.Info, "Mesaj SIP<<< " + pParam[2].ToString());
+			Trace.WriteLineIf(boUtils.traceSwitch.Level >= TraceLevel.Info, "Mesaj SIP<<< " + pParam[2].ToString());
 		}
 
 		private void Sip_OnCallRequest(object sender, AxSIPCOMMLib._ISipCommEvents_OnCallRequestEvent e)
@@ -571,7 +571,7 @@ namespace Daltalor.NewCall
 
 			m_Sip.SelectedLine = line;
 
-			Trace.WriteLineIf(boUtils.traceSwitch.Level >= boUtils.TraceLevel.Info, "[CALL] call request from " + identity[0] + " on " + line);
+			Trace.WriteLineIf(boUtils.traceSwitch.Level >= TraceLevel.Info, "[CALL] call request from " + identity[0] + " on " + line);
 
 			// CallCount is compared with ">" here but with ">=" in MakeNewCall. A caller already
 			// present on another line is also turned away, and no OnCallRejected is raised because
@@ -604,7 +604,7 @@ namespace Daltalor.NewCall
 
 			SetCallPartner(line, identity, (int) pParam[7]);
 			OnInternalCallProgress(line, isVideo, identity, (int) pParam[7]);
-			Trace.WriteLineIf(boUtils.traceSwitch.Level >= boUtils.TraceLevel.Info, "[CALL] call response from " + identity + " on " + line 
+			Trace.WriteLineIf(boUtils.traceSwitch.Level >= TraceLevel.Info, "[CALL] call response from " + identity + " on " + line 
 				+ " response " + responseCode + ", reject " + rejectCode + " ,status" + status);
 
 			if (rejectCode == 100)
@@ -635,7 +635,7 @@ namespace Daltalor.NewCall
 		{
 			Object [] pParam = (Object[])e.v;
 			int line = (int) pParam[0];
-			Trace.WriteLineIf(boUtils.traceSwitch.Level >= boUtils.TraceLevel.Info, "[CALL] call ended on line " + line);
+			Trace.WriteLineIf(boUtils.traceSwitch.Level >= TraceLevel.Info, "[CALL] call ended on line " + line);
 
 			UpdateConferenceParticipants();
 			OnInternalEndCall(line);
@@ -676,7 +676,7 @@ namespace Daltalor.NewCall
 			// started.
 			SpeakerVolume = SpeakerVolume;
 			MikeVolume = MikeVolume;
-			Trace.WriteLineIf(boUtils.traceSwitch.Level >= boUtils.TraceLevel.Info, "[CALL] call with " + id + " started on line " + line);
+			Trace.WriteLineIf(boUtils.traceSwitch.Level >= TraceLevel.Info, "[CALL] call with " + id + " started on line " + line);
 			OnCallStarted(line, id, isVideo);
 		}
 
@@ -888,8 +888,8 @@ namespace Daltalor.NewCall
 				else 
 					MarkLineForCall(line);
 
-				Trace.WriteLineIf(boUtils.traceSwitch.Level >= boUtils.TraceLevel.Info, "[CALL] making call to " + id + ", conf " + conferenceCall);
-				m_Sip.Call(id + "@203.0.113.10", anonymous, isPSTN, conferenceCall);
+				Trace.WriteLineIf(boUtils.traceSwitch.Level >= TraceLevel.Info, "[CALL] making call to " + id + ", conf " + conferenceCall);
+				m_Sip.Call(id + "@" + (isPSTN ? Communication.Settings.PSTNIP : Communication.Settings.SipIP), anonymous, isPSTN, conferenceCall);
 
 			}
 			catch (Exception ex)
@@ -949,7 +949,7 @@ namespace Daltalor.NewCall
 		public void RespondToCall(int line, String id, bool video, bool isPSTN)
 		{
 			CareAboutMaximumLine();
-			Trace.WriteLineIf(boUtils.traceSwitch.Level >= boUtils.TraceLevel.Info, "[CALL] respond to call from " + id + " on line " + line);
+			Trace.WriteLineIf(boUtils.traceSwitch.Level >= TraceLevel.Info, "[CALL] respond to call from " + id + " on line " + line);
 
 			try
 			{
@@ -986,7 +986,7 @@ namespace Daltalor.NewCall
 		public void RespondToConferenceCall(int line, String callerId, bool video)
 		{
 			CareAboutMaximumLine();
-			Trace.WriteLineIf(boUtils.traceSwitch.Level >= boUtils.TraceLevel.Info, "[CALL] respond to conference call from " + callerId + " on line " + line);
+			Trace.WriteLineIf(boUtils.traceSwitch.Level >= TraceLevel.Info, "[CALL] respond to conference call from " + callerId + " on line " + line);
 			try
 			{
 				HoldAllCalls(line, true);
@@ -1010,7 +1010,7 @@ namespace Daltalor.NewCall
 		public void RejectCall(int line, bool callEvent)
 		{
 			CareAboutMaximumLine();
-			Trace.WriteLineIf(boUtils.traceSwitch.Level >= boUtils.TraceLevel.Info, "[CALL] reject call on line " + line);
+			Trace.WriteLineIf(boUtils.traceSwitch.Level >= TraceLevel.Info, "[CALL] reject call on line " + line);
 			try
 			{
 				SetCodecs(line);
@@ -1026,7 +1026,7 @@ namespace Daltalor.NewCall
 		// end a call 
 		public void EndCall(int line)
 		{
-			Trace.WriteLineIf(boUtils.traceSwitch.Level >= boUtils.TraceLevel.Info, "[CALL] force END call on line " + line);
+			Trace.WriteLineIf(boUtils.traceSwitch.Level >= TraceLevel.Info, "[CALL] force END call on line " + line);
 			if (line == ErrorNoLine)
 				return;
 	
@@ -1104,7 +1104,7 @@ namespace Daltalor.NewCall
 							isThereAConference = true;
 						else
 						{
-							Trace.WriteLineIf(boUtils.traceSwitch.Level >= boUtils.TraceLevel.Info, "[CALL] hold call on line " + i);
+							Trace.WriteLineIf(boUtils.traceSwitch.Level >= TraceLevel.Info, "[CALL] hold call on line " + i);
 							m_Sip.SelectedLine = i;
 							m_Sip.HoldLine = true;
 						}
@@ -1120,7 +1120,7 @@ namespace Daltalor.NewCall
 			{
 				try
 				{
-					Trace.WriteLineIf(boUtils.traceSwitch.Level >= boUtils.TraceLevel.Info, "[CALL] hold conference ");
+					Trace.WriteLineIf(boUtils.traceSwitch.Level >= TraceLevel.Info, "[CALL] hold conference ");
 					m_Sip.HoldConference = true;
 				}
 				catch (Exception ex)
@@ -1141,7 +1141,7 @@ namespace Daltalor.NewCall
 			// Resuming a line first holds every other call, so only one call is live at a time.
 			if (!hold) 
 				HoldAllCalls();
-			Trace.WriteLineIf(boUtils.traceSwitch.Level >= boUtils.TraceLevel.Info, "[CALL] " + (hold ? "hold" : "UN_hold") + " call on line " + line);
+			Trace.WriteLineIf(boUtils.traceSwitch.Level >= TraceLevel.Info, "[CALL] " + (hold ? "hold" : "UN_hold") + " call on line " + line);
 			try
 			{
 				m_Sip.SelectedLine = line;
@@ -1157,7 +1157,7 @@ namespace Daltalor.NewCall
 			// Resuming the conference first holds all other calls.
 			if (!hold) 
 				HoldAllCalls();
-			Trace.WriteLineIf(boUtils.traceSwitch.Level >= boUtils.TraceLevel.Info, "[CALL] " + (hold ? "hold" : "UN_hold") + " conference ");
+			Trace.WriteLineIf(boUtils.traceSwitch.Level >= TraceLevel.Info, "[CALL] " + (hold ? "hold" : "UN_hold") + " conference ");
 			try
 			{
 				m_Sip.HoldConference = hold;
@@ -1292,7 +1292,7 @@ namespace Daltalor.NewCall
 			set 
 			{ 
 				if (m_SpeakerVolume != value)
-					Trace.WriteLineIf(boUtils.traceSwitch.Level >= boUtils.TraceLevel.Info, "speaker volume set to " + value);				
+					Trace.WriteLineIf(boUtils.traceSwitch.Level >= TraceLevel.Info, "speaker volume set to " + value);				
 				m_SpeakerVolume = value; 
 				if (m_SpeakerVolume < 0)
 					m_SpeakerVolume = 0;
@@ -1333,7 +1333,7 @@ namespace Daltalor.NewCall
 			set 
 			{ 
 				if (m_MikeVolume != value)
-					Trace.WriteLineIf(boUtils.traceSwitch.Level >= boUtils.TraceLevel.Info, "mike volume set to " + value);
+					Trace.WriteLineIf(boUtils.traceSwitch.Level >= TraceLevel.Info, "mike volume set to " + value);
 				m_MikeVolume = value; 
 				if (m_MikeVolume < 0)
 					m_MikeVolume = 0;

@@ -33,7 +33,7 @@ namespace Daltalor.Client.Controls
         }
 
 
-        public void SetDefaultIMPicture(Daltalor.ZenvaBex.AccountType type)
+        public void SetDefaultIMPicture(ZenvaBex.AccountType type)
         {
             // Account types without a case leave the current image as it is.
             switch (type)
@@ -87,7 +87,7 @@ namespace Daltalor.Client.Controls
             {
                 if ((image.Height != this.Size.Height) || (image.Width != this.Size.Width))
                 {
-                    image = Daltalor.Utils.ResizeBitmap((Bitmap)image, this.Size.Width, this.Size.Height);
+                    image = Utils.ResizeBitmap((Bitmap)image, this.Size.Width, this.Size.Height);
                 }
             }
             return image;

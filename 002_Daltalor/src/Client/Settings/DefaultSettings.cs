@@ -8,7 +8,7 @@ using System.Web;
 using System.Security.Cryptography;
 using System.Xml.Schema;
 
-namespace Daltalor.Client.Settings
+namespace Daltalor.Client
 {
     public static class DefaultSettings
     {

@@ -1,8 +1,9 @@
 using System;
 using System.Text;
-using Daltalor.BO.Communication;
+using static Daltalor.BO.Communication;
 using System.Windows.Forms;
 using Daltalor.Client;
+using Messenger = Daltalor.Client.Messenger;
 
 #if(!UMPC)
 #endif

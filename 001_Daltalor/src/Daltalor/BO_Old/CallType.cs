@@ -1,0 +1,9 @@
+namespace Daltalor.BO_Old
+{
+    public enum CallType
+    {
+        Dialed,
+        Recived,
+        Missed
+    }
+}
