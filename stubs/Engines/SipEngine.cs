@@ -175,7 +175,7 @@ namespace Daltalor.StandIns
                 l.Cid = Guid.NewGuid().ToString("N");
                 l.Peer = bstrCallURI; l.Status = "calling"; l.Incoming = false; l.Account = SelectedSipAccount; l.Conf = bConf;
                 if (link == null) { int line = SelectedLine; lines.Remove(line); Response(line, l, 2, 503); return; }
-                link.Send("CALL", l.Cid, l.Account, bstrCallURI, "0");
+                link.Send("CALL", l.Cid, l.Account, bstrCallURI, "0", bAnonoumous ? "1" : "0");
                 if (bConf) link.Send("CONF", l.Cid, "1");
             }
         }

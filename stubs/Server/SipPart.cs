@@ -1,10 +1,12 @@
 // Stand-in for the SIP registrar and proxy: registration per account, calls between registered users (ringing, answer,
 // reject, hang-up from either side), calls to phone numbers (they ring until ended: no PSTN here), hold, conference lists,
-// missed calls (calls that ended unanswered, kept for the web method GetMissedCalls).
+// follow-me (a call to a user whose follow-me is on rings the number set instead), missed calls (calls that ended
+// unanswered, kept for the web method GetMissedCalls).
 // Engine -> server:                           Server -> engine:
 //   REG acct user password domain               REG acct 1
 //   UNREG acct                                  UNREG acct
-//   CALL cid acct target video                  PROG cid 100|180 ; INVITE cid caller video acct (to the callee)
+//   CALL cid acct target video anonymous        PROG cid 100|180 ; INVITE cid caller video acct (to the callee; caller
+//                                               empty when anonymous or the caller's hide identity is on)
 //   ANSWER cid 1|0                              ANSWERED cid ; END cid code (486 rejected, 404 unknown, 0 hung up)
 //   HANGUP cid | HOLD cid 1|0 | CONF cid 1|0    HOLD cid 1|0 (the other side) ; CONFLIST user,user..
 using System;
@@ -60,13 +62,16 @@ namespace Daltalor.StandIns
                 case "CALL":
                     string from, to = SipUser(F(f, 3));
                     if (!c.Accounts.TryGetValue(F(f, 2), out from)) from = c.Accounts.Values.FirstOrDefault() ?? "";
+                    string[] follow = st.Get("f|" + to) == null ? null : Line.Split(st.Get("f|" + to));
+                    if (follow != null && follow[1] == "true" && SipUser(follow[0]) != "") to = SipUser(follow[0]);
                     call = new Call { A = c, AUser = from, BUser = to };
                     c.Send("PROG", F(f, 1), "100");
                     Conn b;
                     if (regs.TryGetValue(to, out b))
                     {
                         call.B = b;
-                        b.Send("INVITE", F(f, 1), from, F(f, 4), b.Accounts.First(a => a.Value == to).Key);
+                        bool hidden = F(f, 5) == "1" || c.Accounts.Values.Any(u => st.Get("h|" + u) == "true");
+                        b.Send("INVITE", F(f, 1), hidden ? "" : from, F(f, 4), b.Accounts.First(a => a.Value == to).Key);
                     }
                     else if (!IsPhone(to)) { Missed(to, from); c.Send("END", F(f, 1), "404"); break; }
                     calls[F(f, 1)] = call;

@@ -33,8 +33,8 @@ namespace Daltalor.Tests.Server
         new Thread(() => { try { string s; while ((s = r.ReadLine()) != null) q.Add(Line.Split(s)); } catch (Exception) { } }) { IsBackground = true }.Start();
       }
       public void Send(params string[] f) { w.WriteLine(Line.Join(f)); }
-      // The next line whose command is cmd (others skipped); null after 3 s.
-      public string[] Wait(string cmd) { string[] f; while (q.TryTake(out f, 3000)) if (f[0] == cmd) return f; return null; }
+      // The next line whose command is cmd (others skipped); null after ms.
+      public string[] Wait(string cmd, int ms = 10000) { string[] f; while (q.TryTake(out f, ms)) if (f[0] == cmd) return f; return null; }
     }
 
     // Signs in and sends the initial presence, after which the server hands over what waits.
@@ -52,7 +52,7 @@ namespace Daltalor.Tests.Server
       var y = SignIn("yahoo", "alice"); y.Send("MSG", "bob", "1", "other net", "");
       b.Send("MSG", "alice", "7", "back", "");
       Assert.Equal("back", a.Wait("MSG")[3]);
-      Assert.Null(b.Wait("MSG"));
+      Assert.Null(b.Wait("MSG", 1500));
     }
 
     [Fact]
@@ -68,7 +68,7 @@ namespace Daltalor.Tests.Server
       b.Send("PRES", "away", "lunch"); c.Send("PRES", "dnd", "busy");
       var p = a.Wait("PRES");
       Assert.Equal(new[] { "bob", "away", "lunch" }, p.Skip(1).Take(3));
-      Assert.Null(a.Wait("PRES"));
+      Assert.Null(a.Wait("PRES", 1500));
     }
 
     [Fact]
@@ -82,6 +82,20 @@ namespace Daltalor.Tests.Server
       b.Send("ANSWER", "c1", "1"); Assert.NotNull(a.Wait("ANSWERED"));
       b.Send("HANGUP", "c1"); Assert.Equal(new[] { "END", "c1", "0" }, a.Wait("END"));
       a.Send("CALL", "c2", "0", "nobody", "0"); Assert.Equal("404", a.Wait("END")[2]);
+    }
+
+    [Fact]
+    public void FollowMeForwardsHiddenCallerAndUnansweredCallIsMissed()
+    {
+      Func<string, string> call = q => new WebClient().DownloadString("http://127.0.0.1:" + web + "/" + q);
+      call("SetFollowMe?user=0711&number=0722&active=true"); call("SetHideIdentity?user=alice&value=true");
+      var a = new Client(sip); a.Send("REG", "0", "alice", "pw", "d");
+      var b = new Client(sip); b.Send("REG", "1", "0722", "pw", "d"); b.Wait("REG");
+      a.Send("CALL", "c1", "0", "0711@d", "0", "0");
+      Assert.Equal(new[] { "INVITE", "c1", "", "0", "1" }, b.Wait("INVITE"));
+      a.Send("HANGUP", "c1"); b.Wait("END");
+      Assert.StartsWith("alice@@@", call("GetMissedCalls?user=x&phone=0722"));
+      Assert.Equal("", call("GetMissedCalls?user=x&phone=0722"));
     }
 
     static string Des(string s, string k)

@@ -9,6 +9,8 @@ namespace Daltalor.Client
         public static void SetTyping(AccountType type, string messengerId, bool isTyping)
         {
             Contact contact = ContactsManager.GetContact(messengerId, type);
+            if ((object)contact == null)
+                contact = ContactsManager.GetIncomingContact(messengerId, type);
             // Casting to object forces a reference null check, bypassing any == operator Contact
             // might overload.
             if ((object)contact == null)

@@ -15,7 +15,6 @@ namespace Daltalor.Client
 		{
 			AddButton("Cancel", DialogResult.Cancel);
 			AddButton("OK", DialogResult.OK);
-			AcceptButton = pnlButtons.Controls[1] as Button;
 		}
 
 		public DialogResult ShowMessage(string title, string message)

@@ -24,7 +24,6 @@ namespace Daltalor.Client
 			lblMessage.BringToFront();
 			AddButton("Cancel", DialogResult.Cancel);
 			AddButton("OK", DialogResult.OK);
-			AcceptButton = pnlButtons.Controls[1] as Button;
 			FitMessage(chkNeverShow.Height);
 		}
 	}

@@ -182,6 +182,7 @@ namespace Daltalor.Client
                 // nameIndex tracks the combo position while that one name is skipped.
                 foreach (string status in Enum.GetNames(typeof(ContactStatus)))
                 {
+                    if (nameIndex > (int)ContactStatus.SteppedOut || nameIndex >= cmbStatus.Items.Count) break;
                     if (status != ContactStatus.NotInTheContacts.ToString())
                     {
                         string newStatus = this.Language.GetString(status);

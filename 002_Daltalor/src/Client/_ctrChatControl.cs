@@ -394,12 +394,15 @@ namespace Daltalor.Client
 
 		void AppendView(string text, Color color, FontStyle style)
 		{
-			rtbMessages.SelectionStart = rtbMessages.TextLength;
-			rtbMessages.SelectionLength = 0;
+			// Mono drops the formatting of text added before the view has a window handle.
+			if (!rtbMessages.IsHandleCreated)
+				rtbMessages.Handle.ToString();
+			int start = rtbMessages.TextLength;
+			rtbMessages.AppendText(text);
+			rtbMessages.Select(start, rtbMessages.TextLength - start);
 			rtbMessages.SelectionColor = color;
 			rtbMessages.SelectionFont = new Font(rtbMessages.Font, style);
-			rtbMessages.AppendText(text);
-			rtbMessages.SelectionStart = rtbMessages.TextLength;
+			rtbMessages.Select(rtbMessages.TextLength, 0);
 			rtbMessages.ScrollToCaret();
 		}
 

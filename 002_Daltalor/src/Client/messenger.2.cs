@@ -514,7 +514,7 @@ namespace Daltalor.Client
             {
                 // Depends on the combo order matching the ContactStatus values, with Unknown left
                 // out, so the enum value can be used as an index.
-                this.cmbStatus.SelectedIndex = (int)ContactStatus.Offline;
+                this.cmbStatus.SelectedIndex = (int)ContactStatus.Invisible;
             }
             else if (currentStatus != "")
             {
@@ -525,7 +525,7 @@ namespace Daltalor.Client
                 {
                     if (this.cmbStatus.Items[i].ToString() == currentStatus)
                     {
-                        if (i != (int)ContactStatus.Offline) this.cmbStatus.SelectedIndex = i;
+                        if (i != (int)ContactStatus.Invisible) this.cmbStatus.SelectedIndex = i;
                         else if (this.cmbStatus.Items.Count > 1) this.cmbStatus.SelectedIndex = (int)ContactStatus.Available;
                         return;
                     }

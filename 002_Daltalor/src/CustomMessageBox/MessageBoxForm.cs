@@ -46,8 +46,11 @@ namespace CustomMessageBox
 			button.Text = text;
 			button.DialogResult = result;
 			pnlButtons.Controls.Add(button);
-			if (AcceptButton == null)
+			if (AcceptButton == null || result == DialogResult.OK)
+			{
 				AcceptButton = button;
+				ActiveControl = button;
+			}
 			if (result == DialogResult.Cancel)
 				CancelButton = button;
 			return button;

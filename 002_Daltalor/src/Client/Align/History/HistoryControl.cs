@@ -39,6 +39,7 @@ namespace Daltalor.Client.Align.History
             grid.BackgroundColor = Color.White;
             grid.DataSource = new DataView(table);
             grid.CellDoubleClick += new DataGridViewCellEventHandler(grid_CellDoubleClick);
+            grid.DataBindingComplete += delegate { MultiLanguage(); };
             Controls.Add(grid);
         }
 
@@ -108,8 +109,6 @@ namespace Daltalor.Client.Align.History
                 filter = filter.Length > 0 ? "(" + filter + ") AND (" + contactFilter + ")" : contactFilter;
             View.RowFilter = filter;
             View.Sort = "StartDate DESC";
-            if (grid.Columns.Count > 5)
-                grid.Columns[5].Visible = false;
         }
 
         private static string Quote(string s)
@@ -190,8 +189,9 @@ namespace Daltalor.Client.Align.History
         public void MultiLanguage()
         {
             Language lang = Messenger.Instance.Language;
-            if (lang == null || grid.Columns.Count < 5)
+            if (lang == null || grid.Columns.Count < 6)
                 return;
+            grid.Columns[5].Visible = false;
             grid.Columns[0].HeaderText = string.Empty;
             grid.Columns[1].HeaderText = lang.GetString("_Name");
             grid.Columns[2].HeaderText = lang.GetString("_Period");
