@@ -58,7 +58,8 @@ namespace Daltalor.StandIns
 
         void Lost(int type, Session s)
         {
-            if (sessions.ContainsKey(type) && sessions[type] == s) sessions.Remove(type);
+            if (!sessions.ContainsKey(type) || sessions[type] != s) return; // signed out here: Logout told it
+            sessions.Remove(type);
             Fire(e => e.OnSessionDisconnected(new object[] { type, s.User }));
         }
 

@@ -1,7 +1,8 @@
 // Stand-in for the native SIP softphone engine (SIPCOMMLib SipComm, hosted by AxSIPCOMMLib.AxSipComm): registers the
 // accounts, places, answers, rejects and ends calls and keeps the conference member list through the stand-in server
 // (stubs/Server, SipPart.cs) at the proxy address SetProxyServer gives. Lines 0..MaximumLine-1; the line calls act on
-// SelectedLine, the account calls on SelectedSipAccount. Audio/video are not carried: those members keep the values set.
+// SelectedLine, the account calls on SelectedSipAccount. Audio/video are not carried: those members keep the values set;
+// HasCamera tells whether the machine has a video device (/dev/video*). SendDTMF passes the keys to the server.
 // Event payloads are object[] of boxed Int32 and strings, as CallHelper reads them:
 //   OnRegisterResponse {1|3, 200|408, "OK"|"Timeout", "", account}; OnLogoutComplete {0, account};
 //   OnCallRequest {line, 0, "caller@host", video, "", account};
@@ -43,7 +44,9 @@ namespace Daltalor.StandIns
 
         LineState Sel { get { return L(SelectedLine); } }
 
-        void Fire(Action<_ISipCommEvents> a) { Fire<_ISipCommEvents>(a); }
+        // A server line's events are raised as it is handled, so each reports the line state of its moment.
+        bool now;
+        void Fire(Action<_ISipCommEvents> a) { if (now) FireNow(a); else Fire<_ISipCommEvents>(a); }
 
         string Host { get { string[] p; return proxies.TryGetValue(SelectedSipAccount, out p) || proxies.TryGetValue(0, out p) ? p[0] : "127.0.0.1"; } }
 
@@ -61,7 +64,7 @@ namespace Daltalor.StandIns
                     try
                     {
                         string[] p = proxies.ContainsKey(acct) ? proxies[acct] : proxies[0];
-                        link = new Link(p[0], int.Parse(p[1]), f => Post(() => OnServer(f)), () => Post(Lost));
+                        link = new Link(p[0], int.Parse(p[1]), f => Post(() => { now = true; try { OnServer(f); } finally { now = false; } }), () => Post(Lost));
                     }
                     catch (Exception) { link = null; Fire(s => s.OnRegisterResponse(new object[] { 3, 408, "Timeout", "", acct })); return; }
                 link.Send("REG", acct, a[0], a[1], "");
@@ -174,8 +177,9 @@ namespace Daltalor.StandIns
                 LineState l = Sel;
                 l.Cid = Guid.NewGuid().ToString("N");
                 l.Peer = bstrCallURI; l.Status = "calling"; l.Incoming = false; l.Account = SelectedSipAccount; l.Conf = bConf;
+                l.Video = !string.IsNullOrEmpty(VideoCodecs); // the app sets the video codecs of the line for a video call
                 if (link == null) { int line = SelectedLine; lines.Remove(line); Response(line, l, 2, 503); return; }
-                link.Send("CALL", l.Cid, l.Account, bstrCallURI, "0", bAnonoumous ? "1" : "0");
+                link.Send("CALL", l.Cid, l.Account, bstrCallURI, l.Video ? "1" : "0", bAnonoumous ? "1" : "0");
                 if (bConf) link.Send("CONF", l.Cid, "1");
             }
         }
@@ -203,6 +207,11 @@ namespace Daltalor.StandIns
                     lines.Remove(line);
                 }
         }
+
+        // The machine's cameras (video4linux devices); the video itself is not carried.
+        static object[] Cameras() { return System.IO.Directory.Exists("/dev") ? System.IO.Directory.GetFiles("/dev", "video*") : new object[0]; }
+
+        public void SendDTMF(string bstrKey) { lock (Sync) { LineState l = Sel; if (l.Cid != null && link != null) link.Send("DTMF", l.Cid, bstrKey); } }
 
         public string GetLineStatus() { return Sel.Status; }
         public bool IsIncomingCall() { return Sel.Incoming; }
@@ -240,10 +249,10 @@ namespace Daltalor.StandIns
         public string GetFirewallStatus(int iLine) { return ""; } public string GetHttpProxyAddr() { return ""; }
         public string GetHttpProxyDomain() { return ""; } public string GetHttpProxyPassword() { return ""; } public int GetHttpProxyPort() { return 0; }
         public string GetHttpProxyUserName() { return ""; } public string GetStunServerAddr(int iIndex) { return ""; }
-        public int GetStunServerPort(int iIndex) { return 0; } public object[] GetVideoCaptureDeviceName() { return new object[0]; }
+        public int GetStunServerPort(int iIndex) { return 0; } public object[] GetVideoCaptureDeviceName() { return Cameras(); }
         public object[] GetVideoCaptureInputName() { return new object[0]; } public object[] GetVideoReceiverStat() { return new object[0]; }
         public object[] GetVideoSenderStat() { return new object[0]; } public int GetVideoWindowCount(int iLine) { return 0; }
-        public bool HasCamera() { return false; } public bool HasMicrophone() { return false; } public void LoadCallHistory() { }
+        public bool HasCamera() { return Cameras().Length > 0; } public bool HasMicrophone() { return false; } public void LoadCallHistory() { }
         public void MWISubscribe(string bstrResourceURI) { } public void MWIUnSubscribe() { } public void Notify(string bstrCallURI) { }
         public void Option(string bstrCallURI) { } public string RecvData(string bstrURI) { return ""; }
         public void Refer(string bstrCallURI, string bstrReferURI, string bstrMethod) { }
@@ -251,7 +260,7 @@ namespace Daltalor.StandIns
         public void RemoveSipAccount(int iAccnt) { } public void ReplaceCall(string bstrCallURI, string bstrDialogInfo) { }
         public void ResetAudioReceiverStat() { } public void ResetAudioSenderStat() { } public void ResetVideoReceiverStat() { }
         public void ResetVideoSenderStat() { } public void RespondData(string bstrURI, bool bAccept) { } public void RespondReinvite(int iLine) { }
-        public void SaveCallHistory() { } public void SendData(string bstrURI, string bstrData) { } public void SendDTMF(string bstrKey) { }
+        public void SaveCallHistory() { } public void SendData(string bstrURI, string bstrData) { } 
         public void SendTextMessage(string bstrURI, string bstrText) { } public void set_CallHistorySize(bool bDialed, int pVal) { }
         public void SetAnonymous(bool pVal) { } public void SetDomain(int iIndex, string bstrDomain) { }
         public void SetGatewayPreferences(bool bLocalMCLine, bool bEnableICE, bool bEnableNoSDPINVITE, bool bSupportSymmetricRTP) { }

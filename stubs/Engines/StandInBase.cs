@@ -38,6 +38,14 @@ namespace Daltalor.StandIns
             Post(() => to.ForEach(call));
         }
 
+        /// <summary>Calls every advised sink of type T now (for events of a server line, already on the UI thread).</summary>
+        protected void FireNow<T>(Action<T> call)
+        {
+            List<T> to;
+            lock (sinks) to = sinks.Values.OfType<T>().ToList();
+            to.ForEach(call);
+        }
+
         /// <summary>Runs a after the current call returns: on the UI thread, else on one worker thread, in order.</summary>
         protected void Post(Action a)
         {

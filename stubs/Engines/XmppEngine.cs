@@ -135,6 +135,7 @@ namespace Daltalor.StandIns
                     int.TryParse(a(2), out n);
                     Fire<_IXmppCommEvents>(s => s.OnTypingEvent(new object[] { n, Jid(a(1)), a(3) }));
                     break;
+                case "HEADLINE": Fire<_IXmppCommEvents>(s => s.OnHeadlineMessage(a(1), a(2))); break;
                 case "OFFMSG": Fire<_IXmppCommEvents>(s => s.OnOfflineMessage(new object[] { Jid(a(1)), a(2), a(3), a(5) })); break;
                 case "PRIV": Fire<_IXmppCommEvents>(s => s.OnPrivateDataRetrieved(new object[] { a(1), a(2), a(3) })); break;
                 case "FILE":
@@ -246,7 +247,13 @@ namespace Daltalor.StandIns
         public void AddContact(string bstrJid, string bstrFirstName, string bstrLastName, string bstrDisplayName, string bstrGroup) { Send("ADD", bstrJid, bstrDisplayName, bstrGroup, Nickname); }
         public void AddContactGroup(string bstrJid, string bstrGroup) { Send("GROUP", bstrJid, bstrGroup, "1"); }
         public void RemoveContactGroup(string bstrJid, string bstrGroup) { Send("GROUP", bstrJid, bstrGroup, "0"); }
-        public void AddContactResponse(string bstrJid, bool bAccept) { Send("SUBANS", bstrJid, bAccept ? "1" : "0"); }
+        // Accepting also asks to see the requester's presence (XMPP "subscribed" + "subscribe"), as the app never does it.
+        public void AddContactResponse(string bstrJid, bool bAccept)
+        {
+            Item it = Get(bstrJid);
+            Send("SUBANS", bstrJid, bAccept ? "1" : "0");
+            if (bAccept && (it == null || !it.Sees)) Send("ADD", bstrJid, it == null ? "" : it.Name, "", Nickname);
+        }
         public void RemoveContact(string bstrJid) { Send("DEL", bstrJid); }
         public bool IsInContactList(string bstrJid) { return Get(bstrJid) != null; }
         public object GetAllowList() { return roster.Where(kv => kv.Value.Allow).Select(kv => (object)Jid(kv.Key)).ToArray(); }

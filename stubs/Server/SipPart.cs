@@ -9,6 +9,7 @@
 //                                               empty when anonymous or the caller's hide identity is on)
 //   ANSWER cid 1|0                              ANSWERED cid ; END cid code (486 rejected, 404 unknown, 0 hung up)
 //   HANGUP cid | HOLD cid 1|0 | CONF cid 1|0    HOLD cid 1|0 (the other side) ; CONFLIST user,user..
+//   DTMF cid keys                               DTMF cid keys (to the other side)
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -86,7 +87,8 @@ namespace Daltalor.StandIns
                     if (call != null) End(F(f, 1), call, c);
                     break;
                 case "HOLD":
-                    if (call != null) Other(call, c)?.Send("HOLD", F(f, 1), F(f, 2));
+                case "DTMF":
+                    if (call != null) Other(call, c)?.Send(f[0], F(f, 1), F(f, 2));
                     break;
                 case "CONF":
                     if (call == null) break;

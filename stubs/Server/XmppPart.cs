@@ -11,6 +11,7 @@
 //   SUBANS id 1|0                                      SUBREQ id nick | SUBOK id 1|0
 //   MSG to sid text html | MMSG sid to,to.. text html  MSG from sid text html | MMSG from sid text html participants
 //   TYPING to sid 1|0                                  TYPING from sid 1|0
+//   HEADLINE text html (to everyone signed in on the net: an announcement)   HEADLINE text html
 //   OFFLINE | OFFDEL msgid                             OFFMSG from msgid text html time
 //   PRIV name ns data | PRIVGET name ns                PRIV name ns data
 //   FILE to fid name size | FACC fid 1|0               FILE from fid name size | FACC fid 1|0
@@ -211,6 +212,9 @@ namespace Daltalor.StandIns
                         Deliver(c.Net + "/" + Norm(c.Net, to), "MMSG", me, F(f, 1), F(f, 3), F(f, 4), F(f, 2));
                     break;
                 case "TYPING": if (On(id) != null && !Blocked(id, me)) On(id).Send("TYPING", Local(me), F(f, 2), F(f, 3)); break;
+                case "HEADLINE":
+                    foreach (Conn o in online.Values.Where(o => o != c && o.Ready && o.Net == c.Net).ToList()) o.Send("HEADLINE", F(f, 1), F(f, 2));
+                    break;
                 case "OFFLINE": SendOffline(c); break;
                 case "OFFDEL": foreach (var kv in st.Prefix("o|" + me + "|" + F(f, 1))) st.Set(kv.Key, null); break;
                 case "PRIV": st.Set("p|" + me + "|" + F(f, 1) + "|" + F(f, 2), F(f, 3)); break;

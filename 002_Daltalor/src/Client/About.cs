@@ -36,7 +36,7 @@ namespace Daltalor.Client
             lblVersion.Height = 40;
             LinkLabel lnkHome = new LinkLabel();
             lnkHome.Text = Paths.UrlDaltalor;
-            lnkHome.LinkClicked += delegate { Process.Start(Paths.UrlDaltalor); };
+            lnkHome.LinkClicked += delegate { try { Process.Start(Paths.UrlDaltalor); } catch (Exception) { } };
             DialogLayout.Build(this, "_About", 300, 100, new object[] { null, lblVersion, null, lnkHome },
                 DialogLayout.Button("_Close", DialogResult.Cancel, null));
         }

@@ -108,6 +108,8 @@ namespace Daltalor.Client
             try
             {
                 NetworkManager.UploadAvatar(Comm.Settings.Credentials[(int)AccountType.Daltalor].UserId, avatar);
+                // The new picture goes out with the presence, so the contacts reload it at once.
+                Comm.Messenger.XmppAvatar = Comm.Settings.AvatarString;
             }
             catch (Exception ex)
             {

@@ -202,7 +202,8 @@ namespace Daltalor.Client
                     {
                         Bitmap origBmp = bmp.bmp;
                         bmp.bmp = ResizeBitmap(bmp.bmp, bmp.maxSize);
-                        origBmp.Dispose();
+                        if (origBmp != bmp.bmp)
+                            origBmp.Dispose();
                     }
                     emoticons[n++] = bmp;
                 }

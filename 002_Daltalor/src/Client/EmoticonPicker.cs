@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
@@ -40,21 +41,58 @@ namespace Daltalor.Client
 				}
 			if (list == null)
 				return;
+			int free = -1;
 			for (int i = 0; i < CustomEmoticonsList.emoticonCount; i++)
 				if (list.Emoticon(i).bmp != null)
 					AddButton(list.Emoticon(i).shortcut, list.Emoticon(i).bmp, true);
+				else if (free < 0)
+					free = i;
+			if (free < 0 || string.IsNullOrEmpty(list.Path))
+				return;
+			// a free place of the 12: "+" takes a picture for it
+			Button add = new Button();
+			add.Text = "+";
+			add.Size = new Size(30, 30);
+			add.Tag = true;
+			toolTip.SetToolTip(add, _ctrChatControl.L("_AddEmoticon", "Add a custom emoticon"));
+			add.Click += delegate { AddCustom(list, free); };
+			Controls.Add(add);
+		}
+
+		void AddCustom(CustomEmoticonsList list, int i)
+		{
+			using (OpenFileDialog dlg = new OpenFileDialog())
+			{
+				dlg.Filter = "Images|*.gif;*.jpg;*.jpeg;*.png;*.bmp";
+				if (dlg.ShowDialog(this) != DialogResult.OK)
+					return;
+				CustomEmoticonsList.CustEmoticon emoticon = list.Emoticon(i);
+				emoticon.originalBitmapPath = dlg.FileName;
+				emoticon.bitmapPath = list.Path + "emoticon" + i + (dlg.FileName.ToLower().EndsWith(".gif") ? ".gif" : ".jpg");
+				emoticon.shortcut = CustomEmoticonsList.DefaultShortcut(i);
+				emoticon.SaveSmallBitmap();
+				list.Save();
+			}
+			foreach (_ctrChatControl chat in Messenger.Instance.ChatControlsList)
+				chat.RefreshCustomEmoticons();
 		}
 
 		void AddButton(string shortcut, Image image, bool custom)
 		{
 			Button button = new Button();
 			button.FlatStyle = FlatStyle.Flat;
-			button.FlatAppearance.BorderSize = 0;
-			button.Size = new Size(30, 30);
-			if (image != null)
-				button.Image = CustomEmoticonsList.ResizeBitmap(new Bitmap(image), 24);
-			else
-				button.Text = shortcut;
+			button.AutoSize = true;
+			button.AutoSizeMode = AutoSizeMode.GrowAndShrink;
+			button.Text = shortcut;
+			try
+			{
+				if (image != null)
+					button.Image = CustomEmoticonsList.ResizeBitmap(new Bitmap(image), 24);
+			}
+			catch (ArgumentException)
+			{
+			}
+			button.TextImageRelation = TextImageRelation.ImageBeforeText;
 			button.Tag = custom;
 			toolTip.SetToolTip(button, shortcut);
 			button.Click += delegate

@@ -161,6 +161,8 @@ namespace Daltalor.Client
 			SettingsToControls();
 			icoSystray.Visible = true;
 			timerWakeUp.Start();
+			if (Program.checkNewVersion() && LoginProcess.HasNewVersion())
+				new OkMessageBox(L("_NewVersionDownloaded", "A new version of Daltalor was downloaded; it is installed the next time Daltalor starts."), "Daltalor").ShowDialog();
 		}
 
 		/// <summary>

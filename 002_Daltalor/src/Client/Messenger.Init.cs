@@ -106,6 +106,7 @@ namespace Daltalor.Client
 			messages.ChatMessageReceived += new EventHandler(OnChatMessageReceived);
 			messages.TypingEvent += new EventHandler(Messenger_TypingEvent);
 			messages.XmppOfflineMessage += new EventHandler(Messenger_XmppOfflineMessage);
+			messages.XmppOfflineHeadlineMessage += new EventHandler(Messenger_XmppHeadlineMessage);
 			messages.EmailEvent += new EventHandler(OnFederatedEmail);
 			messages.ImLogginResponse += new EventHandler(OnLoginResponse);
 			messages.FileTransferRequest += new EventHandler(OnFileTransferRequest);
@@ -184,9 +185,18 @@ namespace Daltalor.Client
 			History_CheckedChanged(rdoFullHistory, EventArgs.Empty);
 		}
 
+		// a headline (announcement, no sender): {html, text}, shown as a popup
+		private void Messenger_XmppHeadlineMessage(object sender, EventArgs e)
+		{
+			object[] data = (object[])sender;
+			string text = Convert.ToString(data[1]);
+			new NotificationWindow(Daltalor.BO.AccountType.Daltalor, text.Length > 0 ? text : Convertor.HtmlToText.Convert(Convert.ToString(data[0])));
+		}
+
+		// CallCollection.OnSipLogin empties the call history: the call list follows (the messages history stays).
 		public void ClearHistoryRows()
 		{
-			historyControl.Clear();
+			PhoneControl.RefreshCallTable();
 		}
 
 		public void LoadStartPageLanguage()

@@ -572,9 +572,9 @@ namespace Daltalor.Client
                 GetBalanceFromEyeball();
 
                 bool flag = false;
-                // The hide identity setting is stored for the account in slot 6; a value that
+                // The hide identity setting is stored for the main account; a value that
                 // fails to parse counts as false.
-                bool.TryParse(Utils.GetHideIdentity(Settings.Credentials[6].UserId), out flag);
+                bool.TryParse(Utils.GetHideIdentity(Settings.Credentials[Settings.ID_Account_Standard].UserId), out flag);
                 // The menu item, the phone control and the first entry of the number combo are
                 // kept set to the same value.
                 hidePhoneIdentityToolStripMenuItem.Checked = PhoneControl.HideIdentityVisibility = flag;
@@ -837,7 +837,7 @@ namespace Daltalor.Client
         {
             // Web requests are handled only while the account in slot 6 is signed in; otherwise
             // false tells the caller nothing was done.
-            if (!Settings.Credentials[6].SignIn)
+            if (!Settings.Credentials[(int)AccountType.Daltalor].SignIn)
                 return false;
 
             Contact incomingContact = ContactsManager.GetContact(destMessengerID, AccountType.Daltalor);
@@ -864,8 +864,9 @@ namespace Daltalor.Client
                     break;
                 case "call":
                     this.OpenChatWindow(incomingContact);
-                    CallDaltalorContact();
+                    // the call goes to the selected chat tab, so the contact's tab is selected first
                     this.FocusChatWindow(incomingContact);
+                    CallDaltalorContact();
                     break;
                 case "phone":
                     this.tabMessenger.SelectedTab = this.tabPagePhone;

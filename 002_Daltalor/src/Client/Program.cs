@@ -446,7 +446,7 @@ namespace Daltalor.Client
                     // or quotes stays one argument when the new process reads it with
                     // hasUsernameAndPasswInCmdLine.
                     string param = "-user " + quoteArgument(restartUserName) + " " + quoteArgument(restartPassword);
-                    System.Diagnostics.Process.Start("daltalor.exe", param);
+                    System.Diagnostics.Process.Start("Daltalor.exe", param);
                 }
             }
             catch (Exception ex)

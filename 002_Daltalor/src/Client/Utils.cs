@@ -252,6 +252,16 @@ namespace Daltalor.Client
             return NetworkManager.TryCall("SetHideIdentity", "user", userId, "value", value);
         }
 
+        /// <summary>
+        /// Hands an SMS to the service to send now; the id its sent records (GetSendedSMS) carry, 0 on failure.
+        /// </summary>
+        public static int SendSMS(string userId, string to, string text, string callId)
+        {
+            int id;
+            int.TryParse(NetworkManager.TryCall("SendSMS", "user", userId, "to", to, "text", text, "callId", callId), out id);
+            return id;
+        }
+
         public static string ExistsSendedSMS(string userId)
         {
             return NetworkManager.TryCall("ExistsSendedSMS", "user", userId);

@@ -44,7 +44,7 @@ namespace Daltalor.Client
 		List<int> sentEmoticons = new List<int>();
 		Dictionary<int, string> transfers = new Dictionary<int, string>();
 		int incomingCount = 0, fileId = -1, blinkCount = 0;
-		bool typingSent, isAttached = true, isConference, inCall, useTimestamp;
+		bool typingSent, isAttached = true, isConference, inCall, callActive, useTimestamp;
 		string title = "";
 
 		static DataTable emoticons;
@@ -83,7 +83,7 @@ namespace Daltalor.Client
 			trkSpeaker.Size = trkMike.Size = new Size(70, 26);
 			lblCallStatus.AutoSize = true;
 			lblCallStatus.Padding = new Padding(0, 6, 0, 0);
-			flpButtons.Controls.AddRange(new Control[] { btnCall, btnVideo, btnHangUp, btnSendFile, btnDetach, checkBoxMute, trkSpeaker, trkMike, lblCallStatus });
+			flpButtons.Controls.AddRange(new Control[] { btnCall, btnVideo, btnHangUp, btnSendFile, btnDetach, checkBoxMute, lblCallStatus, trkSpeaker, trkMike });
 			foreach (Control c in flpButtons.Controls)
 				if (c is Button || c is CheckBox)
 					c.AutoSize = true;
@@ -328,7 +328,7 @@ namespace Daltalor.Client
 		public void UpdateContactButtons()
 		{
 			bool contactChat = innerContact != null && !isConference;
-			btnCall.Enabled = btnVideo.Enabled = contactChat && !inCall;
+			btnCall.Enabled = btnVideo.Enabled = contactChat && !callActive;
 			btnSendFile.Enabled = contactChat;
 		}
 
@@ -486,7 +486,10 @@ namespace Daltalor.Client
 					AccountType type = innerContact.Type;
 					if (type == AccountType.Yahoo || type == AccountType.Msn || type == AccountType.Aol)
 						sent = text2Html.UpdateEmoticons(sent, AccountType.Daltalor, type);
-					Communication.Messenger.XmppSendChatMessage(SessionID, innerContact.MessengerID, sent);
+					if (type == AccountType.Yahoo || type == AccountType.Msn || type == AccountType.Aol || type == AccountType.GoogleTalk)
+						Communication.FedIM.SendMessage((int)type, innerContact.MessengerID, sent);
+					else
+						Communication.Messenger.XmppSendChatMessage(SessionID, innerContact.MessengerID, sent);
 				}
 			}
 			catch (Exception ex)
@@ -696,6 +699,12 @@ namespace Daltalor.Client
 				}
 				transfers[id] = name;
 				DisplaySystemMessage(L("_SendingFile", "Sending file") + " " + name + "...");
+				// until it ends, the offer can be taken back
+				lblFile.Text = L("_SendingFile", "Sending file") + " " + name;
+				btnFileAccept.Visible = false;
+				btnFileReject.Visible = pnlFile.Visible = true;
+				btnFileReject.Text = L("_Cancel", "Cancel");
+				btnFileReject.Tag = id;
 			}
 		}
 
@@ -717,12 +726,15 @@ namespace Daltalor.Client
 			{
 				transfers[id] = transfers.ContainsKey(id) ? transfers[id] : name;
 				lblFile.Text = name + ": " + m.XmppGetTransferProgress(id) + " / " + m.XmppGetTransferSize(id);
-				btnFileAccept.Visible = btnFileReject.Visible = false;
+				btnFileAccept.Visible = false;
+				btnFileReject.Visible = id.Equals(btnFileReject.Tag);
 				pnlFile.Visible = true;
 				return;
 			}
 			fileId = id;
 			transfers[id] = name;
+			btnFileReject.Text = L("_Reject", "Reject");
+			btnFileReject.Tag = null;
 			lblFile.Text = partner + " " + L("_WantsToSendYou", "wants to send you") + " " + name + " (" + m.XmppGetTransferSize(id) + " bytes)";
 			btnFileAccept.Visible = btnFileReject.Visible = true;
 			pnlFile.Visible = true;
@@ -731,7 +743,14 @@ namespace Daltalor.Client
 		void AnswerFile(bool accept)
 		{
 			if (fileId == -1)
+			{
+				if (btnFileReject.Tag is int)
+				{
+					Communication.Messenger.XmppCancelFileTransfer((int)btnFileReject.Tag);
+					FileTransferEnded(new object[] { btnFileReject.Tag, "aborded" }, "");
+				}
 				return;
+			}
 			string path = "";
 			if (accept)
 			{
@@ -759,6 +778,8 @@ namespace Daltalor.Client
 			transfers.Remove(id);
 			if (id == fileId)
 				fileId = -1;
+			if (id.Equals(btnFileReject.Tag))
+				btnFileReject.Tag = null;
 			pnlFile.Visible = fileId != -1;
 			DisplaySystemMessage(name + ": " + (data.Length > 1 ? data[1] : ""));
 		}
@@ -771,6 +792,7 @@ namespace Daltalor.Client
 		{
 			pnlStartCall.Visible = incoming;
 			btnHangUp.Visible = active;
+			callActive = active || incoming;
 			trkSpeaker.Visible = trkMike.Visible = inCall;
 			lblCallStatus.Text = status;
 			lblIncoming.Text = status;

@@ -38,6 +38,8 @@ namespace Daltalor.NewCall
         /// </summary>
         public static void Init()
         {
+            // the history is kept first, so windows refreshed by the handlers below list the call as it is now
+            NewCall.History.CallCollection.Instance.SetCallHelper(CallHelper);
             CallHelper.OnCallAnswered += new CallHelper.OnCallFunc(OnCallAnswered);
             CallHelper.OnRing += new CallHelper.OnCallFunc(OnRing);
             CallHelper.OnTrying += new CallHelper.OnCallFunc(OnTrying);
@@ -187,7 +189,8 @@ namespace Daltalor.NewCall
                 Messenger.Instance.PhoneControl.txtPhoneNumber.Text = id;
                 // The window is registered before MakeCall, so progress events raised during
                 // dialling can find it by id.
-                AddWindow(Messenger.Instance.PhoneControl, id);
+                // CallHelper dials and reports a phone number normalised, so the window is matched by that form
+                AddWindow(Messenger.Instance.PhoneControl, CallHelper.IsPhoneNumber(id) ? CallHelper.NormalizePhoneNumber(id.Trim()) : id);
                 bool hidden = Settings.HideIdentity;
                 CallHelper.MakeCall(id, hidden, video, true);
             }

@@ -48,10 +48,13 @@ namespace ZenvaBex
                 persons.Add(person);
         }
 
+        /// <summary>
+        /// Whether the contact is one met outside the list (Messenger.3.cs then shows "not in your list").
+        /// </summary>
         public static bool Contains(Contact contact)
         {
-            lock (contacts)
-                return contacts.Contains(contact);
+            lock (IncomingContacts)
+                return IncomingContacts.Contains(contact);
         }
 
         /// <summary>

@@ -709,7 +709,7 @@ namespace Daltalor.BO
         {
             // Unknown statuses fall back to "chat", which is the same as available. A null status
             // throws here, and XmppSetPresence logs and rethrows that exception.
-            switch (status.ToLower())
+            switch (status.ToLower().Replace("_", ""))
             {
                 // Invisible, offline and unavailable all map to "xa", so the server cannot tell
                 // them apart.

@@ -159,6 +159,7 @@ namespace Daltalor.NewCall.History
 			Call call = CallByID(callLine.ID);
 			if (call.Info == null) call.Info = callLine;
 			call.Type = CallType.Dialed;
+			Messenger.Instance.PhoneControl.RefreshCallTable();
 		}
 
 		private void OnCallAnswered(int line, string id, bool isVideo)
@@ -176,6 +177,7 @@ namespace Daltalor.NewCall.History
 			call.EndTime = DateTime.Now;
 
 			Messenger.Instance.GetBalanceFromEyeball();
+			Messenger.Instance.PhoneControl.RefreshCallTable();
 		}
 		private void OnCallRequest(int line, string id, bool isVideo, int account)
 		{
@@ -183,6 +185,7 @@ namespace Daltalor.NewCall.History
 
 			Call call = CallByID(callLine.ID);
 			call.Info = callLine;
+			Messenger.Instance.PhoneControl.RefreshCallTable();
 		}
 
 		private void OnCallRejected(int line, string id, SipStatusCode rejectCode)
@@ -192,6 +195,7 @@ namespace Daltalor.NewCall.History
 			Call call = CallByID(callLine.ID);
 			call.Started = false;
 			call.EndTime = DateTime.Now;
+			Messenger.Instance.PhoneControl.RefreshCallTable();
 		}
 
 		private void OnError(CallHelper.ErrorType err, int line, string extraInfo)

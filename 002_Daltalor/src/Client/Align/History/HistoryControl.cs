@@ -10,7 +10,8 @@ namespace Daltalor.Client.Align.History
 {
     /// <summary>
     /// The messages-history page: one row per saved conversation (ChatTextList.GetAll), filtered by
-    /// period (RowFilter on StartDate) and by the contact or person selected in the tree.
+    /// period (RowFilter on StartDate) and by the contact or person selected in the tree (a
+    /// conversation's Username is the contact ID).
     /// Double-clicking a row raises HistoryDoubleClick with the conversation's file name as sender.
     /// </summary>
     public class HistoryControl : UserControl
@@ -96,7 +97,7 @@ namespace Daltalor.Client.Align.History
         private static string DisplayName(ChatConversation c)
         {
             string alias = !string.IsNullOrEmpty(c.CachedDisplayName) ? c.CachedDisplayName : c.Alias;
-            ZenvaBex.Contact contact = c.AccountType < 0 ? null : ContactsManager.GetContact(c.Username, (ZenvaBex.AccountType)c.AccountType);
+            ZenvaBex.Contact contact = ContactsManager.GetContact(c.Username);
             if (contact != null)
                 return contact.Title;
             return string.IsNullOrEmpty(alias) ? c.Username : alias;
@@ -118,7 +119,7 @@ namespace Daltalor.Client.Align.History
 
         public void FilterByContact(ZenvaBex.Contact contact)
         {
-            contactFilter = "Username = " + Quote(contact.MessengerID);
+            contactFilter = "Username = " + Quote(contact.ID);
             ApplyFilter();
         }
 
@@ -126,12 +127,7 @@ namespace Daltalor.Client.Align.History
         {
             List<string> ids = new List<string>();
             foreach (string id in person.ContactIDs)
-            {
-                string messengerID = string.Empty;
-                ZenvaBex.AccountType type = ZenvaBex.AccountType.Daltalor;
-                ZenvaBex.Contact.SplitIntoMessIdAndType(id, ref messengerID, ref type);
-                ids.Add(Quote(messengerID));
-            }
+                ids.Add(Quote(id));
             contactFilter = ids.Count == 0 ? "Username = ''" : "Username IN (" + string.Join(",", ids.ToArray()) + ")";
             ApplyFilter();
         }

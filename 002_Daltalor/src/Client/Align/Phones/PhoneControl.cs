@@ -66,6 +66,7 @@ namespace Daltalor.Client.Align.Phones
             lstCalls.Columns.Add("", 90);
             lstCalls.Columns.Add("", 120);
             lstCalls.DoubleClick += delegate { if (lstCalls.SelectedItems.Count > 0) PhoneNumber = lstCalls.SelectedItems[0].Tag as string; };
+            lstCalls.KeyDown += delegate(object s, KeyEventArgs e) { if (e.KeyCode == Keys.Delete) DeleteSelectedCalls(); };
             Controls.AddRange(new Control[] { btnCall, btnHangUp, trkSpeaker, trkMike, lblHideIdentity, lnkCallForward, lstCalls });
         }
 
@@ -144,7 +145,7 @@ namespace Daltalor.Client.Align.Phones
 
         public void OnCallEndedUI()
         {
-            info = new OnCallUIInfo();
+            // Info stays: RunningCalls.EndCall still reads its line after this notice
             ShowCallState(string.Empty);
         }
 
@@ -189,9 +190,22 @@ namespace Daltalor.Client.Align.Phones
                 item.SubItems.Add(call.Duration);
                 item.SubItems.Add(call.StartTime.ToString("g"));
                 item.Tag = call.Info.Partner;
+                item.Name = call.Info.ID.ToString();
+                if (call.Type == CallType.Received && !call.Started && !call.IsCallInProgress)
+                    item.ForeColor = Color.Red; // missed
                 lstCalls.Items.Add(item);
             }
             lstCalls.EndUpdate();
+        }
+
+        /// <summary>
+        /// Removes the selected calls from the history (Del key).
+        /// </summary>
+        public void DeleteSelectedCalls()
+        {
+            foreach (ListViewItem item in lstCalls.SelectedItems)
+                CallCollection.Instance.DelByID(int.Parse(item.Name));
+            RefreshCallTable();
         }
 
         public void RefreshCallTableDisplayName()

@@ -8,7 +8,7 @@ using ZenvaBex;
 namespace Daltalor.Client.Align.SMS
 {
     /// <summary>
-    /// Sends an SMS (as a scheduled SMS due now, through SmsProtocol) to a number or to a contact
+    /// Sends an SMS (web service SendSMS, the number as its call id) to a number or to a contact
     /// with a mobile number, and lists the SMS that CallCollection tracks with their progress.
     /// </summary>
     public class SmsSentControl : UserControl
@@ -79,11 +79,7 @@ namespace Daltalor.Client.Align.SMS
                 lblStatus.Text = Str("_PleaseSelectAContact");
                 return;
             }
-            ScheduledSmsInfo sms = new ScheduledSmsInfo();
-            sms.Text = txtMessage.Text;
-            sms.SendTo.Add(number);
-            sms.StartTime = DateTime.Now;
-            int id = SmsProtocol.AddScheduledSms(sms);
+            int id = Utils.SendSMS(Daltalor.BO.Communication.Settings.Credentials[(int)AccountType.Daltalor].UserId, number, txtMessage.Text, number);
             if (id <= 0)
             {
                 lblStatus.Text = Str("_SmsSentFailure1");
