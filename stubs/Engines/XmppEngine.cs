@@ -51,7 +51,7 @@ namespace Daltalor.StandIns
         {
             lock (Sync)
             {
-                if (link != null) { link.Send("BYE"); link.Close(); }
+                if (link != null) { link.Closed = true; link.Send("BYE"); link.Close(); } // closed first: the server ends the line on BYE
                 link = null;
                 loggedIn = false;
                 state = "unavailable";
@@ -252,7 +252,7 @@ namespace Daltalor.StandIns
         {
             Item it = Get(bstrJid);
             Send("SUBANS", bstrJid, bAccept ? "1" : "0");
-            if (bAccept && (it == null || !it.Sees)) Send("ADD", bstrJid, it == null ? "" : it.Name, "", Nickname);
+            if (bAccept && (it == null || !it.Sees && !it.Pending)) Send("ADD", bstrJid, it == null ? "" : it.Name, "", Nickname);
         }
         public void RemoveContact(string bstrJid) { Send("DEL", bstrJid); }
         public bool IsInContactList(string bstrJid) { return Get(bstrJid) != null; }

@@ -8,40 +8,43 @@ using AxSIPCOMMLib;
 using AxXMPPCOMMLib;
 using Daltalor.StandIns;
 using Daltalor.Tests.Server;
+using Daltalor.Tests.Support;
 using Xunit;
 
 namespace Daltalor.Tests.Engines
 {
   // The Ax wrappers as the app uses them, over the engine stand-ins (found by CLSID) and the stand-in server.
+  [Collection(ClientKit.Name)]
   public class EngineTests : IDisposable
   {
     readonly int xmpp = ServerTests.FreePort(), sip = ServerTests.FreePort();
     readonly StandInServer server = new StandInServer();
-    readonly List<string> events = new List<string>(); // filled on this (the UI) thread
+    readonly List<string> events = new List<string>(); // filled on the UI thread
+    readonly ClientKit kit;
 
-    public EngineTests()
+    // The wrappers live on the UI thread of the test run (the kit's), where the stand-ins post their events, as
+    // ActiveX controls do: Mono's WinForms pumps one UI thread here.
+    public EngineTests(ClientKit kit)
     {
+      this.kit = kit;
       server.Start(xmpp, sip, ServerTests.FreePort(), Path.Combine(Path.GetTempPath(), "eng-test-" + Guid.NewGuid().ToString("N")));
     }
 
     public void Dispose() { server.Stop(); }
 
-    // Pumps the UI messages (the stand-ins post their events there, as ActiveX controls do) until an event that starts
-    // with prefix has come; takes the first such event; null after 5 s.
+    // Takes the first event that starts with prefix, once it has come; null after 10 s.
     string Wait(string prefix)
     {
-      for (DateTime end = DateTime.Now.AddSeconds(5); DateTime.Now < end; Thread.Sleep(10))
-      {
-        Application.DoEvents();
-        string e = events.FirstOrDefault(x => x.StartsWith(prefix));
-        if (e != null) { events.Remove(e); return e; }
-      }
-      return null;
+      string e = null;
+      kit.WaitFor(() => (e = events.FirstOrDefault(x => x.StartsWith(prefix))) != null, 10000);
+      if (e != null) kit.Ui(() => events.Remove(e));
+      return e;
     }
 
     AxXmppComm Xmpp(string user)
     {
-      var x = new AxXmppComm();
+      var x = kit.Ui(() => new AxXmppComm());
+      kit.Ui(() => {
       x.OnLoginResponse += (s, e) => events.Add(user + " login " + x.IsLoggedIn());
       x.OnAddContactRequest += (s, e) => events.Add(user + " request " + e.bstrJid);
       x.OnUpdateContactState += (s, e) => events.Add(user + " state " + e.bstrJid + " " + e.bstrState);
@@ -49,9 +52,9 @@ namespace Daltalor.Tests.Engines
       x.OnConnectionLost += (s, e) => events.Add(user + " lost");
       x.SetServer("127.0.0.1", xmpp);
       x.Domain = "d";
-      x.Login(user, "pw", "office");
+      x.Login(user, "pw", "office"); });
       Assert.Equal(user + " login True", Wait(user + " login"));
-      x.SetPresence("available", "");
+      kit.Ui(() => x.SetPresence("available", ""));
       return x;
     }
 
@@ -59,20 +62,21 @@ namespace Daltalor.Tests.Engines
     public void XmppSignsInAndReceivesChat()
     {
       AxXmppComm a = Xmpp("alice"), b = Xmpp("bob");
-      a.AddContact("bob@d", "", "", "Bob", "Friends");
+      kit.Ui(() => a.AddContact("bob@d", "", "", "Bob", "Friends"));
       Assert.Equal("bob request alice@d", Wait("bob request"));
-      b.AddContactResponse("alice@d", true);
+      kit.Ui(() => b.AddContactResponse("alice@d", true));
       Assert.Equal("alice state bob@d available", Wait("alice state"));
-      a.SendChatMessageHTML(a.CreateChatSession(), "bob@d", "hi", "<b>hi</b>");
+      kit.Ui(() => a.SendChatMessageHTML(a.CreateChatSession(), "bob@d", "hi", "<b>hi</b>"));
       Assert.Equal("bob chat 1|alice@d|hi|<b>hi</b>", Wait("bob chat"));
-      Assert.True(a.get_SeeContactState("bob@d"));
+      Assert.True(kit.Ui(() => a.get_SeeContactState("bob@d")));
       server.Stop();
       Assert.NotNull(Wait("alice lost"));
     }
 
     AxSipComm Sip(string user)
     {
-      var x = new AxSipComm();
+      var x = kit.Ui(() => new AxSipComm());
+      kit.Ui(() => {
       x.OnRegisterResponse += (s, e) => events.Add(user + " reg " + ((object[])e.v)[0]);
       x.OnCallRequest += (s, e) => events.Add(user + " request " + ((object[])e.v)[0] + " " + ((object[])e.v)[2]);
       x.OnCallResponse += (s, e) => events.Add(user + " response " + string.Join(" ", ((object[])e.v).Take(4)));
@@ -80,7 +84,7 @@ namespace Daltalor.Tests.Engines
       x.SelectedSipAccount = 0;
       x.SetProxyServer(0, "127.0.0.1", sip);
       x.SetAccount(0, user, user, "pw");
-      x.Register();
+      x.Register(); });
       Assert.Equal(user + " reg 1", Wait(user + " reg"));
       return x;
     }
@@ -89,19 +93,16 @@ namespace Daltalor.Tests.Engines
     public void SipCallRingsIsAnsweredAndEndsOnBothSides()
     {
       AxSipComm a = Sip("alice"), b = Sip("bob");
-      int line = a.GrabLine(-1);
-      a.Call("bob@127.0.0.1", false, false, false);
+      int line = kit.Ui(() => a.GrabLine(-1));
+      kit.Ui(() => a.Call("bob@127.0.0.1", false, false, false));
       Assert.Equal("bob request 0 alice@127.0.0.1", Wait("bob request"));
       Assert.Equal("alice response " + line + " 0 180 ringing", Wait("alice response " + line + " 0 180"));
-      b.RespondCall(0, true);
+      kit.Ui(() => b.RespondCall(0, true));
       Assert.Equal("alice response " + line + " 1 200 established", Wait("alice response " + line + " 1"));
-      b.SelectedLine = 0;
-      Assert.Equal("established", b.GetLineStatus());
-      a.SelectedLine = line;
-      a.EndCall(false);
+      Assert.Equal("established", kit.Ui(() => { b.SelectedLine = 0; return b.GetLineStatus(); }));
+      kit.Ui(() => { a.SelectedLine = line; a.EndCall(false); });
       Assert.Equal("bob end 0", Wait("bob end"));
-      Assert.Equal("idle", b.GetLineStatus());
-      Assert.Equal("idle", a.GetLineStatus());
+      Assert.Equal("idle idle", kit.Ui(() => b.GetLineStatus() + " " + a.GetLineStatus()));
     }
   }
 }

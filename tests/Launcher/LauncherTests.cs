@@ -4,17 +4,22 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using Daltalor.Tests.Support;
 using Xunit;
 
 namespace Daltalor.Tests.Launcher
 {
+  // Message boxes are windows: they open on the test run's one UI thread (the kit's), as Mono's WinForms needs here.
+  [Collection(ClientKit.Name)]
   public class LauncherTests
   {
     readonly string dir = Path.Combine(Path.GetTempPath(), "launcher-test-" + Guid.NewGuid().ToString("N")) + "/";
+    readonly ClientKit kit;
 
     // The Launcher's folders are static: point them at this test's folder.
-    public LauncherTests()
+    public LauncherTests(ClientKit kit)
     {
+      this.kit = kit;
       Directory.CreateDirectory(dir);
       Daltalor.Program.pathRoot = dir;
       Daltalor.Program.pathLogs = dir + @"Logs\";
@@ -22,13 +27,15 @@ namespace Daltalor.Tests.Launcher
     }
 
     // Runs the Launcher, closing each message box it shows; returns "caption|text" of each.
-    static List<string> Run(string language)
+    List<string> Run(string language) => kit.Ui(() => RunOnUi(language));
+
+    static List<string> RunOnUi(string language)
     {
       var boxes = new List<string>();
       var timer = new System.Windows.Forms.Timer { Interval = 200 };
       timer.Tick += delegate
       {
-        foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+        foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
         {
           var text = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
           boxes.Add(f.Text + "|" + text?.GetValue(f));

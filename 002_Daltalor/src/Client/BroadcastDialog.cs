@@ -38,7 +38,7 @@ namespace Daltalor.Client
             if (ids.Count == 0 || text.Length == 0)
             {
                 new MessageDetails(MessageType.Warning, DialogLayout.L(ids.Count == 0 ? "_PleaseSelectAContact" : "_PleaseEnterAMessage"), string.Empty);
-                DialogResult = DialogResult.None;
+                DialogLayout.Stay(this);
                 return;
             }
             Comm.Messenger.XmppSendMulticastMessage(Comm.Messenger.XmppCreateChatSession(), ids.ToArray(), text);

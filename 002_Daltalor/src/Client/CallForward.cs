@@ -48,7 +48,7 @@ namespace Daltalor.Client
             if (chkActive.Checked && !Utils.IsValidNumber(number))
             {
                 new MessageDetails(MessageType.Warning, DialogLayout.L("_InvalidPhoneNumber"), string.Empty);
-                DialogResult = DialogResult.None;
+                DialogLayout.Stay(this);
                 return;
             }
             FollowMe.newFollowMeNumber = new FollowMeNumberInfo();

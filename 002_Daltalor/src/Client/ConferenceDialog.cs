@@ -42,7 +42,7 @@ namespace Daltalor.Client
             if (refusal != null)
             {
                 new MessageDetails(MessageType.Warning, DialogLayout.L(refusal), string.Empty);
-                DialogResult = DialogResult.None;
+                DialogLayout.Stay(this);
                 return;
             }
             for (int i = listViewConference.Items.Count - 1; i >= 0; i--)

@@ -82,7 +82,7 @@ namespace Daltalor.Client
         private bool Refuse(string key)
         {
             new MessageDetails(MessageType.Warning, DialogLayout.L(key), string.Empty);
-            DialogResult = DialogResult.None;
+            DialogLayout.Stay(this);
             return false;
         }
 

@@ -23,13 +23,42 @@ namespace Daltalor.Client
 
         internal static Button Button(string key, DialogResult result, EventHandler click)
         {
-            Button b = new Button();
+            Button b = new ResultButton();
             b.Text = L(key);
             b.AutoSize = true;
             b.DialogResult = result;
             if (click != null)
                 b.Click += click;
             return b;
+        }
+
+        /// <summary>
+        /// Mono closes a modal form as soon as its DialogResult is set, so the click handlers run
+        /// before the form gets the button's result; a handler that calls Stay keeps it open.
+        /// </summary>
+        class ResultButton : Button
+        {
+            protected override void OnClick(EventArgs e)
+            {
+                DialogResult result = DialogResult;
+                DialogResult = DialogResult.None;
+                staying = null;
+                base.OnClick(e);
+                DialogResult = result;
+                Form f = FindForm();
+                if (result != DialogResult.None && f != null && f != staying)
+                    f.DialogResult = result;
+            }
+        }
+
+        static Form staying;
+
+        /// <summary>
+        /// Keeps the form open after the click handler that calls it (a check failed).
+        /// </summary>
+        internal static void Stay(Form f)
+        {
+            staying = f;
         }
 
         internal static T Named<T>(T c, string key) where T : Control

@@ -31,7 +31,7 @@ namespace Daltalor.Client
         private void btnOK_Click(object sender, EventArgs e)
         {
             if (SelectedGroup.Length == 0)
-                DialogResult = DialogResult.None;
+                DialogLayout.Stay(this);
         }
     }
 }

@@ -43,7 +43,7 @@ namespace Daltalor.Client
             string group = cmbGroup.Text.Trim();
             if (!File.Exists(txtFile.Text) || group.Length == 0)
             {
-                DialogResult = DialogResult.None;
+                DialogLayout.Stay(this);
                 return;
             }
             int count = Import(File.ReadAllLines(txtFile.Text), group);

@@ -76,7 +76,7 @@ namespace Daltalor.Client
 			icoSystray.Icon = Icon;
 			icoSystray.Text = "Daltalor";
 			icoSystray.DoubleClick += delegate { Show(); WindowState = FormWindowState.Normal; Activate(); };
-			timerCheckRelogin.Interval = 15000;
+			timerCheckRelogin.Interval = 3000;
 			timerCheckRelogin.Tick += new EventHandler(timerCheckRelogin_Tick);
 			timerWakeUp.Interval = 500;
 			timerWakeUp.Tick += new EventHandler(timerWakeUp_Tick);

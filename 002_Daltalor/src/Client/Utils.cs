@@ -484,7 +484,7 @@ namespace Daltalor.Client
 
         private static void Play(Stream sound, SoundFlags flags)
         {
-            if (sound == null)
+            if (sound == null || (Communication.Settings != null && Communication.Settings.Muted))
                 return;
             byte[] data = new byte[sound.Length];
             sound.Position = 0;

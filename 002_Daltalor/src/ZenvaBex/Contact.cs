@@ -27,10 +27,10 @@ namespace ZenvaBex
         public string Title { get { return string.IsNullOrEmpty(Name) ? MessengerID : Name; } }
         public string GroupName { get; set; }
         public string Status { get; set; }
-        public string FirstName { get; set; }
-        public string LastName { get; set; }
-        public string PhoneNumber { get; set; }
-        public string MobileNumber { get; set; }
+        public string FirstName { get; set; } = "";
+        public string LastName { get; set; } = "";
+        public string PhoneNumber { get; set; } = "";
+        public string MobileNumber { get; set; } = "";
         public string Details { get; set; }
         public string AvatarHash { get; set; }
         public Image Avatar { get; set; }

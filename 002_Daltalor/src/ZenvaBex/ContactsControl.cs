@@ -334,10 +334,14 @@ namespace ZenvaBex
             cmbFilter.SelectedIndex = cmbFilter.Items.Count > 0 ? 0 : -1;
         }
 
+        /// <summary>
+        /// View > View Offline Contacts: the item does not check itself, and its check may differ from the
+        /// settings loaded at sign-in, so the shown state decides; the other one is shown and saved.
+        /// </summary>
         public void ShowContactsOnline(bool showOffline)
         {
-            CurrentFilter.OnlineStatus = showOffline ? "all" : "online";
-            RefreshTree();
+            Messenger.Instance.SetOfflineContactsMenu = CurrentFilter.OnlineStatus != "all";
+            Messenger.Instance.SetStateOfflineContacts();
         }
 
         public void SetViewState()
