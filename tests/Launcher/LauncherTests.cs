@@ -32,10 +32,11 @@ namespace Daltalor.Tests.Launcher
     static List<string> RunOnUi(string language)
     {
       var boxes = new List<string>();
+      var others = Application.OpenForms.Cast<Form>().ToList();
       var timer = new System.Windows.Forms.Timer { Interval = 200 };
       timer.Tick += delegate
       {
-        foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+        foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && !others.Contains(f)).ToList())
         {
           var text = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
           boxes.Add(f.Text + "|" + text?.GetValue(f));

@@ -189,6 +189,9 @@ namespace Daltalor.Tests.Support
       }
       finally
       {
+        // Forms left undisposed would be finalized at unload, where Mono's Form finalizer can throw (owned forms).
+        foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+          foreach (Form o in f.OwnedForms.Concat(new[] { f })) GC.SuppressFinalize(o);
         Server.Stop();
         try { Directory.Delete(Root, true); } catch (Exception) { }
       }
