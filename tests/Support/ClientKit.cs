@@ -147,6 +147,8 @@ namespace Daltalor.Tests.Support
     /// <summary>Signs the client in again as alice (as the user does on the login window) if a test left it otherwise.</summary>
     public void EnsureSignedIn()
     {
+      // a dialog that a failed test left open would hold the client's UI thread for every later test
+      Ui(() => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) f.Close(); });
       if (Ui(SignedIn)) return;
       Ui(() => { if (Communication.Settings.Credentials[(int)AccountType.Daltalor].SignIn) LoginProcess.PerformLogout(); });
       // a failed server check is remembered for 2 s (LoginProcess.assumeFailurePeriod): press Sign in again until it passes
