@@ -15,72 +15,55 @@ namespace SIPCOMMLib
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="StatusCode">[in] This signifies the Register Response status code.
-        ///0=Success, >0=Recoverable error, <0=Non-recoverable error.</param>
-        /// <param name="Description">[in] This signifies the Register Response status description.</param>
+        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(6)]
         void OnRegisterResponse(object v);
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="StatusCode">[in] This signifies the Call Response status code.
-        ///0=Success, >0=Recoverable error, <0=Non-recoverable error.</param>
-        /// <param name="Description">[in] This signifies the Call Response status description.</param>
+        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(7)]
         void OnCallResponse(object v);
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="SdpUri">[in] This signifies the SIP URI.</param>
-        /// <param name="SdpInfo">[in] This signifies the SDP message body.</param>
-        /// <param name="CallId">[in] This signifies the CallID assigned to this call.</param>
+        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(8)]
         void OnCallRequest(object v);
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="CallId">[in] This signifies the CallID assigned to the call.</param>
+        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(9)]
         void OnEndCall(object v);
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="Direction">[in] This signifies the direction of the message.
-        ///0=Incoming, 1 = Outgoing.</param>
-        /// <param name="Message">[in] This signifies the SIP message being transported.</param>
+        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(10)]
         void OnSipMessage(object v);
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="CallId">[in] This signifies the CallID assigned to the call.</param>
-        /// <param name="InfoString">[in] This signifies the message body.</param>
+        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(11)]
         void OnReinviteRequest(object v);
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="CallId">[in] This signifies the VARIANT value of the callID.</param>
-        /// <param name="StatusCode">[in] This signifies the Re-Invite Response status code.
-        ///0=Success, >0=Recoverable error, <0=Non-recoverable error.</param>
-        /// <param name="Description">[in] This signifies the Re-Invite Response status description.</param>
+        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(12)]
         void OnReinviteResponse(object v);
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="MaxWidth">[in] This signifies the received and transmitted video feeds width.</param>
-        /// <param name="MaxHeight">[in] This signifies the received and transmitted video feeds height.</param>
+        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(13)]
         void OnVideoSizeChange(object v);
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="TransportType">[in] This signifies the type of transport which was lost.
-        /// </param>
-        /// <param name="Reason">[in] This signifies the description of the lost connection condition.
-        /// </param>
-        /// <param name="bReRegister">[in] This signifies whether or not the client should re-register.</param>
+        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(14)]
         void OnConnectionLost(object v);
         
@@ -91,43 +74,31 @@ namespace SIPCOMMLib
 
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="StatusMessage">[in] This signifies the MWI status message.</param>
+        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(16)]
         void OnMessageWaitingIndication(object v);
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="StatusCode">[in] This signifies the Option Response status code.
-        ///0=Success, >0=Recoverable error, <0=Non-recoverable error.</param>
-        /// <param name="Description">[in] This signifies the Option Response status description.
-        ///</param>
+        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(17)]
         void OnOptionResponse(object v);
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="ConferenceCallID">[in] This signifies the ID of the conference call.</param>
-        /// <param name="MemberUri">[in] This signifies the URI of the conference member.</param>
-        /// <param name="MemberSipEventXml">[in] This signifies the application/ject-membership+xml body.</param>
-        /// <param name="MemberDialogInfoXml">[in] This signifies the application/dialog-info+xml body.
-        ///</param>
+        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(18)]
         void OnConferenceMemberListUpdate(object v);
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="StatusCode">[in] This signifies the Refer Response status code.
-        ///0=Success, >0=Recoverable error, <0=Non-recoverable error.</param>
-        /// <param name="Description">[in] This signifies the Refer Response status description.</param>
+        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(19)]
         void OnRefer(object v);
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="StatusCode">[in] This signifies the Subscribe Response status code.
-        ///0=Success, >0=Recoverable error, <0=Non-recoverable error.</param>
-        /// <param name="Description">[in] This signifies the Subscribe Response status description.
-        ///</param>
+        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(20)]
         void OnSubscribeResponse(object v);
         
@@ -138,11 +109,7 @@ namespace SIPCOMMLib
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="ErrorCode">[in] This signifies the error code returned from the move to conference
-        ///sequence: SC_SUCCESS = 0,SC_DISCONNECT = 1,SC_ERROR = 2,SC_REJECT = - 3,SC_NETWORK
-        ///= - 2.</param>
-        /// <param name="resv">[in] This signifies the sequence number of the move operation.</param>
-        /// <param name="Reason">[in] String - reason text.</param>
+        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(22)]
         void OnMoveToConference(object v);
         
@@ -178,8 +145,7 @@ namespace SIPCOMMLib
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="Description">[in] This signifies the description of the error.</param>
-        /// <param name="Error">[in] This signifies the error code of the exception.</param>
+        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(28)]
         void OnWinMobileError(object v);
     }
@@ -296,64 +262,47 @@ namespace SIPCOMMLib
 
     /// <summary>
     ///_ISipCommEvents_OnRegisterResponseEventHandler</summary>
-    /// <param name="StatusCode">[in] This signifies the Register Response status code.
-    ///0=Success, >0=Recoverable error, <0=Non-recoverable error.</param>
-    /// <param name="Description">[in] This signifies the Register Response status description.</param>
+    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnRegisterResponseEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnCallResponseEventHandler</summary>
-    /// <param name="StatusCode">[in] This signifies the Call Response status code.
-    ///0=Success, >0=Recoverable error, <0=Non-recoverable error.</param>
-    /// <param name="Description">[in] This signifies the Call Response status description.</param>
+    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnCallResponseEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnCallRequestEventHandler</summary>
-    /// <param name="SdpUri">[in] This signifies the SIP URI.</param>
-    /// <param name="SdpInfo">[in] This signifies the SDP message body.</param>
-    /// <param name="CallId">[in] This signifies the CallID assigned to this call.</param>
+    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnCallRequestEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnEndCallEventHandler</summary>
-    /// <param name="CallId">[in] This signifies the CallID assigned to the call.</param>
+    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnEndCallEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnSipMessageEventHandler</summary>
-    /// <param name="Direction">[in] This signifies the direction of the message.
-    ///0=Incoming, 1 = Outgoing.</param>
-    /// <param name="Message">[in] This signifies the SIP message being transported.</param>
+    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnSipMessageEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnReinviteRequestEventHandler</summary>
-    /// <param name="CallId">[in] This signifies the CallID assigned to the call.</param>
-    /// <param name="InfoString">[in] This signifies the message body.</param>
+    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnReinviteRequestEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnReinviteResponseEventHandler</summary>
-    /// <param name="CallId">[in] This signifies the VARIANT value of the callID.</param>
-    /// <param name="StatusCode">[in] This signifies the Re-Invite Response status code.
-    ///0=Success, >0=Recoverable error, <0=Non-recoverable error.</param>
-    /// <param name="Description">[in] This signifies the Re-Invite Response status description.</param>
+    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnReinviteResponseEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnVideoSizeChangeEventHandler</summary>
-    /// <param name="MaxWidth">[in] This signifies the received and transmitted video feeds width.</param>
-    /// <param name="MaxHeight">[in] This signifies the received and transmitted video feeds height.</param>
+    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnVideoSizeChangeEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnConnectionLostEventHandler</summary>
-    /// <param name="TransportType">[in] This signifies the type of transport which was lost.
-    /// </param>
-    /// <param name="Reason">[in] This signifies the description of the lost connection condition.
-    /// </param>
-    /// <param name="bReRegister">[in] This signifies whether or not the client should re-register.</param>
+    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnConnectionLostEventHandler(object v);
     
     /// <summary>
@@ -362,39 +311,27 @@ namespace SIPCOMMLib
 
     /// <summary>
     ///_ISipCommEvents_OnMessageWaitingIndicationEventHandler</summary>
-    /// <param name="StatusMessage">[in] This signifies the MWI status message.</param>
+    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnMessageWaitingIndicationEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnOptionResponseEventHandler</summary>
-    /// <param name="StatusCode">[in] This signifies the Option Response status code.
-    ///0=Success, >0=Recoverable error, <0=Non-recoverable error.</param>
-    /// <param name="Description">[in] This signifies the Option Response status description.
-    ///</param>
+    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnOptionResponseEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnConferenceMemberListUpdateEventHandler</summary>
-    /// <param name="ConferenceCallID">[in] This signifies the ID of the conference call.</param>
-    /// <param name="MemberUri">[in] This signifies the URI of the conference member.</param>
-    /// <param name="MemberSipEventXml">[in] This signifies the application/ject-membership+xml body.</param>
-    /// <param name="MemberDialogInfoXml">[in] This signifies the application/dialog-info+xml body.
-    ///</param>
+    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnConferenceMemberListUpdateEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnReferEventHandler</summary>
-    /// <param name="StatusCode">[in] This signifies the Refer Response status code.
-    ///0=Success, >0=Recoverable error, <0=Non-recoverable error.</param>
-    /// <param name="Description">[in] This signifies the Refer Response status description.</param>
+    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnReferEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnSubscribeResponseEventHandler</summary>
-    /// <param name="StatusCode">[in] This signifies the Subscribe Response status code.
-    ///0=Success, >0=Recoverable error, <0=Non-recoverable error.</param>
-    /// <param name="Description">[in] This signifies the Subscribe Response status description.
-    ///</param>
+    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnSubscribeResponseEventHandler(object v);
     
     /// <summary>
@@ -403,11 +340,7 @@ namespace SIPCOMMLib
     
     /// <summary>
     ///_ISipCommEvents_OnMoveToConferenceEventHandler</summary>
-    /// <param name="ErrorCode">[in] This signifies the error code returned from the move to conference
-    ///sequence: SC_SUCCESS = 0,SC_DISCONNECT = 1,SC_ERROR = 2,SC_REJECT = - 3,SC_NETWORK
-    ///= - 2.</param>
-    /// <param name="resv">[in] This signifies the sequence number of the move operation.</param>
-    /// <param name="Reason">[in] String - reason text.</param>
+    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnMoveToConferenceEventHandler(object v);
     
     /// <summary>
@@ -432,8 +365,7 @@ namespace SIPCOMMLib
     
     /// <summary>
     ///_ISipCommEvents_OnWinMobileErrorEventHandler</summary>
-    /// <param name="Description">[in] This signifies the description of the error.</param>
-    /// <param name="Error">[in] This signifies the error code of the exception.</param>
+    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnWinMobileErrorEventHandler(object v);
 
     /// <summary>

@@ -81,7 +81,10 @@ namespace Daltalor.Tests.Launcher
       Assert.True(File.Exists(dir + "Sounds/ring.wav"));
       Assert.Empty(Directory.GetFileSystemEntries(web));
       for (int i = 0; i < 50 && !File.Exists(dir + "ran.txt"); i++) Thread.Sleep(100);
-      Assert.Equal("new RO", File.ReadAllText(dir + "ran.txt").Trim());
+      string[] ran = File.ReadAllText(dir + "ran.txt").Trim().Split(' '), args = Daltalor.Client.Program.cmd_args;
+      Assert.Equal("new", ran[0]);
+      Daltalor.Client.Program.cmd_args = ran.Skip(1).ToArray(); // the new client reads the language it is given
+      try { Assert.Equal("RO", Daltalor.Client.Program.cmdlineLanguage()); } finally { Daltalor.Client.Program.cmd_args = args; }
     }
 
     [Fact]

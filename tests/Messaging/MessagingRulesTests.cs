@@ -49,14 +49,10 @@ namespace Daltalor.Tests.Messaging
     public void Text2HtmlTurnsShortcutsLinksAndNetworkEmoticons()
     {
       var t = new Text2Html();
-      var table = new DataTable();
-      table.Columns.Add("id"); table.Columns.Add("Code"); table.Columns.Add("Name");
-      table.Rows.Add(":)", "_58_41", "smile");
-      table.Rows.Add(":))", "_58_41_41", "laugh");
-      table.Rows.Add(":d", "_58_100", "grin");
-      string coded = t.Change2ImagesCode(":)) :D :)", table.DefaultView);
+      var table = _ctrChatControl.Emoticons().DefaultView; // the chat's own table
+      string coded = t.Change2ImagesCode(":)) :D :)", table);
       Assert.Equal("img__58_41_41 img__58_100 img__58_41", coded);
-      Assert.Contains("alt='laugh'", t.Change2Images(coded, table.DefaultView));
+      Assert.Contains("_58_41_41.gif' alt=':))'", t.Change2Images(coded, table));
       Assert.Equal("<a target=_blank href=\"http://www.a.org\">www.a.org</a> <a target=_blank href=\"ftp://ftp.b.net\">ftp.b.net</a>", t.Change2Links("www.a.org ftp.b.net"));
 
       Assert.Equal("(L) (H) :'(", t.UpdateEmoticons(":x b-) :((", AccountType.Daltalor, AccountType.Msn));

@@ -24,7 +24,7 @@ namespace Daltalor.Tests.Support
   [CollectionDefinition(ClientKit.Name)]
   public class ClientCollection : ICollectionFixture<ClientKit> { }
 
-  // Shared test kit (/work/notes/TESTKIT.md): the stand-in server in-process on free ports, settings pointing at it,
+  // Shared test kit: the stand-in server in-process on free ports, settings pointing at it,
   // and the client started as Program.Main starts it (-user alice), signed in once per run on its own UI thread.
   public class ClientKit : IDisposable
   {
@@ -67,6 +67,7 @@ namespace Daltalor.Tests.Support
       StartServer();
       MakeContacts(User, PeerUser);
       WriteSettings(User);
+      WriteSettings("_noone@daltalor"); // read by the login window before anyone has signed in on this machine
       Daltalor.Client.Program.cmd_args = new[] { "-user", User, Password, "-nobrowser", "-nocheckver" };
       Ui(() => { app.MainForm = LoginDialog.Instance; LoginDialog.Instance.Show(); });
       File.AppendAllText(Path.Combine(DataDir, "devices.txt"), Ui(() => LoginDialog.Instance.key) + "\n");

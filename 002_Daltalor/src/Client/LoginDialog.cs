@@ -219,6 +219,7 @@ namespace Daltalor.Client
 			{
 				Utils.WriteInRegistry(Utils.r_key, user, Utils.desKey_s, Utils.desIV_s);
 				LoginProcess.LoadCurrentUserSettings();
+				Multilanguage();
 				Credential me = Settings.Credentials[(int)AccountType.Daltalor];
 				me.UserId = user;
 				me.Password = txtPassword.Text;

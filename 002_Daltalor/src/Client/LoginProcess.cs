@@ -11,6 +11,7 @@ using System.IO;
 using ZenvaBex;
 using Daltalor.NewCall;
 using Daltalor.BO;
+using ZenvaBex.Policy;
 using AccountType = ZenvaBex.AccountType;
 
 #endregion

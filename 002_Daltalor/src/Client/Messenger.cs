@@ -178,7 +178,7 @@ namespace Daltalor.Client
             setStatusDisabled = true;
             if (cmbStatus != null && cmbStatus.Items.Count > 0)
             {
-                // The combo holds every status name except NotInTheContacts, in enum order, so
+                // The combo holds the status names up to SteppedOut except NotInTheContacts, in enum order, so
                 // nameIndex tracks the combo position while that one name is skipped.
                 foreach (string status in Enum.GetNames(typeof(ContactStatus)))
                 {
@@ -600,7 +600,7 @@ namespace Daltalor.Client
         #region Login,ReLogin
 
         /// <summary>
-        /// Session data is one tab separated record: instance ID, local IP, slot 6 user ID,
+        /// Session data is one tab separated record: instance ID, local IP, Daltalor user ID,
         /// version, language, contact count, person count and camera flag, each followed by a tab,
         /// then encrypted with the login key.
         /// </summary>
@@ -609,7 +609,7 @@ namespace Daltalor.Client
             string trimedMessage = string.Empty;
             trimedMessage += LoginDialog.Instance.InstanceID + "\t";
             trimedMessage += LoginDialog.Instance.LocalIP + "\t";
-            trimedMessage += Settings.Credentials[6].UserId + "\t";
+            trimedMessage += Settings.Credentials[(int)AccountType.Daltalor].UserId + "\t";
             trimedMessage += LoginDialog.Instance.VersionNumber + "\t";
             trimedMessage += Instance.Language.Name() + "\t";
             trimedMessage += ContactsManager.GetContactsNumber().ToString() + "\t";
@@ -835,7 +835,7 @@ namespace Daltalor.Client
 
         public bool OnIncomingWebRequest(string type, string destMessengerID)
         {
-            // Web requests are handled only while the account in slot 6 is signed in; otherwise
+            // Web requests are handled only while the Daltalor account is signed in; otherwise
             // false tells the caller nothing was done.
             if (!Settings.Credentials[(int)AccountType.Daltalor].SignIn)
                 return false;
@@ -864,7 +864,7 @@ namespace Daltalor.Client
                     break;
                 case "call":
                     this.OpenChatWindow(incomingContact);
-                    // the call goes to the selected chat tab, so the contact's tab is selected first
+                    // The call goes to the selected chat tab, so the contact's tab is selected first
                     this.FocusChatWindow(incomingContact);
                     CallDaltalorContact();
                     break;

@@ -7,6 +7,7 @@ using System.Globalization;
 using System.Security.Permissions;
 using System.Text;
 using System.Windows;
+using System.Windows.Threading;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;   //needed for DllImports 
 using System.Resources;

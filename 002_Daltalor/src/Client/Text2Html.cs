@@ -191,14 +191,9 @@ namespace Daltalor.Client
 		{
 			this.source = source;
 			string strIDText = string.Empty, strCode;
-			// longest code first: "img__58_41" is the start of "img__58_41_41"
-			List<DataRowView> rows = new List<DataRowView>();
-			foreach (DataRowView row in emoticons)
-				rows.Add(row);
-			rows.Sort(delegate(DataRowView x, DataRowView y) { return y["Code"].ToString().Length - x["Code"].ToString().Length; });
-			for (int i = 0; i < rows.Count; i++)
+			for (int i = 0; i < emoticons.Count; i++)
 			{
-				DataRowView oDataRow = rows[i];
+				DataRowView oDataRow = emoticons[i];
 				string strID = oDataRow["id"].ToString();
 				strCode = oDataRow["Code"].ToString();
 				string strName = oDataRow["Name"].ToString();

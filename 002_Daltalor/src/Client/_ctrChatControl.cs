@@ -202,12 +202,17 @@ namespace Daltalor.Client
 			try
 			{
 				System.Resources.ResourceSet set = Daltalor.Resources.Emoticons.Emoticons.ResourceManager.GetResourceSet(System.Globalization.CultureInfo.InvariantCulture, true, true);
+				// Longest code first: Text2Html replaces in table order and "_58_41" is the start of "_58_41_41"
+				List<string> names = new List<string>();
 				foreach (System.Collections.DictionaryEntry entry in set)
+					names.Add(entry.Key.ToString());
+				names.Sort(delegate(string x, string y) { return y.Length - x.Length; });
+				foreach (string name in names)
 				{
 					StringBuilder shortcut = new StringBuilder();
-					foreach (string code in entry.Key.ToString().Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries))
+					foreach (string code in name.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries))
 						shortcut.Append((char)int.Parse(code));
-					emoticons.Rows.Add(shortcut.ToString(), entry.Key.ToString(), shortcut.ToString());
+					emoticons.Rows.Add(shortcut.ToString(), name, shortcut.ToString());
 				}
 			}
 			catch (Exception)

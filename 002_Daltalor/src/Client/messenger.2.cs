@@ -518,8 +518,8 @@ namespace Daltalor.Client
             }
             else if (currentStatus != "")
             {
-                // Matches the saved text against both built-in and custom items. A saved Offline
-                // status does not select Offline again; it falls back to Available, so the user
+                // Matches the saved text against both built-in and custom items. A saved Invisible
+                // status does not select Invisible again; it falls back to Available, so the user
                 // only signs in invisible through the SignInInvisible setting.
                 for (int i = 0; i < this.cmbStatus.Items.Count; i++)
                 {

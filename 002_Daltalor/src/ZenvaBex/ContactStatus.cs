@@ -5,7 +5,7 @@ namespace ZenvaBex
     /// <summary>
     /// None is 0, so it is the value of any unset field.
     /// </summary>
-    public enum ContactStatus
+    internal enum ContactStatus
     {
         None,
         Chat,

@@ -163,7 +163,7 @@ namespace Daltalor
     {
 		string luncherArguments						= dirLocal.FullName + "Daltalor.exe";
 		ProcessStartInfo luncherInfok				= new ProcessStartInfo(luncherArguments);
-		luncherInfok.Arguments						= pLanguage;
+		luncherInfok.Arguments						= "-lang " + pLanguage;
 
 		try
 		{
