@@ -33,7 +33,8 @@ namespace Daltalor.Tests.Login
       Assert.True(kit.WaitFor(() => ContactNode(ClientKit.PeerUser)?.ForeColor == Color.Gray), "bob in the contacts tree, offline");
       using (Peer.Xmpp(kit))
         Assert.True(kit.WaitFor(() => ContactNode(ClientKit.PeerUser).ForeColor == Color.Black), "bob shows online in the contacts tree");
-      Assert.True(File.Exists(Path.Combine(kit.DataDir, "sessions.log")), "usage data sent once the login steps are done");
+      string session = File.ReadAllLines(Path.Combine(kit.DataDir, "sessions.log")).Last().Split('\t')[1];
+      Assert.Equal(ClientKit.User, kit.Ui(() => boUtils.DecryptString(session, LoginDialog.Instance.key)).Split('\t')[2]); // session data names the user
       string file = kit.Ui(SettingsFile);
       Assert.NotEqual('<', File.ReadAllText(file)[0]);
       boSettings saved = kit.Ui(() => new boSettings { Path = file }.Load(Utils.GetGuidPassword()));
@@ -47,9 +48,11 @@ namespace Daltalor.Tests.Login
       kit.Ui(() => LoginProcess.PerformLogout());
       kit.Ui(() => ClientKit.SignInAs(ClientKit.User, ""));
       Assert.Equal("Enter your Daltalor ID and password.", kit.Ui(ClientKit.LoginError));
-      kit.WriteSettings("carol", xmppPort: ClientKit.FreePort());
+      string carol = kit.WriteSettings("carol", xmppPort: ClientKit.FreePort());
+      File.WriteAllText(carol, File.ReadAllText(carol).Replace(">EN<", ">RO<"));
       kit.Ui(() => ClientKit.SignInAs("carol", "pw"));
       Assert.Equal(kit.Ui(() => Messenger.Instance.Language.GetString("_InternetDown")), kit.Ui(ClientKit.LoginError));
+      Assert.Equal("Conectare", kit.Ui(() => ((Button)LoginDialog.Instance.AcceptButton).Text)); // the window in carol's language
       Assert.True(kit.Ui(() => LoginDialog.Instance.Visible && !Messenger.Instance.Visible));
     }
 
