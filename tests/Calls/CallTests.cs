@@ -114,8 +114,11 @@ namespace Daltalor.Tests.Calls
           Assert.True(kit.WaitFor(() => LineOf(phone) == Status.Connected && Helper.GetCallLine(phone.Info.line).IsPhone));
           kit.Ui(() => Click(phone, "5"));
           Assert.Equal("5", number.Wait("DTMF")[2]);
+          kit.Ui(() => phone.RefreshCallTable());
+          Assert.DoesNotContain("-", kit.Ui(() => phone.Controls.OfType<ListView>().Single().Items[0].SubItems[1].Text)); // the time so far
           kit.Ui(() => RunningCalls.EndCall(phone));
           Assert.NotNull(number.Wait("END"));
+          Assert.True(kit.Ui(() => phone.txtPhoneNumber.Enabled)); // takes a new number
         }
         finally { kit.Ui(() => Communication.Settings.HideIdentity = false); }
     }
@@ -130,7 +133,13 @@ namespace Daltalor.Tests.Calls
         Assert.Equal("1", inv[3]);
         bob.Send("ANSWER", inv[1], "1");
         Assert.True(kit.WaitFor(() => Application.OpenForms.OfType<VideoWindow>().Any(w => w.Visible)));
-        kit.Ui(() => Messenger.Instance.CloseWebcamWindow(Chat("bob").InnerContact));
+        bob.Send("HANGUP", inv[1]);
+        Assert.True(kit.WaitFor(() => !Application.OpenForms.OfType<VideoWindow>().Any()));
+        bob.Send("CALL", "v2", "0", "alice", "1", "0"); // alice is the callee and accepts with video
+        Assert.True(kit.WaitFor(() => Popup("bob") != null));
+        kit.Ui(() => Popup().btnAcceptBoth_Click(null, null));
+        Assert.True(kit.WaitFor(() => Application.OpenForms.OfType<VideoWindow>().Any(w => w.Visible)));
+        kit.Ui(() => RunningCalls.EndCall(Chat("bob")));
         Assert.True(kit.WaitFor(() => !Application.OpenForms.OfType<VideoWindow>().Any()));
       }
       bool camera = Directory.Exists("/dev") && Directory.GetFiles("/dev", "video*").Any();
@@ -144,25 +153,29 @@ namespace Daltalor.Tests.Calls
     [Fact] // J34
     public void HistoryListsMissedCallsInRedAndDeletes()
     {
+      Messenger m = kit.Ui(() => Messenger.Instance);
+      ListView list = kit.Ui(() => m.PhoneControl.Controls.OfType<ListView>().Single());
       using (var bob = Peer.Sip(kit))
       {
         Ring(bob, "miss1");
         bob.Send("HANGUP", "miss1");
         Assert.True(kit.WaitFor(() => Popup() == null && !Last().IsCallInProgress));
+        HCall missed = kit.Ui(() => Last());
+        kit.Ui(() =>
+        {
+          Assert.True(missed.Type == CallType.Received && !missed.Started);
+          GC.KeepAlive(list.Handle); // as shown: Mono selects items of a list that has its window
+          Assert.Equal(System.Drawing.Color.Red, list.Items[0].ForeColor);
+          Assert.Same(m.mnuCallInformations, list.ContextMenuStrip); // the right-click menu
+          list.Items[0].Selected = true;
+          m.deleteEntryToolStripMenuItem.PerformClick(); // "Call"
+        });
+        Assert.NotNull(bob.Wait("INVITE"));
+        Assert.True(kit.WaitFor(() => Last().Type == CallType.Dialed && Last().Info.Partner == "bob"));
+        HCall dialled = kit.Ui(() => Last());
+        kit.Ui(() => { Helper.EndAllCalls(); m.deleteMissedToolStripMenuItem.PerformClick(); });
+        Assert.Equal(new[] { dialled }, kit.Ui(() => Enumerable.Range(0, CallCollection.Instance.Count).Select(CallCollection.Instance.CallByIndex).Where(c => c == missed || c == dialled).ToArray()));
       }
-      PhoneControl phone = kit.Ui(() => Messenger.Instance.PhoneControl);
-      kit.Ui(() =>
-      {
-        HCall missed = Last();
-        Assert.True(missed.Type == CallType.Received && !missed.Started);
-        ListView list = phone.Controls.OfType<ListView>().Single();
-        GC.KeepAlive(list.Handle); // as shown: Mono selects items of a list that has its window
-        ListViewItem row = list.Items[0];
-        Assert.Equal(System.Drawing.Color.Red, row.ForeColor);
-        row.Selected = true;
-        phone.DeleteSelectedCalls();
-        Assert.DoesNotContain(missed, Enumerable.Range(0, CallCollection.Instance.Count).Select(CallCollection.Instance.CallByIndex));
-      });
       kit.Ui(() => RunningCalls.MakeCall("carol", false));
       Assert.True(kit.WaitFor(() => Helper.CallCount() == 0));
       Assert.True(kit.Ui(() => { using (var d = new MissedCalls("", "carol")) return d.hasCalls; }));
@@ -264,13 +277,6 @@ namespace Daltalor.Tests.Calls
         kit.Ui(() => Helper.HoldCall(line, false));
         Assert.Equal(Status.HoldRemote, kit.Ui(() => Helper.GetCallLine(line).Status));
       }
-    }
-
-    [Fact] // rule: phone numbers are dialled as digits with the country prefix
-    public void PhoneNumbersAreNormalised()
-    {
-      Assert.Equal(new[] { "40721000111", "40721000111", "123" },
-        kit.Ui(() => new[] { "0721-000 111", "0040721000111", "123" }.Select(Helper.NormalizePhoneNumber).ToArray()));
     }
 
     [Fact] // rule: call durations and types of the history

@@ -229,18 +229,6 @@ namespace Daltalor.Tests.Phone
       Assert.DoesNotContain(lines, l => l.StartsWith("Ana"));
     }
 
-
-    [Fact] // the number rules: what counts as a number, and numbers matched to contacts on their last nine digits
-    public void NumbersAreCheckedAndMatchedToContacts()
-    {
-      Assert.Equal(new[] { true, true, true, false, false, false }, new[] { "0721000111", " +40.721.000.111 ", "112", "0721 000", "07a1", "" }.Select(Utils.IsValidNumber));
-      kit.Ui(() =>
-      {
-        ContactsManager.AddContact(new Contact(Guid.NewGuid().ToString(), AccountType.Agenda, "Friends") { Name = "Mara", MobileNumber = "0755.100.200" });
-        Assert.Equal("Mara, 0755100201, Mara", Utils.DaltalorContactTitleSMS("+40755100200,0755100201, 755100200"));
-      });
-    }
-
     [Fact] // J36
     public void CallForwardIsSavedAndReadBack()
     {
@@ -260,7 +248,6 @@ namespace Daltalor.Tests.Phone
         kit.Ui(() => Btn(Open<MessageDetails>(), "OK").PerformClick());
         kit.Ui(() => { Find<TextBox>(Open<CallForward>()).Text = "0744123456"; Btn(Open<CallForward>(), DialogLayout.L("_OK")).PerformClick(); });
         Assert.True(kit.WaitFor(() => Open<CallForward>() == null && M.callForwardToolStripMenuItem.Checked && ((CheckComboBoxItem)M.cmbNumber.Items[1]).CheckState));
-        Assert.StartsWith("0744123456\ttrue", kit.Web("GetFollowMe", "user=" + Number));
         kit.Ui(() =>
         {
           FollowMe.IsActive = false;

@@ -4,8 +4,6 @@ using System.Drawing;
 using System.Net.Sockets;
 using System.Windows.Forms;
 
-using ED = Daltalor.Encryption.EncryptDecrypt;
-
 using Daltalor.Client.Align.History;
 using Daltalor.Client.Align.Phones;
 using Daltalor.Client.Align.SMS;
@@ -1323,6 +1321,7 @@ namespace Daltalor.Client
             this.deleteAnswerdToolStripMenuItem.Name = "deleteAnswerdToolStripMenuItem";
             this.deleteAnswerdToolStripMenuItem.Size = new System.Drawing.Size(178, 22);
             this.deleteAnswerdToolStripMenuItem.Text = "Delete Answerd";
+            this.PhoneControl.SetCallMenu(this.mnuCallInformations, this.deleteEntryToolStripMenuItem, this.deleteSelectedEntryToolStripMenuItem, this.deleteAllToolStripMenuItem, this.deleteDialledToolStripMenuItem, this.deleteMissedToolStripMenuItem, this.deleteAnswerdToolStripMenuItem);
             // 
             // mnuMessengerShow
             // 

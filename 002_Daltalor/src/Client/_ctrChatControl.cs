@@ -835,6 +835,9 @@ namespace Daltalor.Client
 			inCall = true;
 			SetCallState(true, false, L("_InCall", "In call"));
 			LoadVolumeValues();
+			// Also the callee's window: RunningCalls.AcceptCall sets Info.isVideo when he accepts with video.
+			if (Info.isVideo)
+				Messenger.Instance.ShowWebcamWindow(innerContact, Info.line);
 		}
 
 		public void OnCallEndedUI()
@@ -842,6 +845,8 @@ namespace Daltalor.Client
 			bool wasInCall = inCall;
 			inCall = false;
 			SetCallState(false, false, "");
+			if (Info.isVideo)
+				Messenger.Instance.CloseWebcamWindow(innerContact);
 			if (wasInCall)
 				DisplaySystemMessage(L("_CallEnded", "Call ended"));
 		}

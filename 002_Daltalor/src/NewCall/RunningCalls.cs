@@ -24,7 +24,7 @@ namespace Daltalor.NewCall
         /// </summary>
         private static List<IOnCallUI> running;
 
-        // the hub's instance; same name as the type, so CallHelper.X reaches its members
+        // The hub's instance. It has the same name as the type, so CallHelper.X reaches its members.
         private static CallHelper CallHelper { get { return Communication.CallHelper; } }
 
         static RunningCalls()
@@ -38,7 +38,8 @@ namespace Daltalor.NewCall
         /// </summary>
         public static void Init()
         {
-            // the history is kept first, so windows refreshed by the handlers below list the call as it is now
+            // The history is kept first, so windows refreshed by the handlers below list the call as it
+            // is now.
             NewCall.History.CallCollection.Instance.SetCallHelper(CallHelper);
             CallHelper.OnCallAnswered += new CallHelper.OnCallFunc(OnCallAnswered);
             CallHelper.OnRing += new CallHelper.OnCallFunc(OnRing);
@@ -189,7 +190,8 @@ namespace Daltalor.NewCall
                 Messenger.Instance.PhoneControl.txtPhoneNumber.Text = id;
                 // The window is registered before MakeCall, so progress events raised during
                 // dialling can find it by id.
-                // CallHelper dials and reports a phone number normalised, so the window is matched by that form
+                // CallHelper dials and reports a phone number normalised, so the window is matched by that
+                // form.
                 AddWindow(Messenger.Instance.PhoneControl, CallHelper.IsPhoneNumber(id) ? CallHelper.NormalizePhoneNumber(id.Trim()) : id);
                 bool hidden = Settings.HideIdentity;
                 CallHelper.MakeCall(id, hidden, video, true);

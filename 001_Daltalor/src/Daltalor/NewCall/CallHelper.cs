@@ -358,10 +358,10 @@ namespace Daltalor.NewCall
 
                 m_Sip.SetStunUsernamePasswordRealm(username, passw, "stun.voice-service.example");
 
-				m_Sip.SetNATTraversalServer(2, Communication.Settings.AfwdIP, Communication.Settings.StunAfwdPort, false);
-				m_Sip.SetNATTraversalServer(3, Communication.Settings.AfwdIP, Communication.Settings.StunAfwdPort, false);
-				m_Sip.SetNATTraversalServer(4, Communication.Settings.AfwdIP, Communication.Settings.StunAfwdPort, false);
-				m_Sip.SetNATTraversalServer(5, Communication.Settings.AfwdIP, Communication.Settings.TlsTurnServerPort, false);
+				m_Sip.SetNATTraversalServer(2, "203.0.113.2", 3478, false);
+				m_Sip.SetNATTraversalServer(3, "203.0.113.2", 3478, false);
+				m_Sip.SetNATTraversalServer(4, "203.0.113.2", 3478, false);
+				m_Sip.SetNATTraversalServer(5, "203.0.113.2", 443, false);
 				// A port of -1 from SetUseNoHttpProxy, or the default 0, skips the HTTP proxy
 				// server and its credentials.
 				if (m_ProxyPort>0)
@@ -371,7 +371,7 @@ namespace Daltalor.NewCall
 				}
 
 				// this one must be the last
-				m_Sip.SetNATTraversalServer(6, Communication.Settings.AfwdIPBackup, Communication.Settings.TlsTurnServerPort, true);
+				m_Sip.SetNATTraversalServer(6, "203.0.113.3", 443, true);
 				m_Sip.TransportMode = "UDP";
 				
 				// specify proxy server
@@ -889,7 +889,7 @@ namespace Daltalor.NewCall
 					MarkLineForCall(line);
 
 				Trace.WriteLineIf(boUtils.traceSwitch.Level >= TraceLevel.Info, "[CALL] making call to " + id + ", conf " + conferenceCall);
-				m_Sip.Call(id + "@" + (isPSTN ? Communication.Settings.PSTNIP : Communication.Settings.SipIP), anonymous, isPSTN, conferenceCall);
+				m_Sip.Call(id + "@203.0.113.10", anonymous, isPSTN, conferenceCall);
 
 			}
 			catch (Exception ex)

@@ -159,7 +159,6 @@ namespace Daltalor.NewCall.History
 			Call call = CallByID(callLine.ID);
 			if (call.Info == null) call.Info = callLine;
 			call.Type = CallType.Dialed;
-			Messenger.Instance.PhoneControl.RefreshCallTable();
 		}
 
 		private void OnCallAnswered(int line, string id, bool isVideo)
@@ -185,7 +184,6 @@ namespace Daltalor.NewCall.History
 
 			Call call = CallByID(callLine.ID);
 			call.Info = callLine;
-			Messenger.Instance.PhoneControl.RefreshCallTable();
 		}
 
 		private void OnCallRejected(int line, string id, SipStatusCode rejectCode)

@@ -147,6 +147,7 @@ namespace Daltalor.Client.Align.Phones
         {
             // Info stays: RunningCalls.EndCall still reads its line after this notice
             ShowCallState(string.Empty);
+            txtPhoneNumber.Enabled = true;
         }
 
         public void OnCallErrorUI(string msg)
@@ -187,12 +188,12 @@ namespace Daltalor.Client.Align.Phones
                 if (call == null || call.IsSMS || call.Info == null)
                     continue;
                 ListViewItem item = new ListViewItem(call.Name);
-                item.SubItems.Add(call.Duration);
+                item.SubItems.Add(call.IsCallInProgress ? call.DurationUntilNow : call.Duration);
                 item.SubItems.Add(call.StartTime.ToString("g"));
                 item.Tag = call.Info.Partner;
                 item.Name = call.Info.ID.ToString();
-                if (call.Type == CallType.Received && !call.Started && !call.IsCallInProgress)
-                    item.ForeColor = Color.Red; // missed
+                if (IsMissed(call))
+                    item.ForeColor = Color.Red;
                 lstCalls.Items.Add(item);
             }
             lstCalls.EndUpdate();
@@ -206,6 +207,38 @@ namespace Daltalor.Client.Align.Phones
             foreach (ListViewItem item in lstCalls.SelectedItems)
                 CallCollection.Instance.DelByID(int.Parse(item.Name));
             RefreshCallTable();
+        }
+
+        // A missed call is a received call that never started and is over.
+        private static bool IsMissed(Call call) { return call.Type == CallType.Received && !call.Started && !call.IsCallInProgress; }
+
+        /// <summary>
+        /// Removes the calls that match from the history.
+        /// </summary>
+        private void DeleteCalls(Predicate<Call> match)
+        {
+            for (int i = CallCollection.Instance.Count - 1; i >= 0; i--)
+            {
+                Call call = CallCollection.Instance.CallByIndex(i);
+                if (!call.IsSMS && call.Info != null && match(call))
+                    CallCollection.Instance.DelByID(call.Info.ID);
+            }
+            RefreshCallTable();
+        }
+
+        /// <summary>
+        /// The main window's call menu on the call list: Call calls the selected row, the Delete
+        /// items remove the rows they name.
+        /// </summary>
+        public void SetCallMenu(ContextMenuStrip menu, ToolStripItem call, ToolStripItem selected, ToolStripItem all, ToolStripItem dialled, ToolStripItem missed, ToolStripItem answered)
+        {
+            lstCalls.ContextMenuStrip = menu;
+            call.Click += delegate { if (lstCalls.SelectedItems.Count > 0) CallPhoneNo(lstCalls.SelectedItems[0].Tag as string); };
+            selected.Click += delegate { DeleteSelectedCalls(); };
+            all.Click += delegate { DeleteCalls(delegate(Call c) { return true; }); };
+            dialled.Click += delegate { DeleteCalls(delegate(Call c) { return c.Type == CallType.Dialed; }); };
+            missed.Click += delegate { DeleteCalls(IsMissed); };
+            answered.Click += delegate { DeleteCalls(delegate(Call c) { return c.Type == CallType.Received && c.Started; }); };
         }
 
         public void RefreshCallTableDisplayName()
