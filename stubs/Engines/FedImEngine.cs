@@ -4,7 +4,8 @@
 // Event payloads, object[] {type, own user id, ...}: OnSessionConnectSuccess/Failure, OnSessionDisconnected {type, user};
 //   OnSessionBuddylistReceive {type, user, "group\nid:name:status\n...+group..."}; OnSessionIgnorelistReceive {type, user, object[] ids};
 //   OnSessionBuddyStatusChanged {type, user, id, status}; OnSessionMessageReceive {type, user, from, text};
-//   OnAddUserRequest {type, user, from, nick}; OnRemoteUserTyping {type, user, from, "1"|"0"}.
+//   OnAddUserRequest {type, user, from, nick}; OnRemoteUserTyping {type, user, from, "1"|"0"};
+//   OnMailNotification {type, user, from, mail service (yahoo, msn, aim, googletalk), subject}.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -94,6 +95,7 @@ namespace Daltalor.StandIns
                 case "MSG": Fire(e => e.OnSessionMessageReceive(new object[] { type, s.User, a(1), a(3) })); break;
                 case "TYPING": Fire(e => e.OnRemoteUserTyping(new object[] { type, s.User, a(1), a(3) })); break;
                 case "OFFMSG": Fire(e => e.OnSessionMessageReceive(new object[] { type, s.User, a(1), a(3) })); break;
+                case "MAIL": Fire(e => e.OnMailNotification(new object[] { type, s.User, a(1), type == 4 ? "aim" : type == 5 ? "googletalk" : Net(type), a(2) })); break;
             }
         }
 

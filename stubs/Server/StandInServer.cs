@@ -6,7 +6,7 @@
 // Files in <dataDir>: state.txt (rosters, requests, block lists, offline messages, private data, web data, SMS),
 //   devices.txt (device keys the web service knows, one per line), sessions.log (SaveSessionData).
 // Web service: GET/POST http://127.0.0.1:<webPort>/<Method>, parameters as query or form fields, reply = plain text
-//   body (method list: /work/notes/WEBSERVICE.md and WebPart.cs).
+//   body (method list: WebPart.cs).
 // Line protocol: one command per line, fields separated by TAB; in a field '\' '\t' '\n' '\r' are written \\ \t \n \r.
 //   Commands of each part are listed at the top of XmppPart.cs and SipPart.cs.
 using System;

@@ -1,7 +1,7 @@
 // Stand-in for the company web service behind ZenvaBex.NetworkManager and the client's Utils web calls: contacts and
 // ignore list, avatar/details, session data, user number, follow-me, hide identity, billing (no credit: balance 0),
 // SMS (no phone can be reached: recorded and reported sent once its time has come), scheduled SMS.
-// Request form and replies: /work/notes/WEBSERVICE.md.
+// The operator's entry (no client calls it): SetUserNumber user number, the phone number a user gets (J11).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -85,22 +85,22 @@ namespace Daltalor.StandIns
                 case "GetContacts":
                     return string.Join("\n", st.Prefix("c|" + user + "|").Select(kv =>
                     {
-                        string[] k = kv.Key.Split('|'), v = Line.Split(kv.Value);
-                        return k[2] + "\t" + k[3] + "\t" + v[0] + "\t" + v[1];
+                        string[] k = kv.Key.Split('|');
+                        return k[2] + "\t" + k[3] + "\t" + string.Join("\t", Line.Split(kv.Value));
                     }));
                 case "SaveContact":
-                    st.Set("c|" + user + "|" + id + "|" + a("type"), Line.Join(a("group"), a("name")));
+                    st.Set("c|" + user + "|" + id + "|" + a("type"), Line.Join(a("group"), a("name"), a("phone"), a("mobile"), a("first"), a("last"), a("details")));
                     st.Set("d|" + user + "|" + id, null);
                     return "true";
                 case "UpdateContact":
                     var found = st.Prefix("c|" + user + "|" + id + "|");
-                    foreach (var kv in found) st.Set(kv.Key, Line.Join(Line.Split(kv.Value)[0], a("name")));
+                    foreach (var kv in found) { string[] v = Line.Split(kv.Value); v[1] = a("name"); st.Set(kv.Key, Line.Join(v)); }
                     return B(found.Count > 0);
                 case "DeleteContact":
                     st.Set("c|" + user + "|" + id + "|" + a("type"), null);
                     st.Set("d|" + user + "|" + id, "1");
                     return "true";
-                case "IsContactDeleted": return B(st.Get("d|" + user + "|" + id) != null);
+                case "IsContactDeleted": return B(st.Get("d|" + id + "|" + user) != null); // Whether id deleted user
                 case "GetContactStatus":
                     return XmppState(id) + "\n" + B(st.Get("q|" + xu + "|" + xi) != null || st.Get("q|" + xi + "|" + xu) != null);
                 case "ContactHasVideo": Conn vc = On(xi); return B(vc != null && vc.Video == "1");
@@ -108,9 +108,6 @@ namespace Daltalor.StandIns
                     return string.Join("@@@", st.Prefix("r|" + xu + "|").Select(kv => Local(kv.Key.Substring(kv.Key.LastIndexOf('|') + 1)))
                         .Where(c => st.Prefix("d|" + user + "|").Any(d => Norm("xmpp", d.Key.Substring(d.Key.LastIndexOf('|') + 1)) == c)));
                 case "GetIgnoreList": return string.Join("\n", st.Prefix("i|" + user + "|").Select(kv => kv.Key.Substring(kv.Key.LastIndexOf('|') + 1)));
-                case "AddIgnore": case "RemoveIgnore":
-                    st.Set("i|" + user + "|" + id + "@@@" + a("type").ToLowerInvariant(), m == "AddIgnore" ? "1" : null);
-                    return "true";
                 case "SaveSessionData": File.AppendAllText(Path.Combine(dir, "sessions.log"), DateTime.Now.ToString(Fmt) + "\t" + a("data") + "\n"); return "true";
                 case "UploadAvatar": st.Set("av|" + user, a("data")); return "true";
                 case "GetAvatar": return st.Get("av|" + user) ?? "";
@@ -121,7 +118,6 @@ namespace Daltalor.StandIns
                 case "SetUserNumber": st.Set("n|" + user, a("number")); return "true";
                 case "GetBalance": return "0.00";
                 case "SetFollowMe": st.Set("f|" + user, Line.Join(a("number"), a("active"), a("timeout"), a("type"))); return "true";
-                case "GetFollowMe": return st.Get("f|" + user) ?? "";
                 case "IsFollowMeActivated": string fm = st.Get("f|" + user); return B(fm != null && Line.Split(fm)[1] == "true");
                 case "SetHideIdentity": st.Set("h|" + user, B(a("value") == "true")); return st.Get("h|" + user);
                 case "GetHideIdentity": return st.Get("h|" + user) ?? "false";

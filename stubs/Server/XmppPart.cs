@@ -12,12 +12,16 @@
 //   MSG to sid text html | MMSG sid to,to.. text html  MSG from sid text html | MMSG from sid text html participants
 //   TYPING to sid 1|0                                  TYPING from sid 1|0
 //   HEADLINE text html (to everyone signed in on the net: an announcement)   HEADLINE text html
+//   MAIL to from subject (to that account if signed in: a new e-mail alert on Yahoo, MSN, AOL, Google Talk)
+//                                                      MAIL from subject
 //   OFFLINE | OFFDEL msgid                             OFFMSG from msgid text html time
 //   PRIV name ns data | PRIVGET name ns                PRIV name ns data
 //   FILE to fid name size | FACC fid 1|0               FILE from fid name size | FACC fid 1|0
 //   FDATA fid base64 | FEND fid | FCANCEL fid          FDATA fid base64 | FEND fid | FCANCEL fid
 //   BYE                                                KICK (same account signed in elsewhere)
-// Roster item (state.txt "r|owner|contact"): name, groups, pending, allow (contact may see owner). Block: "b|owner|id".
+// The operator's entries (no engine call sends them): HEADLINE and MAIL, sent from any account signed in on the net.
+// Roster item (state.txt "r|owner|contact"): name, groups, pending, allow (contact may see owner). Block: "b|owner|id"
+// (drops id's messages, typing, files and subscription requests to owner).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -162,8 +166,8 @@ namespace Daltalor.StandIns
                     if (!Sees(me, id))
                     {
                         it[2] = "1";
-                        st.Set("q|" + id + "|" + me, F(f, 4) == "" ? Local(me) : F(f, 4));
-                        if (On(id) != null) On(id).Send("SUBREQ", Local(me), st.Get("q|" + id + "|" + me));
+                        if (!Blocked(id, me)) st.Set("q|" + id + "|" + me, F(f, 4) == "" ? Local(me) : F(f, 4));
+                        if (On(id) != null && !Blocked(id, me)) On(id).Send("SUBREQ", Local(me), st.Get("q|" + id + "|" + me));
                     }
                     Put(me, id, it);
                     break;
@@ -202,6 +206,7 @@ namespace Daltalor.StandIns
                     break;
                 case "BLOCK":
                     st.Set("b|" + me + "|" + id, F(f, 2) == "1" ? "1" : null);
+                    if (F(f, 2) == "1") st.Set("q|" + me + "|" + id, null);
                     SendBlocks(c);
                     SendPres(id, me);
                     Refresh(id, me);
@@ -215,6 +220,7 @@ namespace Daltalor.StandIns
                 case "HEADLINE":
                     foreach (Conn o in online.Values.Where(o => o != c && o.Ready && o.Net == c.Net).ToList()) o.Send("HEADLINE", F(f, 1), F(f, 2));
                     break;
+                case "MAIL": if (On(id) != null) On(id).Send("MAIL", F(f, 2), F(f, 3)); break;
                 case "OFFLINE": SendOffline(c); break;
                 case "OFFDEL": foreach (var kv in st.Prefix("o|" + me + "|" + F(f, 1))) st.Set(kv.Key, null); break;
                 case "PRIV": st.Set("p|" + me + "|" + F(f, 1) + "|" + F(f, 2), F(f, 3)); break;

@@ -110,8 +110,25 @@ namespace Daltalor.Tests.Contacts
         Answer<MessageOutput>(DialogResult.OK);
         Assert.True(kit.WaitFor(() => C("carol") == null && !Tree().Any(n => n.Contains("Carol"))));
         Assert.DoesNotContain("carol", kit.Web("GetContacts", "user=alice"));
-        Assert.Equal("true", kit.Web("IsContactDeleted", "user=alice&id=carol"));
       }
+    }
+
+    // J16, J35, J28 rest on it: a phone contact keeps its numbers when the contacts load again at the next sign-in.
+    [Fact]
+    public void J16_PhoneContactKeepsItsNumbersAfterSigningInAgain()
+    {
+      Later(() => M.itmAddContact_Click(null, EventArgs.Empty));
+      Answer<ContactDialog>(DialogResult.OK, d =>
+      {
+        var boxes = All<TextBox>(d).OrderBy(b => d.PointToClient(b.PointToScreen(default(System.Drawing.Point))).Y).ToArray();
+        boxes[1].Text = "Pizza"; boxes[2].Text = "0213000000"; boxes[3].Text = "0744000000";
+      });
+      Func<Contact> pizza = () => ContactsManager.Contacts.FirstOrDefault(c => c.Name == "Pizza");
+      Assert.True(kit.WaitFor(() => pizza() != null));
+      kit.Ui(() => LoginProcess.PerformLogout());
+      kit.EnsureSignedIn();
+      Assert.Equal(new[] { "0213000000", "0744000000" }, kit.Ui(() => new[] { pizza().PhoneNumber, pizza().MobileNumber }));
+      kit.Ui(() => { var p = pizza(); ContactsManager.DeleteContact(p); NetworkManager.DeleteContact(p); M.RefreshContactsTree(); });
     }
 
     [Fact]
@@ -155,7 +172,7 @@ namespace Daltalor.Tests.Contacts
     }
 
     [Fact]
-    public void J19_IncomingRequestAcceptedIntoGroupRejectedOrIgnored()
+    public void J19_IncomingRequestAcceptedIntoGroupRejectedOrFromAnIgnoredChat()
     {
       using (Peer dan = Peer.Xmpp(kit, "dan"), eve = Peer.Xmpp(kit, "eve"), fay = Peer.Xmpp(kit, "fay"))
       {
@@ -171,11 +188,35 @@ namespace Daltalor.Tests.Contacts
         Answer<MessageOutput>(DialogResult.Cancel);
         Assert.Equal(new[] { "SUBOK", ClientKit.User, "0" }, eve.Wait("SUBOK"));
 
-        kit.Web("AddIgnore", "user=alice&id=fay&type=daltalor");
+        kit.Ui(() => M.tabMessenger.SelectedTab = M.tabPageMessenger);
+        fay.Send("MSG", ClientKit.User, "0", "hi", "");
+        _ctrChatControl chat = null;
+        Assert.True(kit.WaitFor(() => { chat = M.GetChatControl("fay@@@daltalor"); if (chat != null) M.FocusOnChat(chat); return chat != null && chat.Visible; }), "fay's chat shows");
+        kit.Ui(() => Btn(chat, "_Ignore", "Ignore").PerformClick());
+        Assert.True(fay.Saw(new[] { "PRES", ClientKit.User, "unavailable" }), "Ignore blocks fay over XMPP");
         fay.Send("ADD", ClientKit.User, "Alice", "Pals", "Fay");
         Assert.Null(fay.Wait("SUBOK", 1500));
         Assert.False(kit.Ui(() => Application.OpenForms.OfType<MessageOutput>().Any(f => f.Visible) || C("eve") != null || C("fay") != null));
         kit.Ui(() => { var d = C("dan"); ContactsManager.DeleteContact(d); NetworkManager.DeleteContact(d); M.RefreshContactsTree(); });
+      }
+    }
+
+    // J20: gus deletes alice from his list; she is told, and he leaves hers.
+    [Fact]
+    public void J20_ContactWhoDeletesAliceLeavesHerListAndSheIsTold()
+    {
+      using (var gus = Peer.Xmpp(kit, "gus"))
+      {
+        kit.Ui(() => { Communication.Contacts.XmppAddContact("gus", "", "", "Gus", "Friends"); ContactsManager.AddContact(NetworkManager.SaveNewContact("gus", AccountType.Daltalor, "Friends", "Gus")); });
+        Assert.NotNull(gus.Wait("SUBREQ"));
+        gus.Send("SUBANS", ClientKit.User, "1");
+        Assert.True(kit.WaitFor(() => !C("gus").IsOffline));
+        kit.Web("DeleteContact", "user=gus&id=alice&type=1");
+        gus.Send("DEL", ClientKit.User);
+        string told = null;
+        Answer<MessageDetails>(DialogResult.OK, f => told = string.Join(" ", All<Label>(f).Select(l => l.Text)));
+        Assert.Contains("Gus(gus)", told);
+        Assert.True(kit.WaitFor(() => C("gus") == null));
       }
     }
 

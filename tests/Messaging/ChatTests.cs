@@ -74,7 +74,7 @@ namespace Daltalor.Tests.Messaging
     }
 
     [Fact]
-    public void J23_OfflineMessagesAtSignInAndHeadlines()
+    public void J23_OfflineMessagesAtSignInHeadlinesAndMailAlerts()
     {
       using (var bob = Peer.Xmpp(kit))
       {
@@ -90,6 +90,19 @@ namespace Daltalor.Tests.Messaging
         bob.Send("HEADLINE", "Server maintenance at 22:00", "");
         Assert.True(kit.WaitFor(() => Application.OpenForms.OfType<NotificationWindow>().Any(f => All<Label>(f).Any(l => l.Text == "Server maintenance at 22:00"))));
       }
+      var yahoo = kit.Ui(() => Communication.Settings.Credentials[(int)AccountType.Yahoo]);
+      try
+      {
+        kit.Ui(() => { yahoo.UserId = "alice_y"; yahoo.Password = "pw"; Communication.Settings.ShowPopupsOnNewEmail = true; LoginProcess.PerformFederatedLogin(AccountType.Yahoo); });
+        Assert.True(kit.WaitFor(() => yahoo.SignIn));
+        using (var mail = new Peer(kit.XmppPort))
+        {
+          mail.Send("LOGIN", "yahoo", "mailer", "pw", "");
+          mail.Send("MAIL", "alice_y", "bob@yahoo.com", "Lunch?");
+          Assert.True(kit.WaitFor(() => Application.OpenForms.OfType<NotificationWindow>().Any(f => All<Label>(f).Select(l => l.Text).SequenceEqual(new[] { "E-mail: bob@yahoo.com\n\rSub: Lunch?", "Yahoo" }))));
+        }
+      }
+      finally { kit.Ui(() => { LoginProcess.PerformFederatedLogout(AccountType.Yahoo); yahoo.UserId = yahoo.Password = ""; Communication.Settings.ShowPopupsOnNewEmail = false; }); }
     }
 
     [Fact]
