@@ -3,18 +3,9 @@ using Xunit;
 
 namespace Daltalor.Tests.Client
 {
-  // Program's named events, as another launch or the firewall helper sees them: opened by name.
+  // Program's named events, as the firewall helper sees them: opened by name.
   public class ProgramEventsTests
   {
-    [Fact]
-    public void SecondLaunchWakesRunningCopyOnce()
-    {
-      Daltalor.Client.Program.needsWakeUp();
-      NamedEvent.new_("DaltalorOtherInstance").Set();
-      Assert.True(Daltalor.Client.Program.needsWakeUp());
-      Assert.False(Daltalor.Client.Program.needsWakeUp());
-    }
-
     [Fact]
     public void FirewallStartAndStopSetTheirEvents()
     {

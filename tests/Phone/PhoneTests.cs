@@ -83,8 +83,9 @@ namespace Daltalor.Tests.Phone
       kit.Web("SetUserNumber", "user=alice&number=" + Number);
       kit.Ui(() => M.RefreshBalance());
       Assert.True(kit.WaitFor(() => Communication.CallHelper.IsLoggedPhone && M.lblNumber.Text == "+" + Number));
-      kit.Ui(() => { M.lblCreditValue.Text = ""; M.RefreshBalance(); });
-      Assert.Equal("€ 0.00", kit.Ui(() => M.lblCreditValue.Text));
+      Func<string> sms = () => M.SMSGeneral.Controls.OfType<Label>().First().Text; // the SMS page's balance line
+      kit.Ui(() => { M.lblCreditValue.Text = ""; Assert.Equal("SMS: ", sms()); M.RefreshBalance(); });
+      Assert.Equal(new[] { "€ 0.00", "SMS: € 0.00" }, kit.Ui(() => new[] { M.lblCreditValue.Text, sms() }));
     }
 
     [Fact] // J32

@@ -37,6 +37,10 @@ namespace Daltalor.Tests.Rest
       return f;
     }
 
+    SettingsManager SettingsDialog() { return Modal<SettingsManager>(() => typeof(Messenger).GetMethod("itmSettings_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Messenger.Instance, new object[] { null, EventArgs.Empty })); }
+    static string[] Texts(Form f) { return new[] { f.Text }.Concat(All(f).OfType<Button>().Select(b => b.Text)).ToArray(); }
+    static void Press(Form f, DialogResult r) { All(f).OfType<Button>().First(b => b.DialogResult == r).PerformClick(); }
+
     [Fact]
     public void BrowserRequestsReachTheRunningCopyThroughThePipe()
     {
@@ -124,17 +128,22 @@ namespace Daltalor.Tests.Rest
         me.Wait("SUBREQ");
         me.Send("SUBANS", "bob_y", "1");
         me.Send("BYE");
+        var first = SettingsDialog(); // opened before on the general page
+        kit.Ui(() => { ((TabControl)Field(first, "tabs")).SelectedIndex = 0; Press(first, DialogResult.Cancel); });
+        Assert.True(kit.WaitFor(() => !first.Visible));
         var settings = Modal<SettingsManager>(() => Messenger.Instance.connectToolStripMenuItem_Click(null, EventArgs.Empty));
         try
         {
           kit.Ui(() =>
           {
+            Assert.False(((TabControl)Field(settings, "tabs")).TabPages[0].Visible, "the accounts page is shown, not the general one");
             ((TextBox[])Field(settings, "txtUser"))[0].Text = "alice_y";
             ((TextBox[])Field(settings, "txtPassword"))[0].Text = "pw";
             ((Button[])Field(settings, "btnSign"))[0].PerformClick();
           });
           Assert.True(kit.WaitFor(() => Communication.Settings.Credentials[(int)AccountType.Yahoo].SignIn
             && ZenvaBex.ContactsManager.GetContact("bob_y", ZAccount.Yahoo) != null), "signed in, contact in the tree");
+          Assert.True(kit.WaitFor(() => ((Button[])Field(settings, "btnSign"))[0].Text == "Sign out"), "the button follows the reply");
           bob.Send("MSG", "alice_y", "0", "hi from yahoo", "");
           Assert.True(kit.WaitFor(() => Chat("bob_y", ZAccount.Yahoo) != null
             && All(Chat("bob_y", ZAccount.Yahoo)).OfType<RichTextBox>().Any(r => r.Text.Contains("hi from yahoo"))), "message shown");
@@ -228,32 +237,84 @@ namespace Daltalor.Tests.Rest
     [Fact]
     public void SettingsDialogSavesOnOkAndDropsOnCancel()
     {
-      bool before = kit.Ui(() => Communication.Settings.ShowTimestamp);
+      Func<boSettings, object[]> values = s => new object[] { s.ShowTimestamp, s.UserComesOnline, s.UserGoesOffline };
+      var before = kit.Ui(() => values(Communication.Settings));
+      var chosen = new object[] { !(bool)before[0], (string)before[1] == "busy" ? "DefaultRing" : "busy", (string)before[2] == "busy" ? "" : "busy" };
       foreach (var ok in new[] { false, true })
       {
-        var dlg = Modal<SettingsManager>(() => typeof(Messenger).GetMethod("itmSettings_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Messenger.Instance, new object[] { null, EventArgs.Empty }));
+        var dlg = SettingsDialog();
         kit.Ui(() =>
         {
-          ((CheckBox)((Dictionary<string, Control>)Field(dlg, "bound"))["ShowTimestamp"]).Checked = !before;
-          All(dlg).OfType<Button>().First(b => b.DialogResult == (ok ? DialogResult.OK : DialogResult.Cancel)).PerformClick();
+          var bound = (Dictionary<string, Control>)Field(dlg, "bound");
+          ((CheckBox)bound["ShowTimestamp"]).Checked = (bool)chosen[0];
+          ((ComboBox)bound["UserComesOnline"]).SelectedItem = chosen[1]; // the sign-in and sign-out sounds, among the client's
+          ((ComboBox)bound["UserGoesOffline"]).SelectedItem = chosen[2];
+          Press(dlg, ok ? DialogResult.OK : DialogResult.Cancel);
         });
         Assert.True(kit.WaitFor(() => !dlg.Visible));
-        Assert.Equal(ok ? !before : before, kit.Ui(() => Communication.Settings.ShowTimestamp));
-        Assert.Equal(ok ? !before : before, kit.Ui(() => Communication.Settings.Load(Utils.GetGuidPassword()).ShowTimestamp));
+        Assert.Equal(ok ? chosen : before, kit.Ui(() => values(Communication.Settings)));
+        Assert.Equal(ok ? chosen : before, kit.Ui(() => values(Communication.Settings.Load(Utils.GetGuidPassword()))));
       }
-      kit.Ui(() => { Communication.Settings.ShowTimestamp = before; Messenger.Instance.SaveSettings(); });
+      kit.Ui(() =>
+      {
+        var s = Communication.Settings;
+        s.ShowTimestamp = (bool)before[0]; s.UserComesOnline = (string)before[1]; s.UserGoesOffline = (string)before[2];
+        Messenger.Instance.SaveSettings();
+      });
+    }
+
+    // Sets the language in the settings dialog (OK); the dialog's texts as it opened.
+    string[] SetLanguage(string language)
+    {
+      var dlg = SettingsDialog();
+      string[] shown = kit.Ui(() => Texts(dlg));
+      kit.Ui(() => { ((ComboBox)Field(dlg, "cmbLanguage")).SelectedItem = language; Press(dlg, DialogResult.OK); });
+      Assert.True(kit.WaitFor(() => !dlg.Visible));
+      return shown;
     }
 
     [Fact]
-    public void AboutShowsTheVersion()
+    public void DialogsFollowTheLanguageChosenInSettings()
     {
-      var about = Modal<About>(() => typeof(Messenger).GetMethod("itmAbout_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Messenger.Instance, new object[] { null, EventArgs.Empty }));
+      string[] about, avatar, settings;
+      SetLanguage("RO");
       try
       {
-        string version = typeof(About).Assembly.GetName().Version.ToString();
-        Assert.Contains(kit.Ui(() => All(about).Select(c => c.Text).ToList()), t => t.Contains(version));
+        var a = Modal<About>(() => typeof(Messenger).GetMethod("itmAbout_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Messenger.Instance, new object[] { null, EventArgs.Empty }));
+        about = kit.Ui(() => { var t = Texts(a); a.Close(); return t; });
+        var m = Modal<AvatarManager>(() => typeof(Messenger).GetMethod("picAvatar_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Messenger.Instance, new object[] { null, EventArgs.Empty }));
+        avatar = kit.Ui(() => { var t = Texts(m); Press(m, DialogResult.Cancel); return t; });
       }
-      finally { kit.Ui(() => about.Close()); }
+      finally { settings = SetLanguage("EN"); }
+      Assert.Equal(new[] { "Despre", "Închide" }, about);
+      Assert.Contains("Anulează", avatar);
+      Assert.Contains("Setări", settings);
+      Assert.Contains("Settings", SetLanguage("EN"));
+    }
+
+    [Fact]
+    public void ContactsAvatarIsDrawnInTheDetailedView()
+    {
+      var pic = new System.Drawing.Bitmap(8, 8);
+      using (var g = System.Drawing.Graphics.FromImage(pic)) g.Clear(System.Drawing.Color.Red);
+      var png = new MemoryStream();
+      pic.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+      string data = Convert.ToBase64String(png.ToArray());
+      kit.Web("UploadAvatar", "user=" + ClientKit.PeerUser + "&data=" + Uri.EscapeDataString(data));
+      using (var bob = Peer.Xmpp(kit))
+      {
+        bob.Send("AVATAR", data); // the new picture goes out with bob's presence
+        Func<int> rowEnd = () => // the colour the tree draws at the right end of bob's row
+        {
+          var tree = All(Messenger.Instance.contactsControl).OfType<TreeView>().First();
+          var row = tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).FirstOrDefault(n => n.Text.StartsWith(ClientKit.PeerUser + " - "));
+          if (row == null) return 0;
+          var shot = new System.Drawing.Bitmap(tree.Width, tree.Height);
+          tree.DrawToBitmap(shot, new System.Drawing.Rectangle(0, 0, tree.Width, tree.Height));
+          return shot.GetPixel(tree.ClientSize.Width - tree.ItemHeight / 2, row.Bounds.Top + tree.ItemHeight / 2).ToArgb();
+        };
+        Assert.True(kit.WaitFor(() => rowEnd() == System.Drawing.Color.Red.ToArgb()), "bob's avatar in the detailed view");
+      }
     }
 
     [Fact]

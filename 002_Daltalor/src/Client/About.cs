@@ -18,6 +18,7 @@ namespace Daltalor.Client
     public class About : BaseForm
     {
         private static About instance;
+        private Button btnClose;
 
         public static About Instance
         {
@@ -38,7 +39,17 @@ namespace Daltalor.Client
             lnkHome.Text = Paths.UrlDaltalor;
             lnkHome.LinkClicked += delegate { try { Process.Start(Paths.UrlDaltalor); } catch (Exception) { } };
             DialogLayout.Build(this, "_About", 300, 100, new object[] { null, lblVersion, null, lnkHome },
-                DialogLayout.Button("_Close", DialogResult.Cancel, null));
+                btnClose = DialogLayout.Button("_Close", DialogResult.Cancel, null));
+            VisibleChanged += delegate { if (Visible) Multilanguage(); };
+        }
+
+        /// <summary>
+        /// Sets the texts from the current language; the dialog does it each time it opens.
+        /// </summary>
+        public void Multilanguage()
+        {
+            Text = DialogLayout.L("_About");
+            btnClose.Text = DialogLayout.L("_Close");
         }
 
         public bool NewVersion()

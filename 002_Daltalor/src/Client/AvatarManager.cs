@@ -21,6 +21,8 @@ namespace Daltalor.Client
         private Image myAvatar;
         private Image selected;
         private PictureBox picPreview = new PictureBox();
+        private Button[] buttons;
+        private static readonly string[] ButtonKeys = { "_Cancel", "_OK", "_Browse" };
 
         public static AvatarManager Instance
         {
@@ -36,10 +38,10 @@ namespace Daltalor.Client
         {
             picPreview.SizeMode = PictureBoxSizeMode.Zoom;
             picPreview.Height = 120;
-            DialogLayout.Build(this, "_MyAvatar", 260, 170, new object[] { null, picPreview },
-                DialogLayout.Button("_Cancel", DialogResult.Cancel, null),
-                DialogLayout.Button("_OK", DialogResult.OK, null),
-                DialogLayout.Button("_Browse", DialogResult.None, new EventHandler(btnBrowse_Click)));
+            DialogLayout.Build(this, "_MyAvatar", 260, 170, new object[] { null, picPreview }, buttons = new Button[] {
+                DialogLayout.Button(ButtonKeys[0], DialogResult.Cancel, null),
+                DialogLayout.Button(ButtonKeys[1], DialogResult.OK, null),
+                DialogLayout.Button(ButtonKeys[2], DialogResult.None, new EventHandler(btnBrowse_Click)) });
         }
 
         /// <summary>
@@ -66,13 +68,19 @@ namespace Daltalor.Client
             set { myAvatar = value; }
         }
 
+        /// <summary>
+        /// Sets the texts from the current language; the dialog does it each time it opens.
+        /// </summary>
         public void Multilanguage()
         {
             Text = DialogLayout.L("_MyAvatar");
+            for (int i = 0; i < buttons.Length; i++)
+                buttons[i].Text = DialogLayout.L(ButtonKeys[i]);
         }
 
         public new AvatarManagerDialogResult ShowDialog()
         {
+            Multilanguage();
             selected = null;
             picPreview.Image = MyAvatar;
             DialogResult result = base.ShowDialog();

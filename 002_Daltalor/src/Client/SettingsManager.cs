@@ -25,9 +25,11 @@ namespace Daltalor.Client
         private static readonly BoAccountType[] FederatedTypes = { BoAccountType.Yahoo, BoAccountType.MSN, BoAccountType.AOL, BoAccountType.GoogleTalk };
 
         private Dictionary<string, Control> bound = new Dictionary<string, Control>();
+        private Dictionary<Control, string> texts = new Dictionary<Control, string>();
         private TabControl tabs = new TabControl();
         private TabPage tabVideo;
         private TabPage tabAccounts;
+        private TabPage openTab;
         private ComboBox cmbLanguage = new ComboBox();
         private ComboBox cmbImageSize = new ComboBox();
         private VideoControl preview;
@@ -65,14 +67,51 @@ namespace Daltalor.Client
             cmbLanguage.Items.AddRange(new object[] { "EN", "RO" });
             cmbImageSize.Items.AddRange(new object[] { DialogLayout.L("_ImageSmall"), DialogLayout.L("_ImageLarge") });
             tabs.Height = 450;
-            tabs.TabPages.Add(Page("_General", GeneralNames, "_Language", cmbLanguage));
+            tabs.TabPages.Add(Page("_General", GeneralNames, "_Language", cmbLanguage,
+                "_SettingUserComesOnline", SoundBox("UserComesOnline"), "_SettingUserGoesOffline", SoundBox("UserGoesOffline")));
             tabs.TabPages.Add(tabVideo = Page("_Video", VideoNames, "_ImageSize", cmbImageSize));
             tabs.TabPages.Add(Page("_Connection", ConnectionNames));
             tabs.TabPages.Add(tabAccounts = AccountsPage());
             DialogLayout.Build(this, "_Settings", 440, 500, new object[] { null, tabs },
-                DialogLayout.Button("_Cancel", DialogResult.Cancel, null),
-                DialogLayout.Button("_OK", DialogResult.OK, new EventHandler(btnOK_Click)));
+                Named(DialogLayout.Button("_Cancel", DialogResult.Cancel, null), "_Cancel"),
+                Named(DialogLayout.Button("_OK", DialogResult.OK, new EventHandler(btnOK_Click)), "_OK"));
             VisibleChanged += new EventHandler(SettingsManager_VisibleChanged);
+            Comm.Messenger.ImLogginResponse += delegate { RefreshAccounts(); };
+        }
+
+        /// <summary>
+        /// A control whose text is the language key's; Multilanguage sets it again.
+        /// </summary>
+        private T Named<T>(T c, string key) where T : Control
+        {
+            texts[c] = key;
+            return DialogLayout.Named(c, key);
+        }
+
+        /// <summary>
+        /// A choice among the client's sounds (none first) for a sound setting.
+        /// </summary>
+        private ComboBox SoundBox(string name)
+        {
+            ComboBox c = new ComboBox();
+            c.DropDownStyle = ComboBoxStyle.DropDownList;
+            c.Items.Add(string.Empty);
+            foreach (string sound in Messenger.Instance.sounds.Keys)
+                c.Items.Add(sound);
+            bound[name] = c;
+            return c;
+        }
+
+        /// <summary>
+        /// Sets the texts from the current language; the dialog does it each time it opens.
+        /// </summary>
+        public void Multilanguage()
+        {
+            Text = DialogLayout.L("_Settings");
+            foreach (KeyValuePair<Control, string> t in texts)
+                t.Key.Text = DialogLayout.L(t.Value);
+            cmbImageSize.Items[0] = DialogLayout.L("_ImageSmall");
+            cmbImageSize.Items[1] = DialogLayout.L("_ImageLarge");
         }
 
         private TabPage Page(string key, string[] names, params object[] rows)
@@ -89,7 +128,7 @@ namespace Daltalor.Client
                 Control c = MemberType(name) == typeof(bool) ? (Control)new CheckBox() : new TextBox();
                 bound[name] = c;
                 if (c is CheckBox)
-                    c.Text = DialogLayout.L("_Setting" + name);
+                    Named(c, "_Setting" + name);
                 else if (name.EndsWith("Password"))
                     ((TextBox)c).PasswordChar = '*';
                 all.Add(c is CheckBox ? null : "_Setting" + name);
@@ -101,12 +140,12 @@ namespace Daltalor.Client
                 c.Dock = DockStyle.Fill;
                 c.Margin = new Padding(3, 1, 3, 1);
                 if (all[i] != null)
-                    t.Controls.Add(DialogLayout.Named(new Label(), (string)all[i]));
+                    t.Controls.Add(Named(new Label(), (string)all[i]));
                 t.Controls.Add(c);
                 if (all[i] == null)
                     t.SetColumnSpan(c, 2);
             }
-            TabPage page = DialogLayout.Named(new TabPage(), key);
+            TabPage page = Named(new TabPage(), key);
             page.Controls.Add(t);
             return page;
         }
@@ -124,7 +163,7 @@ namespace Daltalor.Client
                 txtPassword[i] = new TextBox();
                 txtPassword[i].PasswordChar = '*';
                 txtUser[i].Dock = txtPassword[i].Dock = DockStyle.Fill;
-                chkAuto[i] = DialogLayout.Named(new CheckBox(), "_AutomaticSignIn");
+                chkAuto[i] = Named(new CheckBox(), "_AutomaticSignIn");
                 chkAuto[i].AutoSize = true;
                 btnSign[i] = new Button();
                 btnSign[i].Tag = i;
@@ -134,15 +173,15 @@ namespace Daltalor.Client
                 title.Font = new Font(title.Font, FontStyle.Bold);
                 t.Controls.Add(title);
                 t.SetColumnSpan(title, 2);
-                t.Controls.Add(DialogLayout.Named(new Label(), "_UserName"));
+                t.Controls.Add(Named(new Label(), "_UserName"));
                 t.Controls.Add(txtUser[i]);
-                t.Controls.Add(DialogLayout.Named(new Label(), "_Password"));
+                t.Controls.Add(Named(new Label(), "_Password"));
                 t.Controls.Add(txtPassword[i]);
                 t.Controls.Add(chkAuto[i]);
                 t.Controls.Add(btnSign[i]);
             }
             t.AutoScroll = true;
-            TabPage page = DialogLayout.Named(new TabPage(), "_Accounts");
+            TabPage page = Named(new TabPage(), "_Accounts");
             page.Controls.Add(t);
             return page;
         }
@@ -188,6 +227,10 @@ namespace Daltalor.Client
         {
             if (!Visible)
                 return;
+            Multilanguage();
+            if (openTab != null)
+                tabs.SelectedTab = openTab;
+            openTab = null;
             if (Data == null)
                 Data = Comm.Settings.Clone();
             if (LoadFull)
@@ -299,9 +342,13 @@ namespace Daltalor.Client
             }
         }
 
+        /// <summary>
+        /// The accounts page is selected when the dialog shows: for a tab selected while the dialog
+        /// is hidden, Mono highlights the tab but keeps showing the page shown before.
+        /// </summary>
         public void OpenFederatedTab()
         {
-            tabs.SelectedTab = tabAccounts;
+            openTab = tabAccounts;
         }
 
         /// <summary>

@@ -55,6 +55,8 @@ namespace ZenvaBex
             tree.Dock = DockStyle.Fill;
             tree.BorderStyle = BorderStyle.None;
             tree.HideSelection = false;
+            tree.DrawMode = TreeViewDrawMode.OwnerDrawText;
+            tree.DrawNode += new DrawTreeNodeEventHandler(tree_DrawNode);
             tree.AfterSelect += new TreeViewEventHandler(tree_AfterSelect);
             tree.NodeMouseDoubleClick += new TreeNodeMouseClickEventHandler(tree_NodeMouseDoubleClick);
             tree.NodeMouseClick += delegate(object s, TreeNodeMouseClickEventArgs e) { if (e.Button == MouseButtons.Right) tree.SelectedNode = e.Node; };
@@ -137,6 +139,18 @@ namespace ZenvaBex
             return text;
         }
 
+        /// <summary>
+        /// The tree draws icons and texts; in the detailed view a contact's avatar is drawn at the
+        /// right end of its row.
+        /// </summary>
+        private void tree_DrawNode(object sender, DrawTreeNodeEventArgs e)
+        {
+            e.DrawDefault = true;
+            Contact c = e.Node.Tag as Contact;
+            if (detailedView && c != null && c.Avatar != null)
+                e.Graphics.DrawImage(c.Avatar, tree.ClientSize.Width - tree.ItemHeight, e.Bounds.Top + 1, tree.ItemHeight - 2, tree.ItemHeight - 2);
+        }
+
         private TreeNode ContactNode(Contact c)
         {
             TreeNode node = new TreeNode(NodeText(c));
@@ -157,6 +171,8 @@ namespace ZenvaBex
             object selected = tree.SelectedNode == null ? null : tree.SelectedNode.Tag;
             List<string> collapsed = CollapsedGroups();
             tree.ImageList = imageListTab;
+            // The detailed view's rows are as high as an avatar; the standard ones as the font needs.
+            tree.ItemHeight = detailedView ? 34 : tree.Font.Height + 3;
             tree.BeginUpdate();
             tree.Nodes.Clear();
             foreach (Group group in ContactsManager.GetGroups())
@@ -324,6 +340,7 @@ namespace ZenvaBex
         public void UpdateAvatarTree(Contact contact)
         {
             RefreshContact(contact);
+            tree.Invalidate();
         }
 
         public void ResetFilter()
