@@ -15,55 +15,46 @@ namespace SIPCOMMLib
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(6)]
         void OnRegisterResponse(object v);
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(7)]
         void OnCallResponse(object v);
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(8)]
         void OnCallRequest(object v);
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(9)]
         void OnEndCall(object v);
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(10)]
         void OnSipMessage(object v);
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(11)]
         void OnReinviteRequest(object v);
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(12)]
         void OnReinviteResponse(object v);
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(13)]
         void OnVideoSizeChange(object v);
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(14)]
         void OnConnectionLost(object v);
         
@@ -74,31 +65,26 @@ namespace SIPCOMMLib
 
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(16)]
         void OnMessageWaitingIndication(object v);
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(17)]
         void OnOptionResponse(object v);
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(18)]
         void OnConferenceMemberListUpdate(object v);
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(19)]
         void OnRefer(object v);
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(20)]
         void OnSubscribeResponse(object v);
         
@@ -109,7 +95,6 @@ namespace SIPCOMMLib
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(22)]
         void OnMoveToConference(object v);
         
@@ -145,7 +130,6 @@ namespace SIPCOMMLib
         
         /// <summary>
         ///World Class Event.</summary>
-        /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
         [DispIdAttribute(28)]
         void OnWinMobileError(object v);
     }
@@ -262,47 +246,38 @@ namespace SIPCOMMLib
 
     /// <summary>
     ///_ISipCommEvents_OnRegisterResponseEventHandler</summary>
-    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnRegisterResponseEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnCallResponseEventHandler</summary>
-    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnCallResponseEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnCallRequestEventHandler</summary>
-    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnCallRequestEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnEndCallEventHandler</summary>
-    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnEndCallEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnSipMessageEventHandler</summary>
-    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnSipMessageEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnReinviteRequestEventHandler</summary>
-    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnReinviteRequestEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnReinviteResponseEventHandler</summary>
-    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnReinviteResponseEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnVideoSizeChangeEventHandler</summary>
-    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnVideoSizeChangeEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnConnectionLostEventHandler</summary>
-    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnConnectionLostEventHandler(object v);
     
     /// <summary>
@@ -311,27 +286,22 @@ namespace SIPCOMMLib
 
     /// <summary>
     ///_ISipCommEvents_OnMessageWaitingIndicationEventHandler</summary>
-    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnMessageWaitingIndicationEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnOptionResponseEventHandler</summary>
-    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnOptionResponseEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnConferenceMemberListUpdateEventHandler</summary>
-    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnConferenceMemberListUpdateEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnReferEventHandler</summary>
-    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnReferEventHandler(object v);
     
     /// <summary>
     ///_ISipCommEvents_OnSubscribeResponseEventHandler</summary>
-    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnSubscribeResponseEventHandler(object v);
     
     /// <summary>
@@ -340,7 +310,6 @@ namespace SIPCOMMLib
     
     /// <summary>
     ///_ISipCommEvents_OnMoveToConferenceEventHandler</summary>
-    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnMoveToConferenceEventHandler(object v);
     
     /// <summary>
@@ -365,7 +334,6 @@ namespace SIPCOMMLib
     
     /// <summary>
     ///_ISipCommEvents_OnWinMobileErrorEventHandler</summary>
-    /// <param name="v">[in] The event's values in one object array, read by position by its handlers.</param>
     public delegate void _ISipCommEvents_OnWinMobileErrorEventHandler(object v);
 
     /// <summary>
