@@ -7,7 +7,7 @@ namespace Daltalor.BO
     {
         PSTN = 0,
         Daltalor = 1,
-        // federated accounts; they share the contact slots 2-5 and Settings.Credentials
+        // Federated accounts; they share the contact slots 2-5 and Settings.Credentials
         Yahoo = 2,
         MSN = 3,
         AIM = 4,
@@ -16,7 +16,7 @@ namespace Daltalor.BO
         Hi5 = 8,
         Agenda = 9,
         NONE = -1,
-        // names of the same accounts used by other parts
+        // Names of the same accounts used by other parts
         DaltalorPhone = PSTN,
         DALTALOR = Daltalor,
         DaltalorMessenger = Daltalor,
