@@ -247,6 +247,8 @@ namespace Daltalor.Tests.Phone
         });
         Assert.True(kit.WaitFor(() => Open<MessageDetails>() != null)); // not a number: a warning, nothing saved
         kit.Ui(() => Btn(Open<MessageDetails>(), "OK").PerformClick());
+        // The first OK's handler is over (its button has its result back) before OK is pressed again
+        Assert.True(kit.WaitFor(() => Btn(Open<CallForward>(), DialogLayout.L("_OK")).DialogResult == DialogResult.OK));
         kit.Ui(() => { Find<TextBox>(Open<CallForward>()).Text = "0744123456"; Btn(Open<CallForward>(), DialogLayout.L("_OK")).PerformClick(); });
         Assert.True(kit.WaitFor(() => Open<CallForward>() == null && M.callForwardToolStripMenuItem.Checked && ((CheckComboBoxItem)M.cmbNumber.Items[1]).CheckState));
         kit.Ui(() =>
