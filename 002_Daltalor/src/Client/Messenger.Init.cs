@@ -69,6 +69,8 @@ namespace Daltalor.Client
 			tabPagePhone.Controls.Add(PhoneControl);
 			SMSGeneral.Controls.Add(SmsTrimite);
 			tabPageSMS.Controls.Add(SMSGeneral);
+			// The SMS page's balance line follows the window's balance
+			lblCreditValue.TextChanged += delegate { SMSGeneral.Multilanguage(); };
 			tabPageLive.Controls.Add(live);
 			tabPageStart.Controls.Add(startPage);
 			panelHistory.Controls.Add(historyControl);

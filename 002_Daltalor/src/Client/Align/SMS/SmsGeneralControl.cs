@@ -18,15 +18,6 @@ namespace Daltalor.Client.Align.SMS
             Controls.Add(lblBalance);
         }
 
-        /// <summary>
-        /// Once the page is on the main window, its balance line follows the window's balance.
-        /// </summary>
-        protected override void OnParentChanged(System.EventArgs e)
-        {
-            base.OnParentChanged(e);
-            Messenger.Instance.lblCreditValue.TextChanged += delegate { Multilanguage(); };
-        }
-
         public void Multilanguage()
         {
             Messenger m = Messenger.Instance;
