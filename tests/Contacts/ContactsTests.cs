@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -214,8 +215,15 @@ namespace Daltalor.Tests.Contacts
         kit.Web("DeleteContact", "user=gus&id=alice&type=1");
         gus.Send("DEL", ClientKit.User);
         string told = null;
-        Answer<MessageDetails>(DialogResult.OK, f => told = string.Join(" ", All<Label>(f).Select(l => l.Text)));
+        bool whole = false;
+        Answer<MessageDetails>(DialogResult.OK, f =>
+        {
+          Label l = All<Label>(f).Single();
+          told = l.Text;
+          whole = TextRenderer.MeasureText(l.Text, l.Font, new Size(l.ClientSize.Width - l.Padding.Horizontal, 0), TextFormatFlags.WordBreak).Height <= l.ClientSize.Height - l.Padding.Vertical;
+        });
         Assert.Contains("Gus(gus)", told);
+        Assert.True(whole, "the box shows its whole message beside the icon");
         Assert.True(kit.WaitFor(() => C("gus") == null));
       }
     }
@@ -231,6 +239,10 @@ namespace Daltalor.Tests.Contacts
       bob.Dispose();
       string gone = "Robert" + _ctrChatControl.L("_UserHasSignOut", " has signed out");
       Assert.True(kit.WaitFor(() => Tree().Contains("Friends/Robert") && Application.OpenForms.OfType<NotificationWindow>().Any(f => f.Visible && All<Label>(f).Any(l => l.Text == gone))));
+      // the popup's time runs out while a dialog is open: it goes all the same
+      Later(() => new Form().ShowDialog());
+      Assert.True(kit.WaitFor(() => !Application.OpenForms.OfType<NotificationWindow>().Any(f => f.Visible), 9000));
+      kit.Ui(() => Application.OpenForms.Cast<Form>().Single(f => f.Modal).Close());
 
       kit.Ui(() => { M.itmViewOfflineContacts.PerformClick(); M.muteAllSoundsToolStripMenuItem.PerformClick(); M.viewContactsIDToolStripMenuItem.PerformClick(); playing.SetValue(null, null); });
       Assert.True(kit.Ui(() => !S.ViewOffline && S.Muted && S.ViewContactsID && !Has("Friends/")));

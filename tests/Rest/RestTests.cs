@@ -304,6 +304,7 @@ namespace Daltalor.Tests.Rest
       using (var bob = Peer.Xmpp(kit))
       {
         bob.Send("AVATAR", data); // the new picture goes out with bob's presence
+        int behindName = 0;
         Func<int> rowEnd = () => // the colour the tree draws at the right end of bob's row
         {
           var tree = All(Messenger.Instance.contactsControl).OfType<TreeView>().First();
@@ -311,9 +312,13 @@ namespace Daltalor.Tests.Rest
           if (row == null) return 0;
           var shot = new System.Drawing.Bitmap(tree.Width, tree.Height);
           tree.DrawToBitmap(shot, new System.Drawing.Rectangle(0, 0, tree.Width, tree.Height));
+          using (var g = System.Drawing.Graphics.FromImage(shot)) // bob's name drawn as the selected node
+            typeof(ZenvaBex.ContactsControl).GetMethod("tree_DrawNode", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Messenger.Instance.contactsControl, new object[] { tree, new DrawTreeNodeEventArgs(g, row, row.Bounds, TreeNodeStates.Selected) });
+          behindName = shot.GetPixel(row.Bounds.Left + 1, row.Bounds.Top + 1).ToArgb();
           return shot.GetPixel(tree.ClientSize.Width - tree.ItemHeight / 2, row.Bounds.Top + tree.ItemHeight / 2).ToArgb();
         };
         Assert.True(kit.WaitFor(() => rowEnd() == System.Drawing.Color.Red.ToArgb()), "bob's avatar in the detailed view");
+        Assert.NotEqual(System.Drawing.Color.White.ToArgb(), behindName); // the selected contact's name is highlighted
       }
     }
 

@@ -77,7 +77,8 @@ namespace Daltalor.Client
 			else
 			{
 				timer.Stop();
-				Close();
+				// Dispose, not Close: Mono ignores the close of a form that a modal dialog has disabled.
+				Dispose();
 			}
 		}
 	}

@@ -32,11 +32,16 @@ namespace CustomMessageBox
 		}
 
 		/// <summary>
-		/// Sizes the box to the message text, plus the height of any extra controls.
+		/// Sizes the box to the message text, at the width it has beside any control docked at the left,
+		/// plus the height of any extra controls.
 		/// </summary>
 		protected void FitMessage(int extraHeight)
 		{
-			Size text = TextRenderer.MeasureText(lblMessage.Text ?? "", Font, new Size(340, 0), TextFormatFlags.WordBreak);
+			int width = 360 - lblMessage.Padding.Horizontal;
+			foreach (Control control in Controls)
+				if (control.Dock == DockStyle.Left)
+					width -= control.Width;
+			Size text = TextRenderer.MeasureText(lblMessage.Text ?? "", Font, new Size(width, 0), TextFormatFlags.WordBreak);
 			ClientSize = new Size(360, System.Math.Max(text.Height, 20) + 24 + pnlButtons.Height + extraHeight);
 		}
 

@@ -146,6 +146,9 @@ namespace ZenvaBex
         private void tree_DrawNode(object sender, DrawTreeNodeEventArgs e)
         {
             e.DrawDefault = true;
+            // Mono draws a selected node's text (white while the tree has the focus) without its background.
+            if ((e.State & TreeNodeStates.Selected) != 0)
+                e.Graphics.FillRectangle(tree.Focused ? SystemBrushes.Highlight : SystemBrushes.Control, e.Bounds);
             Contact c = e.Node.Tag as Contact;
             if (detailedView && c != null && c.Avatar != null)
                 e.Graphics.DrawImage(c.Avatar, tree.ClientSize.Width - tree.ItemHeight, e.Bounds.Top + 1, tree.ItemHeight - 2, tree.ItemHeight - 2);
