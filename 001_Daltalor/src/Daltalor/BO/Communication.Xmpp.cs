@@ -25,7 +25,7 @@ namespace Daltalor.BO
             try
             {
                 // Configuration runs before events are wired and before IgnoreResource is set.
-                // setXmppConfiguration itself sets IgnoreResource to false, so the true assigned
+                // setXmppConfiguration itself sets IgnoreResource to true, and the true assigned
                 // afterwards is the value left in effect after Init.
                 setXmppConfiguration();
                 initializeXmppEvents();
@@ -45,8 +45,8 @@ namespace Daltalor.BO
         /// <summary>
         /// Pushes transport, server, STUN credentials, NAT traversal servers, optional HTTP proxy
         /// and domain from Communication.Settings into the component. This runs in Init and again
-        /// on every XmppLogin, so settings changed between logins take effect. It also resets
-        /// IgnoreResource to false each time.
+        /// on every XmppLogin, so settings changed between logins take effect. It also sets
+        /// IgnoreResource to true each time.
         /// </summary>
         private void setXmppConfiguration()
         {      
@@ -76,7 +76,7 @@ namespace Daltalor.BO
 
             Communication.Xmpp.Domain = Communication.Settings.XmppComm_Domain;
 
-            Communication.Xmpp.IgnoreResource = false;
+            Communication.Xmpp.IgnoreResource = true;
         }
     
         // Initialize all events from the Xmpp Component
