@@ -94,8 +94,11 @@ namespace Daltalor.BO
                 throw new Exception("Invalid operation for groupped contacts");
 
             // GetMainType returns -1 when every id is empty, so an ungrouped contact with no
-            // accounts makes this index throw instead of returning a status.
-            return Status[GetMainType()];
+            // accounts is reported as offline.
+            int mainType = GetMainType();
+            if (mainType < 0)
+                return ContactStatus.Offline.ToString();
+            return Status[mainType];
         }
 
         /*
