@@ -107,8 +107,8 @@ namespace Daltalor.BO
 		{
 			if (List.Contains(item))
 			{
-				// Removing clears IsModified instead of setting it.
-				IsModified = false;
+				// Removing sets IsModified.
+				IsModified = true;
 				List.Remove(item);
 			}
 		}
