@@ -975,6 +975,8 @@ namespace Daltalor.BO
             {
 
                 var _contactResource = (Array)XmppGetContactResource(msgId);
+                if (_contactResource == null)
+                    return;
                 var hasChanges = false;
 
 
