@@ -416,13 +416,15 @@ namespace Daltalor.BO
                 }
             }
 
-            if (cloneSettings.RememberUser && cloneSettings.SaveCredentials)
+            if (cloneSettings.RememberUser)
             {
                 for (int i = 0; i < cloneSettings.Credentials.Length; i++)
                 {
                     if (i != (int)AccountType.Daltalor) //exceptand Daltalor
                     {
-                        if (cloneSettings.Credentials[i].Password != "")
+                        if (!cloneSettings.SaveCredentials)
+                            cloneSettings.Credentials[i].Password = "";
+                        else if (cloneSettings.Credentials[i].Password != "")
                         {
                             cloneSettings.Credentials[i].Password =
                                 Utilities.boUtils.EncryptData(cloneSettings.Credentials[i].Password,
