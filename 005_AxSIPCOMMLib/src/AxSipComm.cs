@@ -66,6 +66,7 @@ namespace AxSIPCOMMLib
         public virtual void ResetVideoReceiverStat() { this.Ocx("ResetVideoReceiverStat", AxHost.ActiveXInvokeKind.MethodInvoke).ResetVideoReceiverStat(); }
         public virtual void ResetAudioReceiverStat() { this.Ocx("ResetAudioReceiverStat", AxHost.ActiveXInvokeKind.MethodInvoke).ResetAudioReceiverStat(); }
         public virtual void TakeSnapshot(string bstrFileName) { this.Ocx("TakeSnapshot", AxHost.ActiveXInvokeKind.MethodInvoke).TakeSnapshot(bstrFileName); }
+        public virtual void SetVideoSource() { this.Ocx("SetVideoSource", AxHost.ActiveXInvokeKind.MethodInvoke).SetVideoSource(); }
         public virtual void TakeIncomingVideoSnapshot(string bstrFileName, int index) { this.Ocx("TakeIncomingVideoSnapshot", AxHost.ActiveXInvokeKind.MethodInvoke).TakeIncomingVideoSnapshot(bstrFileName, index); }
         public virtual string GetStunServerAddr(int iIndex) { return this.Ocx("GetStunServerAddr", AxHost.ActiveXInvokeKind.MethodInvoke).GetStunServerAddr(iIndex); }
         public virtual string GetHttpProxyAddr() { return this.Ocx("GetHttpProxyAddr", AxHost.ActiveXInvokeKind.MethodInvoke).GetHttpProxyAddr(); }

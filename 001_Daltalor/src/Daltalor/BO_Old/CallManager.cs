@@ -512,13 +512,13 @@ namespace Daltalor.BO_Old
             {
                 int i;
                 // Any string that parses as an int goes to the PSTN host, and anything else to the
-                // Daltalor host. The number is rebuilt from the parsed value, so "0721" becomes
-                // "721@" plus PSTNIP. The call also switches SelectedSipAccount as a side effect.
+                // Daltalor host. The number is kept as typed, so "0721" becomes "0721@" plus
+                // PSTNIP. The call also switches SelectedSipAccount as a side effect.
                 if (int.TryParse(sipAccount, out i))
                 {
                     Daltalor.BO.Communication.Sip.SelectedSipAccount = (int)boEnums.SipAccount.Pstn;
 
-                    return i.ToString() + "@" + Daltalor.BO.Communication.Settings.PSTNIP;
+                    return sipAccount.Trim() + "@" + Daltalor.BO.Communication.Settings.PSTNIP;
                 }
                 else
                 {
@@ -549,8 +549,8 @@ namespace Daltalor.BO_Old
 
                 if ((this.IsLineIdle))
                 {                   
-                    // Parsing uses Int64 here, so leading zeros are dropped when the URI is
-                    // rebuilt: "0040721" is dialed as "40721@" plus PSTNIP. Only a string that
+                    // The number is dialed as typed, so leading zeros are kept: "0040721" is
+                    // dialed as "0040721@" plus PSTNIP. Only a string that
                     // parses as a whole number goes over PSTN.
                     if (Int64.TryParse(callerID, out TelephoneNr))
                     {
@@ -566,7 +566,7 @@ namespace Daltalor.BO_Old
                             // call never offers video.
                             SetVideoCodecValue(pLine, "");
 
-                            Daltalor.BO.Communication.Sip.Call(TelephoneNr.ToString() + "@" + Daltalor.BO.Communication.Settings.PSTNIP, pAnonoumous, pPhone, pConf);
+                            Daltalor.BO.Communication.Sip.Call(callerID.Trim() + "@" + Daltalor.BO.Communication.Settings.PSTNIP, pAnonoumous, pPhone, pConf);
                             // MaxValue marks a dialed call that has not been answered yet. A 200
                             // or a failure response replaces it with the real time. EndCall
                             // replaces it with the end time, so an unanswered call gets a zero
@@ -1360,7 +1360,7 @@ namespace Daltalor.BO_Old
         {
             try
             {
-                SetVideoSource();                
+                Daltalor.BO.Communication.Sip.SetVideoSource();                
             }
             catch (Exception er)
             {
@@ -1891,7 +1891,7 @@ namespace Daltalor.BO_Old
             try
             {
                 ConfigureSipAccount((int)boEnums.SipAccount.Daltalor); // configureaza
-                Daltalor.BO.Communication.Sip.SetAccount((int)boEnums.SipAccount.Pstn, Daltalor.BO.Communication.Settings.Credentials[(int)boEnums.SipAccount.Daltalor].UserId, "", Daltalor.BO.Communication.Settings.Credentials[(int)boEnums.SipAccount.Daltalor].Password); //seteaza cont user
+                Daltalor.BO.Communication.Sip.SetAccount((int)boEnums.SipAccount.Daltalor, Daltalor.BO.Communication.Settings.Credentials[(int)boEnums.SipAccount.Daltalor].UserId, "", Daltalor.BO.Communication.Settings.Credentials[(int)boEnums.SipAccount.Daltalor].Password); //seteaza cont user
                 Daltalor.BO.Communication.Sip.SetStunUsernamePasswordRealm(Daltalor.BO.Communication.Settings.Credentials[(int)boEnums.SipAccount.Daltalor].UserId, Daltalor.BO.Communication.Settings.Credentials[(int)boEnums.SipAccount.Daltalor].Password, Daltalor.BO.Communication.Settings.AfwdDomain);
                 Daltalor.BO.Communication.Sip.Register();
             }
