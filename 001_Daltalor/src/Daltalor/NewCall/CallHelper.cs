@@ -110,6 +110,7 @@ namespace Daltalor.NewCall
 			public bool video = false;
 			public bool conference = false;
 			public bool anonymous = false;
+			public bool pstn = false;
 		}
 		private ArrayList m_callPartners = new ArrayList(0);
 		private ArrayList m_reservedLines = new ArrayList(0);
@@ -166,6 +167,7 @@ namespace Daltalor.NewCall
 			m_Sip.OnCallResponse += new AxSIPCOMMLib._ISipCommEvents_OnCallResponseEventHandler(this.Sip_OnCallResponse);
 			m_Sip.OnConferenceMemberListUpdate += new AxSIPCOMMLib._ISipCommEvents_OnConferenceMemberListUpdateEventHandler(this.Sip_OnConferenceMemberListUpdate);
 			m_Sip.OnEndCall += new AxSIPCOMMLib._ISipCommEvents_OnEndCallEventHandler(this.Sip_OnEndCall);
+			m_Sip.OnConnectionLost += new AxSIPCOMMLib._ISipCommEvents_OnConnectionLostEventHandler(this.Sip_OnConnectionLost);
 
 		}
 
@@ -693,9 +695,8 @@ namespace Daltalor.NewCall
 				{
 					MakeCallInfo oMakeCallInfo = (MakeCallInfo)m_StillToMake[0];
 					m_StillToMake.RemoveAt(0);
-					// The queued call uses the phone account only when the call that just
-					// progressed did.
-					MakeNewCall(oMakeCallInfo.id, oMakeCallInfo.anonymous, oMakeCallInfo.video, oMakeCallInfo.conference, account == PhoneAccountIndex);
+					// The queued call uses the account chosen when it was asked for.
+					MakeNewCall(oMakeCallInfo.id, oMakeCallInfo.anonymous, oMakeCallInfo.video, oMakeCallInfo.conference, oMakeCallInfo.pstn);
 				}
 			}
 		}
@@ -779,7 +780,7 @@ namespace Daltalor.NewCall
 				{
 					MakeCallInfo oMakeCallInfo = (MakeCallInfo)m_StillToMake[0];
 					m_StillToMake.RemoveAt(0);
-					MakeNewCall(oMakeCallInfo.id, oMakeCallInfo.anonymous, oMakeCallInfo.video, oMakeCallInfo.conference, ((OnCallParteners)m_callPartners[line]).account == PhoneAccountIndex );
+					MakeNewCall(oMakeCallInfo.id, oMakeCallInfo.anonymous, oMakeCallInfo.video, oMakeCallInfo.conference, oMakeCallInfo.pstn);
 				}
 			}
 		}
@@ -842,7 +843,10 @@ namespace Daltalor.NewCall
 			CareAboutMaximumLine();
 			// At most MaxCalls calls; a conference counts as one.
 			if (CallCount() >= MaxCalls)
+			{
+				m_waitingForHandshakeID = "";
 				return;
+			}
 			
 			if (conferenceCall && null == Conference())
 				CreateConference(m_Username);
@@ -896,6 +900,8 @@ namespace Daltalor.NewCall
 			{
 				// line may still be -1 here, in which case OnException only reports the error and
 				// releases nothing.
+				if (line == -1)
+					m_waitingForHandshakeID = "";
 				OnException(ex, line);
 			}
 
@@ -926,7 +932,9 @@ namespace Daltalor.NewCall
 			// check if there is already an ongoing call for this id
 			if (m_waitingForHandshakeID != "")
 			{
-				m_StillToMake.Add(new MakeCallInfo(id, anonymous, video, false));
+				MakeCallInfo oMakeCallInfo = new MakeCallInfo(id, anonymous, video, false);
+				oMakeCallInfo.pstn = isPSTN;
+				m_StillToMake.Add(oMakeCallInfo);
 				return;
 			}
 			MakeNewCall(id, anonymous, video, false, isPSTN);
