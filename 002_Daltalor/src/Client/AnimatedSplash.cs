@@ -47,8 +47,11 @@ namespace Daltalor.Client
             {
                 if (__instance != null)
                 {
-                    __instance._animateTimer.Stop();
-                    __instance._animateTimer.Dispose();
+                    if (__instance._animateTimer != null)
+                    {
+                        __instance._animateTimer.Stop();
+                        __instance._animateTimer.Dispose();
+                    }
                     __instance.Close();
                     __instance = null;
                 }
