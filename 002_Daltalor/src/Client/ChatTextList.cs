@@ -87,6 +87,9 @@ namespace Daltalor.Client
 
 			if (File.Exists(filename)) {
 				ChatConversation oldConvo = ChatConversation.Load(filename);
+				// keep the existing file intact when it could not be read
+				if (oldConvo.FileName == "")
+					return null;
 				convo.Content = oldConvo.Content + "<br /> <br /> " + convo.Content;
 				convo.StartDate = oldConvo.StartDate;
 			}
