@@ -79,7 +79,7 @@ namespace Daltalor.Client
 
         private void CalculateRegion()
         {
-            _borderPath = Utils.GenerateRoundCornersBorder(this.Bounds, CornerSize, CornersPosition.All, 1);
+            _borderPath = Utils.GenerateRoundCornersBorder(this.ClientRectangle, CornerSize, CornersPosition.All, 1);
         }
 
         protected override void OnPaint(PaintEventArgs pevent)
