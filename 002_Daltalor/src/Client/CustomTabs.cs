@@ -163,10 +163,12 @@ namespace Daltalor.Client
                 // and a top of Top + 4. The icon is centred in the part below the stripe.
                 int size = Math.Min(rcImage.Width, rcImage.Height - Owner.StripeHeight);
                 // Returns a new bitmap on every paint.
-                image = ScaleImage(image, size, size);
-                int left = rcImage.Left + (rcImage.Width - size) / 2;
-                int top = rcImage.Top + (rcImage.Height - size + Owner.StripeHeight) / 2;
-                g.DrawImageUnscaled(image, left, top, size, size);
+                using (Image scaled = ScaleImage(image, size, size))
+                {
+                    int left = rcImage.Left + (rcImage.Width - size) / 2;
+                    int top = rcImage.Top + (rcImage.Height - size + Owner.StripeHeight) / 2;
+                    g.DrawImageUnscaled(scaled, left, top, size, size);
+                }
             }
         }
 
