@@ -133,9 +133,9 @@ namespace Daltalor.Client
 
 					// Pass the request to the UI thread for handling
 					bool ok = false;
-					// This loops until the messenger reports success, so one request that keeps
-					// failing holds back every request queued after it.
-					while (true)
+					// This loops until the messenger reports success or receiving stops, so one
+					// request that keeps failing holds back every request queued after it.
+					while (canReceive())
 					{
 						System.Threading.Thread.Sleep(100);
 						if (!Client.Messenger.getIsInitialized())
