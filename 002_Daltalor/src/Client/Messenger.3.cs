@@ -663,8 +663,8 @@ namespace Daltalor.Client
 				return;
 			// update status based on account
 			_ctrChatControl chatControl = OpenChatWindow(contact);
-			string s = contact.Name;
-			s += Instance.Language.GetString("_UserChangedStatus") + "\"" + state + " " + extraInfo + "\"";
+			string s = System.Security.SecurityElement.Escape(contact.Name);
+			s += Instance.Language.GetString("_UserChangedStatus") + "\"" + System.Security.SecurityElement.Escape(state + " " + extraInfo) + "\"";
 			s = "<div style='width:100%;background-color:rgb(230, 230, 231);'><span style='color:rgb(150,150,150);font-family:Arial;'>" + s + "</span></div>";
 			chatControl.DisplayMessage(s, contact.MessengerID, true, contact.Name, true);
 		}
@@ -689,7 +689,7 @@ namespace Daltalor.Client
 			if (!ChatExists(contact.ID))
 				return;
 			_ctrChatControl chatControl = OpenChatWindow(contact);
-			string s = contact.Title;
+			string s = System.Security.SecurityElement.Escape(contact.Title);
 			if (signType == NotificationWindow.NotificationType.SignIn)
 			{
 				s += Instance.Language.GetString("_UserSignedIn");
