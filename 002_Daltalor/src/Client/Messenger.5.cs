@@ -557,7 +557,7 @@ namespace Daltalor.Client {
 			// Each page's height is the tab control height minus the tab strip and stripe heights.
 			int tabHeight = tabMessenger.Height - tabMessenger.ItemSize.Height - tabMessenger.StripeHeight;
 			startPage.Height = PhoneControl.Height = SMSGeneral.Height = historyControl.Height = live.Height = tabHeight;
-			if (historyControl.grid.Columns.Count >= 5)
+			if (historyControl.grid.Columns.Count >= 6)
 			{
 				// The three columns share the grid width less 20 pixels in equal parts. For
 				// example, a width of 620 gives three columns of 200 each.
