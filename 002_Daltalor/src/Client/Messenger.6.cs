@@ -211,17 +211,19 @@ namespace Daltalor.Client
             _ctrChatControl chatControl = null;
             // This reuses any chat control without a contact, conference or not, and then turns it
             // into a conference; otherwise a new control is made. The reused control gets a fresh
-            // session, a fresh ConferenceID and another pair of handlers.
+            // session and a fresh ConferenceID, and keeps its handlers and its list entry.
             foreach (_ctrChatControl c in ChatControlsList)
             {
                 if (c.InnerContact == null)
                     chatControl = c;
             }
-            if (chatControl == null)
+            bool isNewControl = (chatControl == null);
+            if (isNewControl)
+            {
                 chatControl = new _ctrChatControl(this.CustomEmoticonsList);
-
-            chatControl.DetachWindow += new System.EventHandler(OnChatControlDetached);
-            chatControl.AttachWindow += new System.EventHandler(OnChatControlAttached);
+                chatControl.DetachWindow += new System.EventHandler(OnChatControlDetached);
+                chatControl.AttachWindow += new System.EventHandler(OnChatControlAttached);
+            }
             chatControl.InnerContact = null;
             chatControl.IsBroadcast = true;
             chatControl.IsConference = true;
@@ -231,7 +233,8 @@ namespace Daltalor.Client
             // overwrites it with the ID of the host.
             chatControl.ConferenceID = Guid.NewGuid().ToString();
             chatControl.UpdateContactButtons();
-            ChatControlsList.Add(chatControl);
+            if (isNewControl)
+                ChatControlsList.Add(chatControl);
 
             TabPage newTabPage = new TabPage("Conference");
             chatControl.Title = newTabPage.Text;
