@@ -416,6 +416,7 @@ namespace Daltalor.Client
             }
 
             pctWebCam.Image = hasCamera ? imgWebCam.Images[1] : imgWebCam.Images[0];
+            pctWebCam.Visible = true;
         }
 
         #endregion
