@@ -96,9 +96,9 @@ namespace Daltalor.Client
 
 		private void CalculateRegion()
 		{
-			// The path is built from Bounds, which is in parent coordinates, while painting uses
-			// client coordinates.
-			_borderPath = Utils.GenerateRoundCornersBorder(this.Bounds, CornerSize, this.CornersPosition, 0);
+			// The path is built from ClientRectangle, which is in the client coordinates that
+			// painting uses.
+			_borderPath = Utils.GenerateRoundCornersBorder(this.ClientRectangle, CornerSize, this.CornersPosition, 0);
 		}
 
 		#endregion
