@@ -148,12 +148,12 @@ namespace Daltalor.Client
                 string encryptedText = Utils.EncryptString(text, LoginDialog.Instance.key);
                 string encryptedSendTo = Utils.EncryptString(to, LoginDialog.Instance.key);
 
-                string start = deliveryDate.ToString();
+                string start = deliveryDate.ToString("yyyy-MM-dd HH:mm:ss");
                 string encryptedStart = Utils.EncryptString(start, LoginDialog.Instance.key);
 
                 string encryptedType1 = Utils.EncryptString(type.ToString(), LoginDialog.Instance.key);
 
-                string end = endDate.ToString();
+                string end = endDate.ToString("yyyy-MM-dd HH:mm:ss");
                 if (!useEndDate)
                     end = "";
 
