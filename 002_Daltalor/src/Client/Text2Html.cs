@@ -117,14 +117,16 @@ namespace Daltalor.Client
 			string link;
 			int iTmp;
 			string s, m;
-			foreach (Match match in re.Matches(source))
+			MatchCollection matches = re.Matches(source);
+			for (int i = matches.Count - 1; i >= 0; i--)
 			{
+				Match match = matches[i];
 				if (!match.ToString().Contains("<"))
 				{
 					link = match.ToString();
 					if (match.ToString().ToLower().StartsWith("www."))
 						link = "http://" + match.ToString();
-					source = Regex.Replace(source, Regex.Escape(match.ToString()), "<a target=_blank href=\"" + EncodeHref(link) + "\">" + match.ToString() + "</a>");
+					source = source.Substring(0, match.Index) + "<a target=_blank href=\"" + EncodeHref(link) + "\">" + match.ToString() + "</a>" + source.Substring(match.Index + match.Length);
 				}
 				else
 				{
@@ -133,7 +135,7 @@ namespace Daltalor.Client
 					m = s;
 					if (s.ToLower().StartsWith("www."))
 						m = "http://" + s;
-					source = Regex.Replace(source, Regex.Escape(s), "<a target=_blank href=\"" + EncodeHref(m) + "\">" + s + "</a>");
+					source = source.Substring(0, match.Index) + "<a target=_blank href=\"" + EncodeHref(m) + "\">" + s + "</a>" + source.Substring(match.Index + s.Length);
 				}
 			}
 
@@ -152,14 +154,18 @@ namespace Daltalor.Client
 			string link;
 			int iTmp;
 			string s, m;
-			foreach (Match match in re.Matches(source))
+			MatchCollection matches = re.Matches(source);
+			for (int i = matches.Count - 1; i >= 0; i--)
 			{
+				Match match = matches[i];
+				if (source.LastIndexOf("<a ", match.Index, StringComparison.Ordinal) > source.LastIndexOf("</a>", match.Index, StringComparison.Ordinal))
+					continue;
 				if (!match.ToString().Contains("<"))
 				{
 					link = match.ToString();
 					if (match.ToString().ToLower().StartsWith("ftp."))
 						link = "ftp://" + match.ToString();
-					source = Regex.Replace(source, Regex.Escape(match.ToString()), "<a target=_blank href=\"" + EncodeHref(link) + "\">" + match.ToString() + "</a>");
+					source = source.Substring(0, match.Index) + "<a target=_blank href=\"" + EncodeHref(link) + "\">" + match.ToString() + "</a>" + source.Substring(match.Index + match.Length);
 				}
 				else
 				{
@@ -169,7 +175,7 @@ namespace Daltalor.Client
 					m = s;
 					if (s.ToLower().StartsWith("ftp."))
 						m = "ftp://" + s;
-					source = Regex.Replace(source, Regex.Escape(s), "<a target=_blank href=\"" + EncodeHref(m) + "\">" + s + "</a>");
+					source = source.Substring(0, match.Index) + "<a target=_blank href=\"" + EncodeHref(m) + "\">" + s + "</a>" + source.Substring(match.Index + s.Length);
 				}
 			}
 
