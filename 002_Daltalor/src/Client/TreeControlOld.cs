@@ -382,9 +382,12 @@ namespace Daltalor.Client
         bool NeedsRebuild()
         {
             // With no collection, a rebuild is needed only to clear nodes still shown; the
-            // fingerprint is left as it was.
+            // fingerprint is reset to match the empty tree.
             if (this._contacts == null)
+            {
+                oldTreeBuild = "";
                 return this.tree.Nodes.Count != 0;
+            }
             string s = "";
             foreach (Contact cont in _contacts)
                 if (ContactInSearch(cont))
@@ -627,6 +630,9 @@ namespace Daltalor.Client
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing && components != null)
+                components.Dispose();
+            base.Dispose(disposing);
         }
 
         /// <summary>
