@@ -25,7 +25,7 @@ namespace Daltalor.Client
 
 		/// <summary>
 		/// TCM_HITTEST on a tab control, answered from the tab rectangles (the same on Windows and
-		/// Mono): the index of the tab under the point, else the selected tab.
+		/// Mono): the index of the tab under the point, else -1.
 		/// </summary>
 		private static int SendMessage(IntPtr hWnd, int msg, IntPtr wParam, ref TCHITTESTINFO lParam)
 		{
@@ -35,7 +35,7 @@ namespace Daltalor.Client
 			for (int i = 0; i < tabs.TabCount; i++)
 				if (tabs.GetTabRect(i).Contains(lParam.pt))
 					return i;
-			return tabs.SelectedIndex;
+			return -1;
 		}
 
 		public static Messenger Instance

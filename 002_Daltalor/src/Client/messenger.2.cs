@@ -907,10 +907,11 @@ namespace Daltalor.Client
             // Right clicking opens the context menu
             if (e.Button == MouseButtons.Right)
             {
-                // TCM_HITTEST returns the index of the tab under the cursor. It is used directly
-                // as an index, so a click outside every tab would give an invalid index.
+                // TCM_HITTEST returns the index of the tab under the cursor, or -1 for a click
+                // outside every tab, which shows no menu.
                 Messenger.TCHITTESTINFO hitTest = new Messenger.TCHITTESTINFO(e.X, e.Y);
                 int num = Messenger.SendMessage(this.tabContacts.Handle, Messenger.TCM_HITTEST, IntPtr.Zero, ref hitTest);
+                if (num < 0) return;
                 TabPage page = this.tabContacts.TabPages[num];
                 this.selectedTabPage = page;
                 // The context menu is attached only for a right click and is removed again on
@@ -922,7 +923,7 @@ namespace Daltalor.Client
             {
                 Messenger.TCHITTESTINFO hitTest = new Messenger.TCHITTESTINFO(e.X, e.Y);
                 int num = Messenger.SendMessage(this.tabContacts.Handle, Messenger.TCM_HITTEST, IntPtr.Zero, ref hitTest);
-                TabPage page = this.tabContacts.TabPages[num];
+                TabPage page = num >= 0 ? this.tabContacts.TabPages[num] : null;
                 this.selectedTabPage = page;
 
                 if (this.selectedTabPage != null)
