@@ -128,7 +128,7 @@ namespace Daltalor
 			if (message.StartsWith("[CONFERENCE_INVITATION]"))
 			{
 				string[] parts = message.Split(Separator.ToCharArray());
-				Daltalor.Client.Messenger.Instance.OnConferenceInvitation(parts[1], Boolean.Parse(parts[2]), Boolean.Parse(parts[3]), parts[4], parts[5]);
+				Daltalor.Client.Messenger.Instance.OnConferenceInvitation(parts[1], Boolean.Parse(parts[2]), Boolean.Parse(parts[3]), String.Join(Separator, parts, 4, parts.Length - 5), parts[parts.Length - 1]);
 				return;
 			}
 
