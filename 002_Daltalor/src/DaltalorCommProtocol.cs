@@ -48,13 +48,13 @@ namespace Daltalor
             // the raw body of the message.
             object[] args = (object[])sender;
             if (args.Length < 6) return;
-            if (!args[5].ToString().Contains("[DaltalorCommProtocol]"))
+            if (!args[5].ToString().StartsWith("<body>[DaltalorCommProtocol]", StringComparison.Ordinal) ||
+                !args[5].ToString().EndsWith("</body>", StringComparison.Ordinal))
                 return;
 
             string msg = args[5].ToString();
             // Assumes the payload starts with "<body>[DaltalorCommProtocol]", 28 characters, as
-            // the send methods build it; the check above only looks for the marker anywhere, so a
-            // shorter or differently framed body makes Substring or Remove throw.
+            // the send methods build it; the check above skips any body not framed that way.
             msg = msg.Substring(("<body>[DaltalorCommProtocol]").Length);
             // Drops the trailing "</body>", 7 characters, leaving just the encoded message text.
             msg = msg.Remove(msg.Length - 7);
