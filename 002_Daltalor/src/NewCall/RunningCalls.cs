@@ -242,7 +242,7 @@ namespace Daltalor.NewCall
             for (int i = running.Count - 1; i >= 0; i--)
             {
                 // Other windows on the same line belong to this call and are skipped.
-                if (running[i].Info.line != ui.Info.line)
+                if (i < running.Count && running[i].Info.line != ui.Info.line)
                 {
                     bool isRinging = false;
                     bool isActive = false;
