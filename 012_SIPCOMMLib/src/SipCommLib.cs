@@ -8,7 +8,7 @@ namespace SIPCOMMLib
     
     /// <summary>SIPCOMM OCX Events Listener Interface.</summary>
     [ComVisible(false)]
-    [GuidAttribute("AFEB6262-4E1F-0143-89A1-ED1564CFB704")]
+    [GuidAttribute("62EBAF26-1F4E-4301-89A1-ED1564CFB704")]
     [InterfaceTypeAttribute(ComInterfaceType.InterfaceIsIDispatch)]
     public interface _ISipCommEvents
     {
