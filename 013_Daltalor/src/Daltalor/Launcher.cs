@@ -178,7 +178,19 @@ namespace Daltalor
 	private void PerformUpdate()
     {
 		MoveLocalDaltalor();
-		MoveNewDaltalor();
+		try
+		{
+			MoveNewDaltalor();
+		}
+		catch
+		{
+			// restore the previous installation
+			MoveSubDirs(dirLocal, dirWeb, "Logs");
+			MoveSubFiles(dirLocal, dirWeb, "Launcher.");
+			MoveSubDirs(dirDestination, dirLocal, "");
+			MoveSubFiles(dirDestination, dirLocal, "");
+			throw;
+		}
 
 		MessageBox.Show("You have now the latest version of Daltalor.", "Update complete.", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 	}
