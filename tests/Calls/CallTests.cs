@@ -82,6 +82,18 @@ namespace Daltalor.Tests.Calls
         kit.Ui(() => RunningCalls.EndCall(Chat("bob")));
         Assert.Equal("0", bob.Wait("END")[2]);
         Assert.True(kit.Ui(() => Last().Type == CallType.Received && Last().Started && !Last().IsCallInProgress));
+
+        // accepting one of two ringing calls ends the other once the user agrees
+        using (var carol = Peer.Sip(kit, "carol"))
+        {
+          Ring(bob, "in2");
+          Ring(carol, "in3", "carol");
+          kit.Ui(() => Messenger.Instance.BeginInvoke(new MethodInvoker(() => RunningCalls.AcceptAudioCall(Popup("bob")))));
+          Assert.True(kit.WaitFor(() => Application.OpenForms.OfType<MessageOutput>().Any(f => f.Visible)));
+          kit.Ui(() => Application.OpenForms.OfType<MessageOutput>().Last(f => f.Visible).DialogResult = DialogResult.OK);
+          Assert.NotNull(carol.Wait("END"));
+          Assert.NotNull(bob.Wait("ANSWERED"));
+        }
       }
     }
 
@@ -220,7 +232,7 @@ namespace Daltalor.Tests.Calls
       using (var bobSip = Peer.Sip(kit))
         try
         {
-          Protocol(bobIm, "[CONFERENCE_INVITATION]\nbob\nTrue\nFalse\nhello\nconf-1");
+          Protocol(bobIm, "[CONFERENCE_INVITATION]\nbob\nTrue\nFalse\nhello\nall\nconf-1"); // a message of two lines
           Assert.True(kit.WaitFor(() => Application.OpenForms.OfType<ConferenceCallDialog>().Any(d => d.Visible)));
           kit.Ui(() => Click(Application.OpenForms.OfType<ConferenceCallDialog>().First(d => d.Visible), "Accept"));
           Assert.Contains("[CONFERENCE_ACCEPT]\nalice\nTrue\nFalse", Msg(bobIm, "[CONFERENCE_ACCEPT]"));
@@ -257,6 +269,12 @@ namespace Daltalor.Tests.Calls
         Assert.Equal("486", dave.Wait("END")[2]);
         bob.Send("CALL", "l-bob2", "0", "alice", "0", "0");
         Assert.Equal("486", bob.Wait("END")[2]);
+        // a call asked for at the limit is dropped and does not hold back the calls asked for later
+        kit.Ui(() => Helper.MakeCall("dave", false, false, false));
+        kit.Ui(() => Helper.EndAllCalls());
+        Assert.True(kit.WaitFor(() => Helper.CallCount() == 0));
+        kit.Ui(() => Helper.MakeCall("dave", false, false, false));
+        Assert.NotNull(dave.Wait("INVITE"));
       }
     }
 

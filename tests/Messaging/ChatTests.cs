@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Daltalor.BO;
 using Daltalor.Chat;
@@ -142,6 +143,9 @@ namespace Daltalor.Tests.Messaging
         kit.Ui(() => Btn(chat, "_Attach", "Attach").PerformClick());
         Assert.True(kit.Ui(() => chat.ParentTabPage != null && M.tabContacts.TabPages.Contains(chat.ParentTabPage)));
         Assert.Matches(@"\(\d\d:\d\d:\d\d\):", kit.Ui(() => View(chat)));
+        // a right click on the tab strip beside the last tab shows no menu
+        kit.Ui(() => typeof(Messenger).GetMethod("tabContact_MouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(M, new object[] { M.tabContacts, new MouseEventArgs(MouseButtons.Right, 1, M.tabContacts.Width - 5, 5, 0) }));
+        Assert.Null(kit.Ui(() => M.tabContacts.ContextMenuStrip));
 
         Assert.True(kit.WaitFor(() => M.closeAllMessagesToolStripMenuItem.Enabled));
         kit.Ui(() => M.closeAllMessagesToolStripMenuItem.PerformClick());

@@ -54,6 +54,8 @@ namespace Daltalor.Tests.Messaging
       Assert.Equal("img__58_41_41 img__58_100 img__58_41", coded);
       Assert.Contains("_58_41_41.gif' alt=':))'", t.Change2Images(coded, table));
       Assert.Equal("<a target=_blank href=\"http://www.a.org\">www.a.org</a> <a target=_blank href=\"ftp://ftp.b.net\">ftp.b.net</a>", t.Change2Links("www.a.org ftp.b.net"));
+      Assert.Equal("<a target=_blank href=\"http://www.a.org\">www.a.org</a> <a target=_blank href=\"http://www.a.org\">www.a.org</a>", t.Change2Links("www.a.org www.a.org"));
+      Assert.Equal("<a target=_blank href=\"http://ftp.b.net\">http://ftp.b.net</a>", t.Change2Links("http://ftp.b.net"));
 
       Assert.Equal("(L) (H) :'(", t.UpdateEmoticons(":x b-) :((", AccountType.Daltalor, AccountType.Msn));
       Assert.Equal(":x", t.UpdateEmoticons("(L)", AccountType.Msn, AccountType.Daltalor));
