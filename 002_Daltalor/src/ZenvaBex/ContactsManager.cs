@@ -49,7 +49,7 @@ namespace ZenvaBex
         }
 
         /// <summary>
-        /// Whether the contact is one met outside the list (Messenger.3.cs then shows "not in your list").
+        /// Whether the contact is one met outside the list (Messenger.Chat.cs then shows "not in your list").
         /// </summary>
         public static bool Contains(Contact contact)
         {
