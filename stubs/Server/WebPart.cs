@@ -1,7 +1,7 @@
 // Stand-in for the company web service behind ZenvaBex.NetworkManager and the client's Utils web calls: contacts and
 // ignore list, avatar/details, session data, user number, follow-me, hide identity, billing (no credit: balance 0),
 // SMS (no phone can be reached: recorded and reported sent once its time has come), scheduled SMS.
-// The operator's entry (no client calls it): SetUserNumber user number, the phone number a user gets (J11).
+// The operator's entry (no client calls it): SetUserNumber user number, the phone number a user gets.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

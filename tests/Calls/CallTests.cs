@@ -52,7 +52,7 @@ namespace Daltalor.Tests.Calls
       return "";
     }
 
-    [Fact] // J27
+    [Fact]
     public void CallContactRingsIsAnsweredAndEndsOnBothSides()
     {
       using (var bob = Peer.Sip(kit))
@@ -69,7 +69,7 @@ namespace Daltalor.Tests.Calls
       }
     }
 
-    [Fact] // J29
+    [Fact]
     public void IncomingCallPopupAcceptsAndLocalHangUpEndsTheCall()
     {
       using (var bob = Peer.Sip(kit))
@@ -97,7 +97,7 @@ namespace Daltalor.Tests.Calls
       }
     }
 
-    [Fact] // J27: rejected call, call to a user who is not signed in, missed calls
+    [Fact] // rejected call, call to a user who is not signed in, missed calls
     public void RejectedAndUnreachableCallsEndWithTheirMessages()
     {
       using (var bob = Peer.Sip(kit))
@@ -112,7 +112,7 @@ namespace Daltalor.Tests.Calls
       Assert.Contains("alice@@@", kit.Web("GetMissedCalls", "phone=&user=carol"));
     }
 
-    [Fact] // J28
+    [Fact]
     public void PhoneNumberCallHidesIdentityAndSendsDtmf()
     {
       using (var number = Peer.Sip(kit, "40721000111"))
@@ -135,7 +135,7 @@ namespace Daltalor.Tests.Calls
         finally { kit.Ui(() => Communication.Settings.HideIdentity = false); }
     }
 
-    [Fact] // J30
+    [Fact]
     public void VideoCallOpensTheVideoWindowAndWebcamNeedsACamera()
     {
       using (var bob = Peer.Sip(kit))
@@ -162,7 +162,7 @@ namespace Daltalor.Tests.Calls
       kit.Ui(() => Application.OpenForms.OfType<MessageDetails>().First().Close());
     }
 
-    [Fact] // J34
+    [Fact]
     public void HistoryListsMissedCallsInRedAndDeletes()
     {
       Messenger m = kit.Ui(() => Messenger.Instance);
@@ -193,7 +193,7 @@ namespace Daltalor.Tests.Calls
       Assert.True(kit.Ui(() => { using (var d = new MissedCalls("", "carol")) return d.hasCalls; }));
     }
 
-    [Fact] // J31
+    [Fact]
     public void ConferenceInvitesJoinsWithVoiceAndLosesAMember()
     {
       using (var bobIm = Peer.Xmpp(kit))
@@ -225,7 +225,7 @@ namespace Daltalor.Tests.Calls
       }
     }
 
-    [Fact] // J31, the invited side; rule: the host's call within 5 s of accepting joins without a popup
+    [Fact] // the invited side; rule: the host's call within 5 s of accepting joins without a popup
     public void AcceptedInvitationJoinsTheHostsVoiceCall()
     {
       using (var bobIm = Peer.Xmpp(kit))

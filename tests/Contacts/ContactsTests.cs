@@ -14,7 +14,7 @@ using Contact = ZenvaBex.Contact;
 
 namespace Daltalor.Tests.Contacts
 {
-  // J15-J20, J44: presence and the contact list of the kit's client (alice); other users on the line protocol.
+  // Presence and the contact list of the kit's client (alice); other users on the line protocol.
   [Collection(ClientKit.Name)]
   public class ContactsTests
   {
@@ -46,7 +46,7 @@ namespace Daltalor.Tests.Contacts
     }
 
     [Fact]
-    public void J15_StatusFromComboTrayAndCustomTextReachesBob()
+    public void StatusFromComboTrayAndCustomTextReachesBob()
     {
       using (var bob = Peer.Xmpp(kit))
       {
@@ -91,7 +91,7 @@ namespace Daltalor.Tests.Contacts
     }
 
     [Fact]
-    public void J16_AddContactWithCtrlAIntoGroup_J18_DeleteIt()
+    public void AddContactWithCtrlAIntoGroupAndDeleteIt()
     {
       using (var carol = Peer.Xmpp(kit, "carol"))
       {
@@ -114,9 +114,9 @@ namespace Daltalor.Tests.Contacts
       }
     }
 
-    // J16, J35, J28 rest on it: a phone contact keeps its numbers when the contacts load again at the next sign-in.
+    // Adding contacts, importing phones and calling numbers rest on it: a phone contact keeps its numbers when the contacts load again at the next sign-in.
     [Fact]
-    public void J16_PhoneContactKeepsItsNumbersAfterSigningInAgain()
+    public void PhoneContactKeepsItsNumbersAfterSigningInAgain()
     {
       Later(() => M.itmAddContact_Click(null, EventArgs.Empty));
       Answer<ContactDialog>(DialogResult.OK, d =>
@@ -133,7 +133,7 @@ namespace Daltalor.Tests.Contacts
     }
 
     [Fact]
-    public void J17_EditContactNameAndGroup()
+    public void EditContactNameAndGroup()
     {
       var bob = kit.Ui(() => C(ClientKit.PeerUser));
       kit.Ui(() => M.contactsControl.SelectNodeByContact(bob));
@@ -146,7 +146,7 @@ namespace Daltalor.Tests.Contacts
 
     // Several contacts at once, and groups: new (Add contact into it), move, rename, delete; a person split.
     [Fact]
-    public void J18_DeleteSeveralMoveAndGroups()
+    public void DeleteSeveralMoveAndGroups()
     {
       kit.Ui(() => { foreach (var id in new[] { "x1", "x2", "x3" }) ContactsManager.AddContact(NetworkManager.SaveNewContact(id, AccountType.Daltalor, "G1", id)); M.RefreshContactsTree(); });
       Later(() => M.PerformMultipleContactDelete());
@@ -173,7 +173,7 @@ namespace Daltalor.Tests.Contacts
     }
 
     [Fact]
-    public void J19_IncomingRequestAcceptedIntoGroupRejectedOrFromAnIgnoredChat()
+    public void IncomingRequestAcceptedIntoGroupRejectedOrFromAnIgnoredChat()
     {
       using (Peer dan = Peer.Xmpp(kit, "dan"), eve = Peer.Xmpp(kit, "eve"), fay = Peer.Xmpp(kit, "fay"))
       {
@@ -202,9 +202,9 @@ namespace Daltalor.Tests.Contacts
       }
     }
 
-    // J20: gus deletes alice from his list; she is told, and he leaves hers.
+    // gus deletes alice from his list; she is told, and he leaves hers.
     [Fact]
-    public void J20_ContactWhoDeletesAliceLeavesHerListAndSheIsTold()
+    public void ContactWhoDeletesAliceLeavesHerListAndSheIsTold()
     {
       using (var gus = Peer.Xmpp(kit, "gus"))
       {
@@ -229,7 +229,7 @@ namespace Daltalor.Tests.Contacts
     }
 
     [Fact]
-    public void J20_BobSignsInAndOut_TreePopupAndSound_J44_MuteViewOfflineAndIds()
+    public void BobSignsInAndOut_TreePopupAndSound_MuteViewOfflineAndIds()
     {
       FieldInfo playing = typeof(Utils).GetField("playing", BindingFlags.NonPublic | BindingFlags.Static);
       kit.Ui(() => { S.ShowPopups = true; S.UserComesOnline = "DefaultRing"; S.UserGoesOffline = "busy"; C("bob").Name = "Robert"; M.RefreshContactsTree(); playing.SetValue(null, null); });

@@ -10,7 +10,7 @@ using Contact = ZenvaBex.Contact;
 
 namespace Daltalor.Tests.Login
 {
-  // J8 sign in, J9 re-login after a dropped connection, J12 sign out: as the user does them on the windows.
+  // Sign in, re-login after a dropped connection, sign out: as the user does them on the windows.
   [Collection(ClientKit.Name)]
   public class LoginTests
   {

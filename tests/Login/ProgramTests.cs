@@ -7,7 +7,7 @@ using P = Daltalor.Client.Program;
 
 namespace Daltalor.Tests.Login
 {
-  // J3 start-up options (Program), read from Program.cmd_args, which the kit's running client shares.
+  // Start-up options (Program), read from Program.cmd_args, which the kit's running client shares.
   [Collection(ClientKit.Name)]
   public class ProgramTests
   {

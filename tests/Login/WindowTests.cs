@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Daltalor.Tests.Login
 {
-  // J13 close box to the tray, J14 the tray menu, J44 the window place kept in the user's settings.
+  // The close box to the tray, the tray menu, the window place kept in the user's settings.
   [Collection(ClientKit.Name)]
   public class WindowTests
   {

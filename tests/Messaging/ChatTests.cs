@@ -13,7 +13,7 @@ using AccountType = ZenvaBex.AccountType;
 
 namespace Daltalor.Tests.Messaging
 {
-  // J21-J26: chats between the kit's client (alice) and bob on the line protocol.
+  // Chats between the kit's client (alice) and bob on the line protocol.
   [Collection(ClientKit.Name)]
   public class ChatTests
   {
@@ -50,7 +50,7 @@ namespace Daltalor.Tests.Messaging
     }
 
     [Fact]
-    public void J21_J22_ChatBothWaysWithTypingAndBlink()
+    public void ChatBothWaysWithTypingAndBlink()
     {
       using (var bob = Peer.Xmpp(kit))
       {
@@ -75,7 +75,7 @@ namespace Daltalor.Tests.Messaging
     }
 
     [Fact]
-    public void J23_OfflineMessagesAtSignInHeadlinesAndMailAlerts()
+    public void OfflineMessagesAtSignInHeadlinesAndMailAlerts()
     {
       using (var bob = Peer.Xmpp(kit))
       {
@@ -107,7 +107,7 @@ namespace Daltalor.Tests.Messaging
     }
 
     [Fact]
-    public void J24_BroadcastToCheckedContacts()
+    public void BroadcastToCheckedContacts()
     {
       using (var bob = Peer.Xmpp(kit))
       {
@@ -130,7 +130,7 @@ namespace Daltalor.Tests.Messaging
     }
 
     [Fact]
-    public void J25_TabsDetachAttachTimestampsAndEncryptedSave()
+    public void TabsDetachAttachTimestampsAndEncryptedSave()
     {
       using (var bob = Peer.Xmpp(kit))
       {
@@ -157,7 +157,7 @@ namespace Daltalor.Tests.Messaging
     }
 
     [Fact]
-    public void J26_HistoryPeriodsAndHistoryManager()
+    public void HistoryPeriodsAndHistoryManager()
     {
       using (var bob = Peer.Xmpp(kit))
       {

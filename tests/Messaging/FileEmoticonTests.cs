@@ -12,7 +12,7 @@ using static Daltalor.Tests.Messaging.ChatTests;
 
 namespace Daltalor.Tests.Messaging
 {
-  // J39 custom emoticons and J40 file transfer between alice (the kit's client) and bob.
+  // Custom emoticons and file transfer between alice (the kit's client) and bob.
   [Collection(ClientKit.Name)]
   public class FileEmoticonTests
   {
@@ -22,7 +22,7 @@ namespace Daltalor.Tests.Messaging
     static string Dir(string p) { return p.Replace('\\', '/'); }
 
     [Fact]
-    public void J39_CustomEmoticonSentHexEncodedAndShownByTheOtherSide()
+    public void CustomEmoticonSentHexEncodedAndShownByTheOtherSide()
     {
       CustomEmoticonsList list = kit.Ui(() => Messenger.Instance.CustomEmoticonsList);
       string png = Path.Combine(ClientKit.Root, "smile.png"), got = Dir(kit.Ui(() => Paths.PathCustomEmoticons)) + "custom_emoticon-bob-c02.gif";
@@ -66,7 +66,7 @@ namespace Daltalor.Tests.Messaging
     }
 
     [Fact]
-    public void J40_FilesBothWaysAcceptRejectAndCancel()
+    public void FilesBothWaysAcceptRejectAndCancel()
     {
       string saved = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Daltalor Received Files", "j40.txt");
       using (var bob = Peer.Xmpp(kit))

@@ -49,7 +49,7 @@ namespace Daltalor.Tests.Phone
       Assert.True(kit.WaitFor(() => Communication.CallHelper.IsLoggedPhone && M.SMSToolStripMenuItem.Enabled));
     }
 
-    [Fact] // J11
+    [Fact]
     public void NumberFromWebServiceSignsInLineOneShowsNumberSmsAndMissedCalls()
     {
       kit.Ui(() => LoginProcess.PerformLogout(""));
@@ -74,7 +74,7 @@ namespace Daltalor.Tests.Phone
       });
     }
 
-    [Fact] // J38
+    [Fact]
     public void RefreshGetsTheNewNumberAndShowsNoCredit()
     {
       SignInWithNumber("");
@@ -88,7 +88,7 @@ namespace Daltalor.Tests.Phone
       Assert.Equal(new[] { "€ 0.00", "SMS: € 0.00" }, kit.Ui(() => new[] { M.lblCreditValue.Text, sms() }));
     }
 
-    [Fact] // J32
+    [Fact]
     public void SmsToContactMobileIsReportedSent()
     {
       EnsurePhone();
@@ -158,7 +158,7 @@ namespace Daltalor.Tests.Phone
       finally { kit.Ui(() => Communication.Settings.WebServiceUrl = url); http.Close(); }
     }
 
-    [Fact] // J33
+    [Fact]
     public void ScheduledSmsAddEditListStatusDelete()
     {
       var sms = new ScheduledSmsInfo { Text = "happy birthday", StartTime = DateTime.Now.AddMinutes(-5), Type = ScheduledSmsInfoType.daily };
@@ -184,7 +184,7 @@ namespace Daltalor.Tests.Phone
       Assert.DoesNotContain(kit.Ui(() => SmsProtocol.LoadSmss()), s => s.id == id);
     }
 
-    [Fact] // J33: status of a scheduled SMS whose time has come; a device the service doesn't know gets nothing
+    [Fact] // status of a scheduled SMS whose time has come; a device the service doesn't know gets nothing
     public void ScheduledSmsStatusAndUnknownDevice()
     {
       var sms = new ScheduledSmsInfo { Text = "x", StartTime = DateTime.Now.AddDays(-2).AddMinutes(-1), Type = ScheduledSmsInfoType.daily };
@@ -203,7 +203,7 @@ namespace Daltalor.Tests.Phone
       kit.Ui(() => SmsProtocol.DeleteScheduledSms(id));
     }
 
-    [Fact] // J35
+    [Fact]
     public void ImportedPhonesAreExportedToTheAgendaFile()
     {
       string dir = Path.Combine(ClientKit.Root, "agenda"), file = Path.Combine(dir, "in.txt");
@@ -230,7 +230,7 @@ namespace Daltalor.Tests.Phone
       Assert.DoesNotContain(lines, l => l.StartsWith("Ana"));
     }
 
-    [Fact] // J36
+    [Fact]
     public void CallForwardIsSavedAndReadBack()
     {
       EnsurePhone();
@@ -261,7 +261,7 @@ namespace Daltalor.Tests.Phone
       finally { kit.Web("SetFollowMe", "user=" + Number + "&number=&active=false"); }
     }
 
-    [Fact] // J37
+    [Fact]
     public void HideIdentityIsSetAndReadBack()
     {
       EnsurePhone();

@@ -176,7 +176,7 @@ namespace Daltalor.Tests.Support
       return LoginDialog.Instance.Controls.OfType<Label>().First(l => l.ForeColor == System.Drawing.Color.Red).Text;
     }
 
-    // J13 Exit, last of the run (it ends the client): Application > Exit signs out and ends the message loop.
+    // Exit, last of the run (it ends the client): Application > Exit signs out and ends the message loop.
     public void Dispose()
     {
       try
