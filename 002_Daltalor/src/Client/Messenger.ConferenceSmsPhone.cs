@@ -630,7 +630,7 @@ namespace Daltalor.Client
         public void ShowMissedCalls()
         {
             _missedCallsDlg = new MissedCalls(
-                Settings.Credentials[0].UserId,
+                Settings.Credentials[(int)AccountType.DaltalorPhone].UserId,
                 Settings.Credentials[Settings.ID_Account_Standard].UserId);
             if (_missedCallsDlg.hasCalls)
                 _missedCallsDlg.Show();

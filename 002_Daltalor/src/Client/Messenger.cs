@@ -551,16 +551,16 @@ namespace Daltalor.Client
             toolTip.SetToolTip(lblCreditValue, "Credit " + lblCreditValue.Text);
             // The credit label is visible only while the phone account, credentials slot 0, is
             // signed in.
-            lblCreditValue.Visible = Settings.Credentials[0].SignIn;
+            lblCreditValue.Visible = Settings.Credentials[(int)AccountType.DaltalorPhone].SignIn;
         }
 
         public void OnUpdatePhoneNumber()
         {
             // Slot 0 of the credentials is the phone account; its user ID is shown as the phone
             // number, with a leading "+".
-            if (Settings.Credentials[0].SignIn)
+            if (Settings.Credentials[(int)AccountType.DaltalorPhone].SignIn)
             {
-                lblNumber.Text = "+" + Settings.Credentials[0].UserId;
+                lblNumber.Text = "+" + Settings.Credentials[(int)AccountType.DaltalorPhone].UserId;
                 //show status bar control
                 ShowComboNumber(true);
                 //hide the get phonenumber link
@@ -627,7 +627,7 @@ namespace Daltalor.Client
 
             // A phone number counts as registered only if slot 0 has a user ID and the phone login
             // succeeded.
-            bool isRegistered = Settings.Credentials[0].UserId != string.Empty && CallHelper.IsLoggedPhone;
+            bool isRegistered = Settings.Credentials[(int)AccountType.DaltalorPhone].UserId != string.Empty && CallHelper.IsLoggedPhone;
 
             // The status icon shows three states: SIP login failed, SIP logged in with a phone
             // number, or SIP logged in without one.

@@ -53,9 +53,9 @@ namespace Daltalor.BO
             Communication.Xmpp.TransportMode(Communication.Settings.XmppTransportMode);
             Communication.Xmpp.SetServer(Communication.Settings.XmppDomain, Communication.Settings.XmppPort);
 
-            // The STUN username and password come from the second credentials entry, the same
-            // entry used as the local user id across this class.
-            Communication.Xmpp.SetStunUsernamePasswordRealm(Communication.Settings.Credentials[1].UserId, Communication.Settings.Credentials[1].Password, Communication.Settings.XmppComm_RealmStunPassServer);
+            // The STUN username and password are those of the Daltalor account, the same entry
+            // used as the local user id across this class.
+            Communication.Xmpp.SetStunUsernamePasswordRealm(Communication.Settings.Credentials[(int)AccountType.Daltalor].UserId, Communication.Settings.Credentials[(int)AccountType.Daltalor].Password, Communication.Settings.XmppComm_RealmStunPassServer);
 
             Communication.Xmpp.SetNATTraversalServer((int)kConnectionType.pass, Communication.Settings.XmppComm_ServerStunPassAddr, Communication.Settings.XmppComm_ServerStunPassPort, false);
             Communication.Xmpp.SetNATTraversalServer((int)kConnectionType.udp, Communication.Settings.XmppComm_ServerStunUdpAddr, Communication.Settings.XmppComm_ServerStunUdpPort, false);
@@ -360,7 +360,7 @@ namespace Daltalor.BO
             {
                 // Clears the SignIn flag before calling Logout. If Logout throws, the flag stays
                 // false and IgnoredContacts is not cleared.
-                Communication.Settings.Credentials[1].SignIn = false;
+                Communication.Settings.Credentials[(int)AccountType.Daltalor].SignIn = false;
                 Communication.Xmpp.Logout();
                 // Clears the ignore list on logout; XmppComm_OnUpdateBlockList reloads it through
                 // NetworkManager when the server sends a block list update.
@@ -660,7 +660,7 @@ namespace Daltalor.BO
                 object[] data = new object[6];
                 data[0] = 1;
                 data[1] = josn[1];
-                data[2] = Communication.Settings.Credentials[1].UserId;
+                data[2] = Communication.Settings.Credentials[(int)AccountType.Daltalor].UserId;
                 data[3] = josn[2];
                 data[4] = josn[0];
                 data[5] = josn[3];
@@ -696,7 +696,7 @@ namespace Daltalor.BO
                 object[] data = new object[7];
                 data[0] = 1;
                 data[1] = josn[1];
-                data[2] = Communication.Settings.Credentials[1].UserId;
+                data[2] = Communication.Settings.Credentials[(int)AccountType.Daltalor].UserId;
                 data[3] = josn[2];
                 data[4] = josn[0];
                 data[5] = josn[3];
@@ -835,7 +835,7 @@ namespace Daltalor.BO
         {
             // Logs in with the stored credentials from the second entry and the fixed resource
             // "office".
-            XmppLogin(Communication.Settings.Credentials[1].UserId, Communication.Settings.Credentials[1].Password, "office");
+            XmppLogin(Communication.Settings.Credentials[(int)AccountType.Daltalor].UserId, Communication.Settings.Credentials[(int)AccountType.Daltalor].Password, "office");
         }
 
         public delegate void OnMyNicknameUpdatedFunc();
@@ -953,7 +953,7 @@ namespace Daltalor.BO
                                 // Resizes to 72x72 before uploading. The cast to Bitmap throws if
                                 // StringToImage returns another Image type.
                                 img = NetworkManager.ResizeBitmap((System.Drawing.Bitmap)img, 72, 72);
-                                NetworkManager.UploadAvatar(Communication.Settings.Credentials[1].UserId, img);
+                                NetworkManager.UploadAvatar(Communication.Settings.Credentials[(int)AccountType.Daltalor].UserId, img);
                                 // UpdateFromOldAvatar is static and invoked without a null check.
                                 // With no subscriber it throws NullReferenceException after the
                                 // upload has already happened; the exception is reported.
@@ -987,7 +987,7 @@ namespace Daltalor.BO
                 object[] data = new object[5];
                 data[0] = 1;
                 data[1] = josn[1];
-                data[2] = Communication.Settings.Credentials[1].UserId;
+                data[2] = Communication.Settings.Credentials[(int)AccountType.Daltalor].UserId;
                 data[3] = josn[2];
 
                 OnTypingEvent(data, null);
@@ -1032,7 +1032,7 @@ namespace Daltalor.BO
                 if (value != null && value.Length > 0) 
                 {
                     Communication.Xmpp.Avatar = value;
-                    XmppStorePrivateData("Avatar", Communication.Settings.Credentials[1].UserId, value);
+                    XmppStorePrivateData("Avatar", Communication.Settings.Credentials[(int)AccountType.Daltalor].UserId, value);
                 }
             }
         }

@@ -53,7 +53,7 @@ namespace Daltalor.NewCall.History
 					&&
 					Info.Partner != "anonymous"
 					&&
-					Settings.Credentials[0].SignIn
+					Settings.Credentials[(int)BO.AccountType.DaltalorPhone].SignIn
 
 					)
 				{
