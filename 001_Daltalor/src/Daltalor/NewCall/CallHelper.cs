@@ -478,7 +478,7 @@ namespace Daltalor.NewCall
 			}
 			try
 			{
-				m_Sip.SelectedSipAccount = 0;
+				m_Sip.SelectedSipAccount = SipAccountIndex;
 				m_Sip.Logout();
 			}
 			catch (Exception ex)
@@ -851,7 +851,7 @@ namespace Daltalor.NewCall
 			if (conferenceCall && null == Conference())
 				CreateConference(m_Username);
 
-			int line = -1;
+			int line = ErrorNoLine;
 
 			try
 			{
@@ -861,7 +861,7 @@ namespace Daltalor.NewCall
 				line = m_Sip.GrabLine(-1);
 
 				// verify for failure
-				if (line == -1)
+				if (line == ErrorNoLine)
 					throw new Error(ErrorType.AllLinesBusy);
 
 				// if call already exists for this line throw exception
@@ -898,9 +898,9 @@ namespace Daltalor.NewCall
 			}
 			catch (Exception ex)
 			{
-				// line may still be -1 here, in which case OnException only reports the error and
-				// releases nothing.
-				if (line == -1)
+				// With no line grabbed no call was placed, so the awaited id is cleared, and
+				// OnException only reports the error and releases nothing.
+				if (line == ErrorNoLine)
 					m_waitingForHandshakeID = "";
 				OnException(ex, line);
 			}
