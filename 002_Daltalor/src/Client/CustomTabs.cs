@@ -220,7 +220,7 @@ namespace Daltalor.Client
                 return null;
 
             Bitmap result = new Bitmap(nWidth, nHeight);
-            using (Graphics g = Graphics.FromImage((Image)result))
+            using (Graphics g = Graphics.FromImage(result))
             {
                 g.DrawImage(img, 0, 0, nWidth, nHeight);
             }

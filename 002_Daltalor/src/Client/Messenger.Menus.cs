@@ -910,9 +910,9 @@ namespace Daltalor.Client
                 // TCM_HITTEST returns the index of the tab under the cursor, or -1 for a click
                 // outside every tab, which shows no menu.
                 Messenger.TCHITTESTINFO hitTest = new Messenger.TCHITTESTINFO(e.X, e.Y);
-                int num = Messenger.SendMessage(this.tabContacts.Handle, Messenger.TCM_HITTEST, IntPtr.Zero, ref hitTest);
-                if (num < 0) return;
-                TabPage page = this.tabContacts.TabPages[num];
+                int tabIndex = Messenger.SendMessage(this.tabContacts.Handle, Messenger.TCM_HITTEST, IntPtr.Zero, ref hitTest);
+                if (tabIndex < 0) return;
+                TabPage page = this.tabContacts.TabPages[tabIndex];
                 this.selectedTabPage = page;
                 // The context menu is attached only for a right click and is removed again on
                 // mouse up, so other clicks show no menu.
@@ -922,8 +922,8 @@ namespace Daltalor.Client
             if (e.Button == MouseButtons.Middle) //also close the tab on middle click
             {
                 Messenger.TCHITTESTINFO hitTest = new Messenger.TCHITTESTINFO(e.X, e.Y);
-                int num = Messenger.SendMessage(this.tabContacts.Handle, Messenger.TCM_HITTEST, IntPtr.Zero, ref hitTest);
-                TabPage page = num >= 0 ? this.tabContacts.TabPages[num] : null;
+                int tabIndex = Messenger.SendMessage(this.tabContacts.Handle, Messenger.TCM_HITTEST, IntPtr.Zero, ref hitTest);
+                TabPage page = tabIndex >= 0 ? this.tabContacts.TabPages[tabIndex] : null;
                 this.selectedTabPage = page;
 
                 if (this.selectedTabPage != null)

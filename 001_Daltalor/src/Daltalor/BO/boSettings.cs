@@ -458,8 +458,7 @@ namespace Daltalor.BO
                 {
                     this.Credentials[i] = new Credential();
                 }
-                Credential tempCred = new Credential();
-                tempCred = this.Credentials[i].Clone();
+                Credential tempCred = this.Credentials[i].Clone();
                 tempSettings.Credentials[i] = new Credential();
                 if (tempCred != null)
                 {
