@@ -75,7 +75,7 @@ namespace Daltalor.Tests.Rest
     }
 
     [Fact]
-    public void RestartPassesCredentialsAsSingleArguments()
+    public void RestartedCopyGetsTheCredentialsAndTheSettingsKey()
     {
       var quote = typeof(Daltalor.Client.Program).GetMethod("quoteArgument", BindingFlags.NonPublic | BindingFlags.Static);
       var values = new[] { "my user", "p\"a ss\\", "", "q\\\"" };
@@ -86,6 +86,15 @@ namespace Daltalor.Tests.Rest
       string u = null, pw = null;
       Assert.True(Daltalor.Client.Program.hasUsernameAndPasswInCmdLine(ref u, ref pw));
       Assert.Equal(new[] { "my user", "" }, new[] { u, pw });
+      // The restarted copy reads the settings key from disk while this process still runs.
+      string kept = Utils.GetGuidPassword();
+      try
+      {
+        using (var key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Fabrikam Soft\Daltalor", true)) key.DeleteValue("Guid");
+        string made = Utils.GetGuidPassword();
+        Assert.Contains(made, File.ReadAllText(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".mono/registry/CurrentUser/software/fabrikam soft/daltalor/values.xml")));
+      }
+      finally { Microsoft.Win32.Registry.SetValue(Daltalor.Client.Program.registry, "Guid", kept); }
     }
 
     [Fact]

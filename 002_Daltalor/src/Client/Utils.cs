@@ -56,6 +56,10 @@ namespace Daltalor.Client
             {
                 guid = Guid.NewGuid().ToString();
                 Registry.SetValue(Program.registry, "Guid", guid);
+                // Mono writes a key to disk only seconds later or at exit; a copy restarted before
+                // then would make a key of its own and could not read the settings saved with this one.
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(Program.registry.Substring(Registry.CurrentUser.Name.Length + 1), true))
+                    key.Flush();
             }
             return guid;
         }
