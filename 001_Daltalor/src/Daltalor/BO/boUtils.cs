@@ -63,11 +63,6 @@ namespace Daltalor.BO
             try
             {
                 string _tmp_fileClient = fileName + ".tmp";
-                FileInfo ff = new FileInfo(fileName);
-                if (ff.Exists)
-                {
-                    ff.Delete();
-                }
 
                 XmlSerializer serializer = new XmlSerializer(obj.GetType());
                 serializer.Serialize(ms, obj);
@@ -78,6 +73,11 @@ namespace Daltalor.BO
                 else
                     _pXmlString = _p_Str;
 
+                FileInfo ff = new FileInfo(fileName);
+                if (ff.Exists)
+                {
+                    ff.Delete();
+                }
                 stw = System.IO.File.CreateText(fileName);
                 stw.Write(_pXmlString);
             }
@@ -411,12 +411,13 @@ namespace Daltalor.BO
 
                 ms.Position = 0;
                 using (GZipStream zip = new GZipStream(ms, CompressionMode.Decompress))
-                    zip.Read(buffer, 0, buffer.Length);
+                    for (int read = 0, n; read < buffer.Length && (n = zip.Read(buffer, read, buffer.Length - read)) > 0; )
+                        read += n;
 
                 return Encoding.UTF8.GetString(buffer);
             }
         }
-        private static ASCIIEncoding encoder = new ASCIIEncoding();
+        private static UTF8Encoding encoder = new UTF8Encoding();
         public static string FormatTrace(StackTrace st, string pMessage)
         {
             StackFrame sf = st.GetFrame(0);
