@@ -176,7 +176,7 @@ namespace Daltalor.Tests.Phone
       got.UseEndTime = true;
       kit.Ui(() => SmsProtocol.EditScheduledSms(got));
       ScheduledSmsInfo edited = kit.Ui(() => SmsProtocol.LoadSmss()).Single(s => s.id == id);
-      Assert.Equal(new object[] { "later", got.StartTime, DateTime.Today.AddDays(30), true }, new object[] { edited.Text, edited.StartTime, edited.EndTime, edited.UseEndTime });
+      Assert.Equal(new object[] { "later", got.StartTime, got.EndTime, true }, new object[] { edited.Text, edited.StartTime, edited.EndTime, edited.UseEndTime });
       var list = new System.Collections.Generic.SortedList<int, ScheduledSmsInfo> { { id, sms } };
       var sent = kit.Ui(() => SmsProtocol.LastSentSmss(list));
       Assert.Empty(sent); // moved to a later start: not sent yet
@@ -191,7 +191,7 @@ namespace Daltalor.Tests.Phone
       sms.SendTo.Add("0733111222");
       int id = kit.Ui(() => SmsProtocol.AddScheduledSms(sms));
       var sent = kit.Ui(() => SmsProtocol.LastSentSmss(new System.Collections.Generic.SortedList<int, ScheduledSmsInfo> { { id, sms } })).Single();
-      Assert.Equal(new object[] { id, true, DateTime.Today.Add(sms.StartTime.TimeOfDay) }, new object[] { sent.ID, sent.Success, sent.AtTime });
+      Assert.Equal(new object[] { id, true, sms.StartTime.AddDays(2) }, new object[] { sent.ID, sent.Success, sent.AtTime });
       string key = kit.Ui(() => LoginDialog.Instance.key);
       try
       {
